@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class HighwayRiderButton : MonoBehaviour
+{	
+	/// <summary>
+	/// Reached by name through Unity messaging, so keep the method name.
+	/// </summary>
+	private void ButtonPressed()
+	{
+        Application.OpenURL("https://play.google.com/store/apps/details?id=com.lansazo.highwayrider&hl=en");
+
+        ZenbeVia.TrackEvent("Highway Rider");
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;		  
+using System.Collections;
+
+/// <summary>
+/// Same slide as SlideIn, but eased with Berp and driven by scaled time.
+/// </summary>
+public class SlideInScreen : MonoBehaviour {
+	public float length = 1f; 
+	public Vector3 startOffset = new Vector3(0,1,0); 
+	Vector3 startPosition; 
+
+	void OnEnable() {
+		startPosition = transform.localPosition; 
+	}
+	
+	void OnDisable() {
+		// Also runs on Destroy, leaving the exact rest position.
+		transform.localPosition = startPosition; 
+	}
+	
+	IEnumerator Start () {
+		float timer = 0; 
+		Vector3 targetPos = startPosition + startOffset; 
+		while(timer < length) {
+			Vector3 newPos = Vector3x.Berp(targetPos, startPosition, timer/length);
+			transform.localPosition = newPos; 
+			timer += Time.deltaTime; 
+			yield return null; 
+		}
+		Destroy(this); 
+	}
+}
