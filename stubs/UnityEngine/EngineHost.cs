@@ -1,0 +1,56 @@
+// The engine's part that a player app does: the host API (outside the UnityEngine namespace) that runs frames,
+// registers what each scene name builds, feeds input, seeds Random and names the PlayerPrefs file.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class EngineHost
+{
+	// Clears every object, scene and clock, and opens an empty PlayerPrefs (or the given file).
+	public static void Reset(string playerPrefsFile = null, int seed = 0) {
+		Engine.Reset();
+		Input.fingers.Clear(); Input.heldKeys.Clear(); Input.axes.Clear();
+		EngineOutput.Lines.Clear();
+		PlayerPrefs.Open(playerPrefsFile);
+		UnityEngine.Random.InitState(seed);
+	}
+
+	public static void RegisterScene(string name, Action build) {
+		Engine.scenes[name] = build;
+		if (!Engine.sceneOrder.Contains(name)) Engine.sceneOrder.Add(name);
+	}
+
+	public static void LoadScene(string name) { Engine.LoadNow(name, false); }
+
+	// Objects made inside build are prefabs: kept out of the scene, alive only in their clones.
+	public static T Prefab<T>(Func<T> build) {
+		bool was = Engine.assetMode;
+		Engine.assetMode = true;
+		try { return build(); } finally { Engine.assetMode = was; }
+	}
+
+	// Objects made inside build get Awake and OnEnable together once it returns, as when a scene loads.
+	public static T Build<T>(Func<T> build) {
+		Engine.BeginDefer();
+		try { return build(); } finally { Engine.EndDefer(); }
+	}
+
+	public static void Frames(int count) { for (int n = 0; n < count; n++) Engine.Frame(); }
+	public static void Seconds(float seconds) { Frames(Mathf.CeilToInt(seconds / Time.frameTime)); }
+
+	public static void Touch(int finger, Vector2 position) { Input.fingers[finger] = position; }
+	public static void Release(int finger) { Input.fingers.Remove(finger); }
+	public static void Key(string name, bool down) { if (down) Input.heldKeys.Add(name); else Input.heldKeys.Remove(name); }
+	public static void Axis(string name, float value) { Input.axes[name] = value; }
+
+	// The phone going to the background (true) or coming back (false).
+	public static void ApplicationPause(bool paused) {
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
+			Engine.Message((MonoBehaviour)o, "OnApplicationPause", paused, true);
+	}
+
+	public static IList<Exception> Exceptions { get { return Engine.exceptions; } }
+	public static IList<string> Log { get { return EngineOutput.Lines; } }
+	public static bool QuitRequested { get { return Application.quitRequested; } }
+	public static void SavePrefs() { PlayerPrefs.Save(); }
+}

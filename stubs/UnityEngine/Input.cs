@@ -1,0 +1,64 @@
+// Stand-in for the engine's (UnityEngine) Input: the touch screen, mouse, keys, axes and accelerometer, fed by the host.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public enum KeyCode { None = 0, Space = 32, Y = 121, Escape = 27 }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		// What the host sets for the coming frames.
+		internal static readonly Dictionary<int, Vector2> fingers = new Dictionary<int, Vector2>();
+		internal static readonly HashSet<string> heldKeys = new HashSet<string>();
+		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+		internal static Vector3 accel = new Vector3(0, 0, -1);
+
+		static Dictionary<int, Vector2> lastFingers = new Dictionary<int, Vector2>();
+		static HashSet<string> lastKeys = new HashSet<string>(), keys = new HashSet<string>();
+		static Touch[] current = new Touch[0];
+
+		internal static void BeginFrame() {
+			List<Touch> list = new List<Touch>();
+			foreach (KeyValuePair<int, Vector2> f in fingers) {
+				Vector2 before;
+				TouchPhase phase = !lastFingers.TryGetValue(f.Key, out before) ? TouchPhase.Began : before == f.Value ? TouchPhase.Stationary : TouchPhase.Moved;
+				list.Add(new Touch { fingerId = f.Key, position = f.Value, phase = phase });
+			}
+			foreach (KeyValuePair<int, Vector2> f in lastFingers)
+				if (!fingers.ContainsKey(f.Key)) list.Add(new Touch { fingerId = f.Key, position = f.Value, phase = TouchPhase.Ended });
+			current = list.ToArray();
+			lastFingers = new Dictionary<int, Vector2>(fingers);
+			lastKeys = keys;
+			keys = new HashSet<string>(heldKeys);
+		}
+
+		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
+		public static int touchCount { get { return current.Length; } }
+		public static Touch GetTouch(int index) { return current[index]; }
+		public static Vector3 mousePosition { get { return current.Length > 0 ? (Vector3)current[0].position : Vector3.zero; } }
+		public static bool GetMouseButton(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase != TouchPhase.Ended); }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Began); }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Ended); }
+		public static Vector3 acceleration { get { return accel; } }
+
+		static string Name(KeyCode k) { return k.ToString().ToLowerInvariant(); }
+		public static bool GetKey(string name) { return keys.Contains(name); }
+		public static bool GetKeyDown(string name) { return keys.Contains(name) && !lastKeys.Contains(name); }
+		public static bool GetKeyUp(string name) { return !keys.Contains(name) && lastKeys.Contains(name); }
+		public static bool GetKey(KeyCode k) { return GetKey(Name(k)); }
+		public static bool GetKeyDown(KeyCode k) { return GetKeyDown(Name(k)); }
+		public static bool GetKeyUp(KeyCode k) { return GetKeyUp(Name(k)); }
+		public static bool anyKeyDown { get { return keys.Any(k => !lastKeys.Contains(k)) || current.Any(t => t.phase == TouchPhase.Began); } }
+		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
+	}
+}
