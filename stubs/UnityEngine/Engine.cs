@@ -55,6 +55,17 @@ namespace UnityEngine
 		internal static string loadedScene = "";
 		internal static readonly List<Exception> exceptions = new List<Exception>();
 
+		// Work that other threads (a service's socket) hand to the main loop, run before Update.
+		static readonly Queue<Action> posted = new Queue<Action>();
+		internal static void Post(Action a) { lock (posted) posted.Enqueue(a); }
+		static void RunPosted() {
+			while (true) {
+				Action a;
+				lock (posted) { if (posted.Count == 0) return; a = posted.Dequeue(); }
+				try { a(); } catch (Exception ex) { Report(ex); }
+			}
+		}
+
 		class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
 
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToArray(); }
@@ -347,6 +358,7 @@ namespace UnityEngine
 			Each("FixedUpdate");
 			Physics.Step();
 			RunStarts();
+			RunPosted();
 			Each("Update");
 			Animation.Tick();
 			foreach (Coroutine c in coroutines.ToArray()) {
@@ -383,8 +395,9 @@ namespace UnityEngine
 		}
 
 		internal static void Reset() {
-			foreach (GameObject g in objects.ToArray()) g.destroyed = true;
+			foreach (GameObject g in objects.ToArray()) if (g.transform.parent == null) DestroyNow(g);
 			objects.Clear(); behaviours.Clear(); coroutines.Clear(); invocations.Clear(); doomed.Clear();
+			lock (posted) posted.Clear();
 			pendingAwake.Clear(); pendingLoads.Clear(); scenes.Clear(); sceneOrder.Clear(); exceptions.Clear();
 			loadedScene = ""; deferDepth = 0; assetMode = false;
 			Time.ResetClock();

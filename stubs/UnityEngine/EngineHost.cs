@@ -8,7 +8,11 @@ public static class EngineHost
 {
 	// Clears every object, scene and clock, and opens an empty PlayerPrefs (or the given file).
 	public static void Reset(string playerPrefsFile = null, int seed = 0) {
+		Prime31.GPGMultiplayer.leaveRoom();
 		Engine.Reset();
+		Prime31.PlayGameServices.Reset();
+		GoogleIAB.Reset();
+		Supersonic.Reset();
 		Input.fingers.Clear(); Input.heldKeys.Clear(); Input.axes.Clear();
 		EngineOutput.Lines.Clear();
 		PlayerPrefs.Open(playerPrefsFile);

@@ -1,0 +1,23 @@
+// Stand-in for Prime31's Etcetera plug-in (namespace Prime31): a native alert is printed, and the host may answer it
+// with a button's label.
+using System;
+using UnityEngine;
+
+namespace Prime31
+{
+	public static class EtceteraAndroidManager
+	{
+		public static event Action<string> alertButtonClickedEvent;
+		internal static void Clicked(string label) { if (alertButtonClickedEvent != null) alertButtonClickedEvent(label); }
+	}
+
+	public static class EtceteraAndroid
+	{
+		public static void showAlert(string title, string message, string button) { showAlert(title, message, button, null); }
+		public static void showAlert(string title, string message, string positiveButton, string negativeButton) {
+			Debug.Log("Alert: " + title + ": " + message + " [" + positiveButton + (negativeButton == null ? "" : "|" + negativeButton) + "]");
+		}
+		// The host presses a button of the alert shown.
+		public static void Answer(string label) { Engine.Post(() => EtceteraAndroidManager.Clicked(label)); }
+	}
+}
