@@ -319,7 +319,7 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 		Vector3 loc = hotspotsList[i];
 		// Only the first prefab is used. x and z come from the spot, and the height comes from the
 		// prefab.
-		Hotspot hs  = Script.Instantiate<Hotspot>(hotspotPrefabs[0], new Vector3(loc.x, hotspotPrefabs[0].transform.position.y, loc.z), Quaternion.identity);
+		Hotspot hs  = Instantiate<Hotspot>(hotspotPrefabs[0], new Vector3(loc.x, hotspotPrefabs[0].transform.position.y, loc.z), Quaternion.identity);
 		hs.hotspotNum = 0;
 		hs.Show(false);
 		hotspots.Add(hs);

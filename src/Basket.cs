@@ -1,5 +1,4 @@
 using UnityEngine;
-using SwipeControl;
 using System.Collections;
 using System.Collections.Generic;
 

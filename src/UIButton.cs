@@ -63,7 +63,7 @@ public class UIButton : MonoBehaviour {
 	}
 
 	private void Awake () {
-		Screenx.SetVisibility(transform,false);
+		Utilityx.SetVisibility(transform,false);
 		Utilityx.SetCollider(transform,false);
 		acceptsInput = true;
 		visible = false;
@@ -225,7 +225,7 @@ public class UIButton : MonoBehaviour {
 		if (!visible && acceptsInput) {
 			StartCoroutine("HandleInput");	
 		}
-		Screenx.SetVisibility(transform,true);
+		Utilityx.SetVisibility(transform,true);
 		Utilityx.SetCollider(transform,true);
 		visible = true;
 		gameObject.BroadcastMessage("ShowButton", SendMessageOptions.DontRequireReceiver);
@@ -237,7 +237,7 @@ public class UIButton : MonoBehaviour {
 
 	public virtual void Hide (bool immediately) {
 		StopAllCoroutines();
-		Screenx.SetVisibility(transform,false);
+		Utilityx.SetVisibility(transform,false);
 		Utilityx.SetCollider(transform,false);
 		visible = false;
 		gameObject.BroadcastMessage("HideButton", SendMessageOptions.DontRequireReceiver);

@@ -78,13 +78,13 @@ public class UIEditableText : MonoBehaviour {
 
 	public virtual void Show () {
 		StartCoroutine("HandleInput");	
-		Screenx.SetVisibility(transform,true);
+		Utilityx.SetVisibility(transform,true);
 		GetComponent<Collider>().enabled = true;
 	}
 
 	public virtual void Hide () {
 		StopCoroutine("HandleInput");
-		Screenx.SetVisibility(transform,false);
+		Utilityx.SetVisibility(transform,false);
 		GetComponent<Collider>().enabled = false;
 	}
 

@@ -1,0 +1,73 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Starts at startScale times the rest scale and springs back to rest, using unscaled time.
+/// </summary>
+public class BerpIn : MonoBehaviour {
+	public float length = 1f;
+	public float startScale = 0.01f;
+	public bool scaleX = true;
+	public bool scaleY = true;
+	public bool scaleZ = true;
+	Vector3 restScale;
+
+	void OnEnable() {
+		restScale = transform.localScale;
+	}
+
+	void OnDisable() {
+		// Also runs on Destroy, so the object ends exactly at rest.
+		transform.localScale = restScale;
+	}
+
+	IEnumerator Start () {
+		float timer = 0;
+		while(timer < length) {
+			float s = Mathfx.Berp(startScale, 1f, timer/length);
+			transform.localScale = new Vector3(scaleX ? restScale.x * s : restScale.x, scaleY ? restScale.y * s : restScale.y, scaleZ ? restScale.z * s : restScale.z);
+			timer += Utilityx.DeltaTime();
+			yield return null;
+		}
+		Destroy(this);
+	}
+
+	public static BerpIn BerpInTransform(Transform trans, float l, float startScale) {
+		if(!trans.gameObject.activeInHierarchy) {
+			return null;
+		}
+		BerpIn berp = trans.gameObject.ReplaceComponent<BerpIn>();
+		berp.length = l;
+		berp.startScale = startScale;
+		return berp;
+	}
+
+	public static void BerpInChildren(Transform trans, float length, float startScale, float offset) {
+		int n = 0;
+		foreach (Transform child in trans) {
+			if(!child.gameObject.activeInHierarchy) {
+				continue;
+			}
+			BerpIn berp = child.gameObject.ReplaceComponent<BerpIn>();
+			berp.length = length + n * offset;
+			berp.startScale = startScale;
+			n++;
+		}
+	}
+
+	/// <summary>
+	/// Counts down, so earlier children take longer.
+	/// </summary>
+	public static void ReverseBerpInChildren(Transform trans, float length, float startScale, float offset) {
+		int n = trans.ActiveChildCount() - 1;
+		foreach (Transform child in trans) {
+			if(!child.gameObject.activeInHierarchy) {
+				continue;
+			}
+			BerpIn berp = child.gameObject.ReplaceComponent<BerpIn>();
+			berp.length = length + n * offset;
+			berp.startScale = startScale;
+			n--;
+		}
+	}
+}

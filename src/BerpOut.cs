@@ -1,0 +1,40 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Springs from the rest scale out to endScale times it, using unscaled time, then puts the rest
+/// scale back as it ends.
+/// </summary>
+public class BerpOut : MonoBehaviour {
+	public float length = 1f;
+	public float endScale = 1.5f;
+	Vector3 restScale;
+
+	void OnEnable() {
+		restScale = transform.localScale;
+	}
+
+	void OnDisable() {
+		transform.localScale = restScale;
+	}
+
+	IEnumerator Start () {
+		float timer = 0;
+		while(timer < length) {
+			transform.localScale = restScale * Mathfx.Berp(1f, endScale, timer/length);
+			timer += Utilityx.DeltaTime();
+			yield return null;
+		}
+		Destroy(this);
+	}
+
+	public static BerpOut BerpOutTransform(Transform trans, float l, float endScale) {
+		if(!trans.gameObject.activeInHierarchy) {
+			return null;
+		}
+		BerpOut berp = trans.gameObject.ReplaceComponent<BerpOut>();
+		berp.length = l;
+		berp.endScale = endScale;
+		return berp;
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How CameraUtilities eases a zoom.
+/// </summary>
+public enum InterpolationFunction {
+	Lerp,
+	Hermite
+}
