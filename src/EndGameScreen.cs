@@ -209,7 +209,7 @@ public class EndGameScreen : MonoBehaviour
 				headerText.Text = "You Won!";
 			else if (winType == WinType.Draw)
 				headerText.Text = "Draw";
-			else if (winType == WinType.Lose)
+			else if (winType == WinType.Loss)
 				headerText.Text = "You Lost";
 
 			var data = new Dictionary<string, string>();

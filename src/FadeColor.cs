@@ -50,7 +50,7 @@ public class FadeColor : MonoBehaviour {
 		return fade; 
 	}
 
-	public static void FadeChildren(Transform trans, float length, Color startColor, Color endColor, float offset) {
+	public static void FadeChildren(Transform trans, float length, Color startColor, Color endColor, float offset = 0f) {
 		int n = 0;
 		foreach (Transform child in trans) {
 			if(!child.gameObject.activeInHierarchy || child.GetComponent<Renderer>() == null) {

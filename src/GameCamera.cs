@@ -466,6 +466,21 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         outRot = endAngle;
     }
 
+    /// <summary>
+    /// Tracks a shot ball from the main view's height: same side-on pose as following a player, but
+    /// lined up with the ball and turned 18% toward it.
+    /// </summary>
+    void FollowingBallPosAndRot(Ball b, ref Vector3 outPos, ref Quaternion outRot) {
+        Court court = Court.current;
+        if (mainViewTransform == null) { Debug.Log("main view is null!"); return; }
+
+        Vector3 endPos = new Vector3(b.transform.position.x, mainViewTransform.position.y, -50f);
+        endPos.x = Mathf.Clamp(endPos.x + xOffset, -court.width * 0.5f * 0.78f, court.width * 0.5f * 0.78f);
+
+        outPos = endPos;
+        outRot = Quaternion.Slerp(mainViewTransform.rotation, Quaternion.LookRotation(b.transform.position - endPos), 0.18f);
+    }
+
     void FollowingPlayerWhileDunkingPosAndRot(Player p, Ball b, ref Vector3 outPos, ref Quaternion outRot) {
         float elapsedTime = p.DunkAnimationTime();
 
@@ -493,7 +508,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
     void shootEvent(Player player, Ball ball, ShotType shotType) {
         if (player == null) { return; }
 
-        if (shotType == ShotType.Standard) {
+        if (shotType == ShotType.Jump) {
             if (SingletonScript<PlayerManager>.i.MainPlayer == player && firstPersonView) {
                 SetFOV(46f);
                 FollowTransform = Utilityx.FindTransform(player.transform, "shoulder view");

@@ -358,7 +358,7 @@ public class GameManager : SingletonScript<GameManager> {
 			}
 
 			/* Players taunt after 3-point shots and dunks */
-			if (shotType == ShotType.Jumpshot && points == 3) {
+			if (shotType == ShotType.Jump && points == 3) {
 				StartCoroutine(TauntAfterSecondsHelper(player, UnityEngine.Random.Range(0.8f, 1.3f)));
 			} else if (shotType == ShotType.Dunk) {
 				StartCoroutine(TauntAfterDunkHelper(player));

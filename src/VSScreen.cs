@@ -369,7 +369,7 @@ public class VSScreen : SingletonScript<VSScreen>
         {
             SingletonScript<PlayerManager>.i.MainPlayer.playerAnimator.SetIdle(300);
         }
-        else if (MultiplayerManager.i.winType == WinType.Lose)
+        else if (MultiplayerManager.i.winType == WinType.Loss)
         {
             MultiplayerManager.i.opponentPlayer.playerAnimator.SetIdle(300);
         }

@@ -84,6 +84,7 @@ namespace UnityEngine
 	{
 		public int emitted;
 		public void Emit() { emitted++; }
+		public void Emit(Vector3 position, Vector3 velocity, float size, float energy, Color color, float rotation, float angularVelocity) { emitted++; }
 	}
 
 	public class AudioClip : Object { public float length = 1; }

@@ -1,0 +1,6 @@
+public enum AnchorSide {
+	ScreenLeft,
+	ScreenRight,
+	ScreenTop,
+	ScreenBottom
+}

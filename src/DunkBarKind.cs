@@ -1,0 +1,4 @@
+public enum DunkBarKind {
+	Header,
+	Controller
+}

@@ -1,0 +1,12 @@
+public enum EndGameType {
+	Reset,
+	Quit,
+	GameClockExpired,
+	OutOfBalls,
+	NormalWin,
+	ConnectionLost,
+	OpponentQuit,
+	FinishedHotspots,
+	FinishedShootout,
+	FinishedAroundTheWorld
+}

@@ -1,0 +1,11 @@
+public enum MenuState {
+	Main,
+	Arcade,
+	Multiplayer,
+	Store,
+	Scores,
+	Settings,
+	MoreGames,
+	Hotspots,
+	TeamMatch
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The numbers index the scoreboard's tabs.
+/// </summary>
+public enum ScoreboardType {
+	Local,
+	Friends
+}

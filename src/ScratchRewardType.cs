@@ -1,0 +1,7 @@
+public enum ScratchRewardType {
+	Coins,
+	Dunk,
+	Team,
+	Shoes,
+	Ball
+}

@@ -1,0 +1,7 @@
+public enum UISound {
+	MainButton,
+	AltButton,
+	Switch,
+	Swipe,
+	SwipeAlt
+}
