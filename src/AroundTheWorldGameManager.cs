@@ -170,7 +170,7 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 			// Packet layout is type, count, then each spot index, all ints. The reader must follow
 			// the same order.
 			ByteStream bs = new ByteStream();
-			bs.Serialize((int)MultiplayerGameManager.PacketType.InitializeAroundTheWorld);
+			bs.Serialize((int)PacketType.START_TURN);
 			bs.Serialize(randomSpots.Count);
 			for(int i = 0; i < randomSpots.Count; i ++)
 			{
@@ -358,7 +358,7 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 			if(SingletonScript<MultiplayerGameManager>.i.multiplayerGame && CurrentActivePlayer() == SingletonScript<PlayerManager>.i.MainPlayer)
 			{
 				ByteStream bs = new ByteStream();
-				bs.Serialize((int)MultiplayerGameManager.PacketType.FinishAroundTheWorldTurn);
+				bs.Serialize((int)PacketType.END_TURN);
 				MultiplayerManager.SendPacket(bs.Bytes, true);
 			}
 			
@@ -391,7 +391,7 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 				
 				//Send that you've finished the game
 				ByteStream bs = new ByteStream();
-				bs.Serialize((int)MultiplayerGameManager.PacketType.FinishPlaySession);
+				bs.Serialize((int)PacketType.GAME_END);
 				bs.Serialize(3);
 				
 				MultiplayerManager.SendPacket(bs.Bytes, true);

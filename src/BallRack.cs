@@ -226,7 +226,7 @@ public class BallRack : MonoBehaviour
 			// The receiver must read the fields in this exact order: id, time, player number,
 			// position, rack index.
 			ByteStream byteStream = new ByteStream();
-			byteStream.Serialize((byte)PacketId.GrabBallFromRack);
+			byteStream.Serialize((int)PacketType.GRAB_BALL);
 			byteStream.Serialize(NetworkTime.Time());
 			byteStream.Serialize(p.PlayerNum);
 			byteStream.Serialize(p.transform.position);

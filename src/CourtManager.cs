@@ -243,11 +243,11 @@ public class CourtManager : SingletonScript<CourtManager>
 		if(SingletonScript<MultiplayerGameManager>.i.multiplayerGame)
 		{
 			// Only the client that owns the scoring player sends, so each basket is sent once. The
-			// field order (18, player number, points, shot type) must match the receiving side.
+			// field order (SCORE, player number, points, shot type) must match the receiving side.
 			if(SingletonScript<PlayerManager>.i.MainPlayer.PlayerNum == player.PlayerNum)
 			{
 				ByteStream packet = new ByteStream();
-				packet.Serialize(18);
+				packet.Serialize((int)PacketType.SCORE);
 				packet.Serialize(player.PlayerNum);
 				packet.Serialize(points);
 				packet.Serialize((int)shotType);

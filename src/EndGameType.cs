@@ -1,12 +1,16 @@
+/// <summary>
+/// Sent over the network as a number: around the world's last turn sends 3 for
+/// FinishedAroundTheWorld.
+/// </summary>
 public enum EndGameType {
-	Reset,
-	Quit,
-	GameClockExpired,
-	OutOfBalls,
 	NormalWin,
-	ConnectionLost,
-	OpponentQuit,
+	Quit,
+	OutOfBalls,
+	FinishedAroundTheWorld,
 	FinishedHotspots,
 	FinishedShootout,
-	FinishedAroundTheWorld
+	GameClockExpired,
+	ConnectionLost,
+	OpponentQuit,
+	Reset
 }

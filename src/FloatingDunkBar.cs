@@ -188,7 +188,7 @@ public class FloatingDunkBar : SingletonScript<FloatingDunkBar> {
 			if (SingletonScript<MultiplayerGameManager>.i.multiplayerGame && shootingPlayer.ManageNetworkPlayer()) {
 				// Send dunk bar result to other players
 				ByteStream bstream = new ByteStream();
-				bstream.Serialize((int)MultiplayerGameManager.NetworkCommand.DunkBarResult);
+				bstream.Serialize((int)PacketType.DUNK_RELEASE);
 				bstream.Serialize(NetworkTime.Time());
 				bstream.Serialize(shootingPlayer.PlayerNum);
 				bstream.Serialize(willScore ? 1 : 0);

@@ -322,7 +322,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 			
 			if (SingletonScript<MultiplayerGameManager>.i.multiplayerGame && CurrentActivePlayer() == SingletonScript<PlayerManager>.i.MainPlayer) {
 				ByteStream packet = new ByteStream();
-				packet.Serialize((int)MultiplayerManager.DataID.HotspotSwap);
+				packet.Serialize((int)PacketType.END_ROUND);
 				MultiplayerManager.SendPacket(packet.Bytes, true);
 			}
 			SwapPlayers();
@@ -345,7 +345,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 				if (roundNumber >= 7) {
 					SingletonScript<GameManager>.i.EndGame(EndGameType.FinishedHotspots, SingletonScript<PlayerManager>.i.MainPlayer);
 					ByteStream packet = new ByteStream();
-					packet.Serialize((int)MultiplayerManager.DataID.EndGame);
+					packet.Serialize((int)PacketType.GAME_END);
 					packet.Serialize((int)EndGameType.FinishedHotspots);
 					MultiplayerManager.SendPacket(packet.Bytes, true);
 				}

@@ -105,7 +105,7 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
             BallRacks.i.aroundTheWorldRacks[spotNum].SetOwner(PlayerManager.i.MainPlayer);
             if (MultiplayerGameManager.i.multiplayerGame) {
                 ByteStream logoSelectedPacket = new ByteStream();
-                logoSelectedPacket.Serialize ((int)PacketType.AroundTheWorldSpotSelected);
+                logoSelectedPacket.Serialize ((int)PacketType.SHOOTING_SPOT);
                 logoSelectedPacket.Serialize (spotNum);
                 MultiplayerManager.SendPacket (logoSelectedPacket.Bytes, true);
             }

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// The notice shown while a match connects; it goes when the match is left.
+/// </summary>
+public class ConnectingUI : SingletonScript<ConnectingUI> {
+	public CCText text;
+
+	void OnEnable () {
+		MultiplayerManager.leaveEvent += Hide;
+	}
+
+	void OnDisable () {
+		MultiplayerManager.leaveEvent -= Hide;
+	}
+
+	public void Show (string message) {
+		text.Text = message;
+		Utilityx.SetVisibility(transform, true);
+	}
+
+	void Hide () {
+		Utilityx.SetVisibility(transform, false);
+	}
+}

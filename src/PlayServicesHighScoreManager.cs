@@ -1,0 +1,55 @@
+using UnityEngine;
+using System;
+using System.Collections.Generic;
+using Prime31;
+
+/// <summary>
+/// Leaderboard scores loaded from Play Games, best first, per leaderboard id.
+/// </summary>
+public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScoreManager> {
+
+	public static event Action scoresUpdated;
+
+	private Dictionary<string, List<GPGScore>> scores = new Dictionary<string, List<GPGScore>>();
+	private Queue<string> pending = new Queue<string>();
+
+	void OnEnable () {
+		GPGManager.loadScoresSucceededEvent += loadScoresSucceededEvent;
+	}
+
+	void OnDisable () {
+		GPGManager.loadScoresSucceededEvent -= loadScoresSucceededEvent;
+	}
+
+	public void UpdateScores (string[] leaderboardIds) {
+		if (!PlayGameServices.isSignedIn()) {
+			return;
+		}
+		foreach (string id in leaderboardIds) {
+			pending.Enqueue(id);
+			PlayGameServices.loadScoresForLeaderboard(id);
+		}
+	}
+
+	/// <summary>
+	/// The first count scorers, or all of them for -1; empty until loaded.
+	/// </summary>
+	public List<GPGScore> AllScorers (string leaderboardId, int count) {
+		List<GPGScore> list;
+		if (!scores.TryGetValue(leaderboardId, out list)) {
+			return new List<GPGScore>();
+		}
+		return count < 0 || count >= list.Count ? list : list.GetRange(0, count);
+	}
+
+	void loadScoresSucceededEvent (List<GPGScore> loaded) {
+		// Loads answer in the order they were asked for.
+		if (pending.Count == 0) {
+			return;
+		}
+		scores[pending.Dequeue()] = loaded;
+		if (scoresUpdated != null) {
+			scoresUpdated();
+		}
+	}
+}

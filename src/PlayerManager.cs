@@ -1,0 +1,168 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The players of the game in slot order. Arcade: 0 the selected character, 1 its teammate, 2 the
+/// opponent and 3 the opponent's teammate. Multiplayer: 0 this copy's player, 1 the other copy's;
+/// the server's player is team 0 and number 0. Other modes: the selected character alone.
+/// </summary>
+public class PlayerManager : SingletonScript<PlayerManager> {
+	public AudioClip[] catchClips;
+	public AudioClip[] clapClips;
+	public AudioClip passClip;
+	public AudioClip loseBallClip;
+	public AudioClip grabBallFromRackClip;
+	public AudioClip cheerClip;
+
+	public List<Player> Players = new List<Player>();
+	public Player MainPlayer { get; set; }
+	public int OpponentID { get; private set; }
+
+	public bool bigHeads {
+		get { return PlayerPrefs.GetInt("BigHeads", 0) == 1; }
+	}
+
+	public void SetBigHeads (bool on) {
+		PlayerPrefs.SetInt("BigHeads", on ? 1 : 0);
+		foreach (Player p in Players) {
+			if (p != null) {
+				ScaleHead(p);
+			}
+		}
+	}
+
+	void ScaleHead (Player p) {
+		Transform head = p.animator.GetBoneTransform(HumanBodyBones.Head);
+		if (head != p.transform) {
+			head.localScale = Vector3.one * (bigHeads ? 1.6f : 1f);
+		}
+	}
+
+	public void NewGame () {
+		ClearPlayers();
+		GameManager gm = SingletonScript<GameManager>.i;
+		CharacterManager cm = SingletonScript<CharacterManager>.i;
+		CourtManager court = SingletonScript<CourtManager>.i;
+		int selected = cm.SelectedCharacterID;
+
+		if (gm.MultiplayerGame) {
+			bool server = SingletonScript<MultiplayerManager>.i.isServer;
+			Player local = AddPlayer(selected, server ? 0 : 1, false);
+			Player remote = AddPlayer(SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter, server ? 1 : 0, false);
+			local.PlayerNum = server ? 0 : 1;
+			remote.PlayerNum = server ? 1 : 0;
+			local.TargetBasket = remote.TargetBasket = court.RightBasket;
+			SingletonScript<MultiplayerManager>.i.serverPlayer = server ? local : remote;
+			SingletonScript<MultiplayerManager>.i.clientPlayer = server ? remote : local;
+			SingletonScript<MultiplayerManager>.i.opponentPlayer = remote;
+			MainPlayer = local;
+			return;
+		}
+
+		MainPlayer = AddPlayer(selected, 0, false);
+		if (gm.ArcadeGame) {
+			OpponentID = cm.TeamForID(SingletonScript<TeamMatchManager>.i.NextOpponent()).players[0];
+			if (gm.GameType == GameType.ArcadeOneOnOne) {
+				AddBot(Vector3.zero, 1, OpponentID);
+				return;
+			}
+			Player teammate = AddBot(Vector3.zero, 0, cm.OtherCharForID(selected)).Player;
+			Player opponent = AddBot(Vector3.zero, 1, OpponentID).Player;
+			Player opponentTeammate = AddBot(Vector3.zero, 1, cm.OtherCharForID(OpponentID)).Player;
+			MainPlayer.Teammate = teammate;
+			teammate.Teammate = MainPlayer;
+			opponent.Teammate = opponentTeammate;
+			opponentTeammate.Teammate = opponent;
+		}
+	}
+
+	/// <summary>
+	/// A new player of the character (a random one for -1) in the next slot, shooting at the basket
+	/// of its team.
+	/// </summary>
+	Player AddPlayer (int charID, int teamNum, bool computer) {
+		CharacterManager cm = SingletonScript<CharacterManager>.i;
+		if (charID < 0) {
+			Team team = cm.teams[Random.Range(0, cm.teams.Length)];
+			charID = team.players[Random.Range(0, team.players.Length)];
+		}
+		Player p = cm.InstantiatePlayer(charID);
+		p.TeamNum = teamNum;
+		p.PlayerNum = Players.Count;
+		p.computerControlled = computer;
+		p.TargetBasket = teamNum == 0 ? SingletonScript<CourtManager>.i.RightBasket : SingletonScript<CourtManager>.i.LeftBasket;
+		p.transform.position = Court.current != null ? p.GetDefaultCourtPos() : Vector3.zero;
+		ScaleHead(p);
+		Players.Add(p);
+		return p;
+	}
+
+	public Bot AddBot (Vector3 pos, int teamNum, int charID) {
+		Player p = AddPlayer(charID, teamNum, true);
+		p.transform.position = pos;
+		return p.gameObject.AddComponent<Bot>();
+	}
+
+	public void RemoveBot (Player p) {
+		Players.Remove(p);
+	}
+
+	public void ClearPlayers () {
+		foreach (Player p in Players) {
+			if (p != null) {
+				Destroy(p.gameObject);
+			}
+		}
+		Players.Clear();
+		MainPlayer = null;
+	}
+
+	public void HidePlayers () {
+		foreach (Player p in Players) {
+			if (p != null) {
+				Utilityx.SetVisibility(p.transform, false);
+			}
+		}
+	}
+
+	public void ShowPlayers () {
+		foreach (Player p in Players) {
+			if (p != null) {
+				Utilityx.SetVisibility(p.transform, true);
+			}
+		}
+	}
+
+	public List<Player> PlayersForTeamNum (int teamNum) {
+		return Players.FindAll(p => p != null && p.TeamNum == teamNum);
+	}
+
+	public Player PlayerForNum (int playerNum) {
+		return Players.Find(p => p != null && p.PlayerNum == playerNum);
+	}
+
+	/// <summary>
+	/// True while someone on the main player's team holds a ball.
+	/// </summary>
+	public bool TeamHasBall () {
+		foreach (Player p in PlayersForTeamNum(MainPlayer.TeamNum)) {
+			if (p.HoldingBall != null) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// Every player but except stops (or starts again) touching the ball.
+	/// </summary>
+	public void IgnoreBallCollisions (Ball ball, bool ignore, Player except = null) {
+		foreach (Player p in Players) {
+			if (p == null || p == except || p.characterController == null) {
+				continue;
+			}
+			Physics.IgnoreCollision(ball.MainCollider, p.characterController, ignore);
+			Physics.IgnoreCollision(ball.TriggerCollider, p.characterController, ignore);
+		}
+	}
+}
