@@ -47,6 +47,9 @@ public class ZenbeVia : MonoBehaviour {
 	/// Records nothing.
 	/// </summary>
 	public static void TrackScreen (string name) {
+		Dictionary<string, string> parameters = new Dictionary<string, string>();
+		parameters["Screen"] = name;
+		TrackEvent("Screen View", parameters);
 	}
 	
 	private void OnApplicationPause (bool p) {

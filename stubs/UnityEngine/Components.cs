@@ -119,7 +119,6 @@ namespace UnityEngine
 	{
 		public string text;
 		public bool active = true;
-		public bool done;
 		internal static TouchScreenKeyboard current;
 		TouchScreenKeyboard(string text) { this.text = text; }
 		public static TouchScreenKeyboard Open(string text) { return current = new TouchScreenKeyboard(text); }

@@ -53,6 +53,22 @@ public static class EngineHost
 			Engine.Message((MonoBehaviour)o, "OnApplicationPause", paused, true);
 	}
 
+	// The screen point where a button's collider is seen: objects on layer 30 by the main camera, the
+	// rest by the UI camera, as the game's buttons pick their raycast camera.
+	public static Vector2 ScreenPointOf(GameObject g) {
+		GameObject camObject = GameObject.FindWithTag(g.layer == 30 ? "MainCamera" : "UICamera") ?? GameObject.FindWithTag("MainCamera");
+		Collider c = g.GetComponent<Collider>();
+		Vector3 p = camObject.GetComponent<Camera>().WorldToScreenPoint(c != null ? c.bounds.center : g.transform.position);
+		return new Vector2(p.x, p.y);
+	}
+
+	// Types into the open on-screen keyboard and closes it.
+	public static void Type(string text) {
+		if (TouchScreenKeyboard.current == null) return;
+		TouchScreenKeyboard.current.text = text;
+		TouchScreenKeyboard.current.active = false;
+	}
+
 	public static IList<Exception> Exceptions { get { return Engine.exceptions; } }
 	public static IList<string> Log { get { return EngineOutput.Lines; } }
 	public static bool QuitRequested { get { return Application.quitRequested; } }
