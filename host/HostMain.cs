@@ -43,7 +43,7 @@ public static class HostMain
 	}
 
 	// Runs until the given game time, doing each script line at its time: "<seconds> touch <x> <y>",
-	// "<seconds> release", "<seconds> tap <object path>", "<seconds> key <name>", "<seconds> alert <button>",
+	// "<seconds> press <object path>" (touch it and hold), "<seconds> release", "<seconds> tap <object path>", "<seconds> key <name>", "<seconds> alert <button>",
 	// "<seconds> type <text>". With realtime set, frames keep to the clock so two copies share match time.
 	public static void Run(IEnumerable<string> script, float seconds, bool realtime) {
 		List<string[]> lines = new List<string[]>();
@@ -76,6 +76,11 @@ public static class HostMain
 				EngineHost.Touch(0, new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)));
 				break;
 			case "release": EngineHost.Release(0); break;
+			case "press":
+				GameObject pressed = GameObject.Find(arg);
+				if (pressed == null) { Debug.Log("Host: nothing to press at " + arg); break; }
+				EngineHost.Touch(0, EngineHost.ScreenPointOf(pressed));
+				break;
 			case "tap":
 				GameObject g = GameObject.Find(arg);
 				if (g == null) { Debug.Log("Host: nothing to tap at " + arg); break; }

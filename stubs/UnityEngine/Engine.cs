@@ -307,6 +307,13 @@ namespace UnityEngine
 				foreach (object e in list) copy.Add(CopyValue(e, map));
 				return copy;
 			}
+			// A serializable class is stored by value, so the clone gets its own copy.
+			Type t = v.GetType();
+			if (t.IsClass && t.IsSerializable && !(v is string)) {
+				object copy = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+				CopyFields(v, copy, map);
+				return copy;
+			}
 			return v;
 		}
 
