@@ -7,8 +7,8 @@ using UnityEngine;
 
 static class Build
 {
-	public const int UILayer = 5;
-	static int buttonSlot;
+	public const int UILayer = 5, ScratchLayer = 12;
+	public static int buttonSlot;
 
 	public static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0, float z = 0) {
 		GameObject g = new GameObject(name);

@@ -146,7 +146,7 @@ static class Globals
 		for (int n = 0; n < 3; n++) {
 			GameObject item = Build.Obj("Scratch " + (n + 1), reward.transform);
 			item.transform.position = new Vector3(-3 + 3 * n, 1, 10);
-			item.layer = Build.UILayer;
+			item.layer = Build.ScratchLayer;
 			item.AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.2f);
 			item.AddComponent<AudioSource>();
 			reward.scratchOffItems[n] = Build.Add<ScratchOffItem>(item);

@@ -37,6 +37,7 @@ public static class HostMain
 	// Registers the scenes and loads the first one.
 	public static void Start(string prefs, int seed) {
 		EngineHost.Reset(prefs, seed);
+		Build.buttonSlot = 0;
 		EngineHost.RegisterScene("Logo", Globals.Logo);
 		Hangar.Register();
 		EngineHost.LoadScene("Logo");

@@ -1,0 +1,55 @@
+using System.IO;
+using UnityEngine;
+
+// Starts the program as the host does, from a PlayerPrefs file with the given JSON, and drives it.
+static class Game
+{
+	public static void Start(string prefsJson = "{\"FinishedTutorial\":1}") {
+		string prefs = Path.GetTempFileName();
+		File.WriteAllText(prefs, prefsJson);
+		EngineOutput.Writer = null;
+		HostMain.Start(prefs, 1);
+	}
+
+	public static void Until(float seconds) {
+		HostMain.Run(new string[0], seconds, false);
+	}
+
+	public static void Tap(string path) {
+		GameObject g = GameObject.Find(path);
+		Xunit.Assert.True(g != null, "nothing at " + path);
+		EngineHost.Touch(0, EngineHost.ScreenPointOf(g));
+		EngineHost.Frames(2);
+		EngineHost.Release(0);
+		EngineHost.Seconds(0.5f);
+	}
+
+	public static void Hold(string path, float seconds) {
+		EngineHost.Touch(0, EngineHost.ScreenPointOf(GameObject.Find(path)));
+		EngineHost.Seconds(seconds);
+		EngineHost.Release(0);
+		EngineHost.Frames(2);
+	}
+
+	public static bool Shown(string path) {
+		GameObject g = GameObject.Find(path);
+		return g != null && g.GetComponent<UIScreen>().Visible;
+	}
+
+	// Runs frames until the screen at path shows, for at most a minute of game time.
+	public static void WaitFor(string path) {
+		for (int n = 0; n < 3600 && !Shown(path); n++) EngineHost.Frames(1);
+		Xunit.Assert.True(Shown(path), path + " never showed");
+		EngineHost.Seconds(1);
+	}
+
+	// From the title's main menu into a game of the given menu buttons.
+	public static void Play(params string[] buttons) {
+		WaitFor("3D Menus/Main");
+		foreach (string b in buttons) Tap(b);
+		EngineHost.Seconds(6);
+	}
+
+	public const string Shoot = "Controller Camera/Controller/Right Button";
+	public const string Pass = "Controller Camera/Controller/Left Button";
+}
