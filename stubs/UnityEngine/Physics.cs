@@ -1,6 +1,6 @@
 // Stand-in for the engine's (UnityEngine) physics, plain: bodies move by their velocity under gravity, box, sphere
-// and capsule colliders overlap for triggers and collisions (a body bounces off what it hits), and rays test
-// enabled colliders.
+// and capsule colliders overlap for triggers and collisions (a body bounces off what it hits; a character's
+// capsule only meets triggers), and rays test enabled colliders.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -233,6 +233,8 @@ namespace UnityEngine
 					if (ignored.Contains(key)) continue;
 					bool trigger = a.isTrigger || b.isTrigger;
 					if (!trigger && !Dynamic(a) && !Dynamic(b)) continue;
+					// A character's capsule touches triggers only; bodies pass through it.
+					if (!trigger && (a is CharacterController || b is CharacterController)) continue;
 					Vector3 n; float depth;
 					if (!a.Active || !b.Active || !Overlap(a, b, out n, out depth)) continue;
 					now.Add(key); pairs[key] = new[] { a, b };
