@@ -181,7 +181,7 @@ static class Globals
 		Camera cam = Build.Camera("Controller Camera", "Untagged", Vector3.zero, Quaternion.identity, true);
 		cam.depth = 1;
 		Controller controller = Build.Add<Controller>("Controller", cam.transform, 0, 0, 10);
-		Joystick joystick = Build.Add<Joystick>("Joystick", controller.transform);
+		Joystick joystick = Build.Add<Joystick>("Joystick", controller.transform, -5, -2.5f, 0);
 		joystick.stick.gameObject.AddComponent<BoxCollider>();
 		controller.joystick = joystick;
 		controller.leftButton = ControlButton(controller, "Left Button", -6, "OnPlayerPass", null);

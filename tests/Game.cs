@@ -33,7 +33,9 @@ static class Game
 
 	public static bool Shown(string path) {
 		GameObject g = GameObject.Find(path);
-		return g != null && g.GetComponent<UIScreen>().Visible;
+		if (g == null) return false;
+		UIScreen screen = g.GetComponent<UIScreen>();
+		return screen != null ? screen.Visible : g.GetComponent<UIButton>().Visible;
 	}
 
 	// Runs frames until the screen at path shows, for at most a minute of game time.
@@ -48,6 +50,16 @@ static class Game
 		WaitFor("3D Menus/Main");
 		foreach (string b in buttons) Tap(b);
 		EngineHost.Seconds(6);
+	}
+
+	// Drags the on-screen joystick from its centre toward dir (screen axes) for the given time.
+	public static void Move(Vector2 dir, float seconds) {
+		Transform stick = GameObject.Find("Controller Camera/Controller/Joystick").transform;
+		Vector3 centre = GameObject.Find("Controller Camera").GetComponent<Camera>().WorldToScreenPoint(stick.position);
+		EngineHost.Touch(0, new Vector2(centre.x, centre.y) + dir * 60f);
+		EngineHost.Seconds(seconds);
+		EngineHost.Release(0);
+		EngineHost.Seconds(0.3f);
 	}
 
 	public const string Shoot = "Controller Camera/Controller/Right Button";

@@ -51,4 +51,64 @@ public class GameFlowTests
 		Game.WaitFor("3D Menus/Main");
 		Assert.Empty(EngineHost.Exceptions);
 	}
+
+	// Hotspots: a made shot from a hotspot hits it and scores; the clock ends the game and the score
+	// goes into the local high scores.
+	[Fact]
+	public void HotspotsShotsHitHotspotsAndTheClockEndsTheGameIntoTheHighScores() {
+		Game.Start("{\"FinishedTutorial\":1,\"FinishedHotspotsTutorial\":1}");
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		Player player = PlayerManager.i.MainPlayer;
+		Assert.Equal(GameType.Hotspots, GameManager.i.GameType);
+		Assert.True(CourtManager.i.GameOn);
+		Hotspot spot = Object.FindObjectOfType<Hotspot>();
+		Assert.NotNull(player.HoldingBall);
+
+		player.transform.position = new Vector3(spot.transform.position.x, 0, spot.transform.position.z);
+		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		EngineHost.Seconds(2);
+		Assert.Equal(2, CourtManager.i.LeftScore);
+		Assert.True(spot == null);
+
+		EngineHost.Seconds(40);
+		Assert.False(CourtManager.i.GameOn);
+		Assert.Equal(2, LocalHighScoreManager.i.GetScore("HOTSPOTS_SCORE"));
+		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		EngineHost.Seconds(3);
+		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
+		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, 2]"));
+	}
+
+	// Team match: four players, a jump ball, the main player runs into the front court and scores;
+	// when the clock runs out the win is logged and the next opponent follows.
+	[Fact]
+	public void TeamMatchRunsToItsEndAndLogsTheResult() {
+		Game.Start();
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
+		int firstOpponent = TeamMatchManager.i.NextOpponent();
+		Assert.Equal(GameType.Arcade, GameManager.i.GameType);
+		Assert.Equal(4, PlayerManager.i.Players.Count);
+		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+		for (int n = 0; n < 600 && PlayerManager.i.TeamHasBall() == false; n++) EngineHost.Frames(1);
+		Player player = PlayerManager.i.MainPlayer;
+		if (player.HoldingBall == null) player = player.Teammate;
+		Controller.i.MainPlayer = player;
+
+		Game.Move(new Vector2(1, 0), 2.5f);
+		Assert.True(player.transform.position.x > 2f);
+		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		EngineHost.Seconds(2);
+		Assert.True(CourtManager.i.LeftScore >= 2);
+
+		CourtManager.i.GameClock = 1;
+		EngineHost.Seconds(6);
+		Assert.False(CourtManager.i.GameOn);
+		Assert.Equal(1, TeamMatchManager.i.GetWins());
+		Assert.NotEqual(firstOpponent, TeamMatchManager.i.NextOpponent());
+		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		EngineHost.Seconds(3);
+		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade"));
+	}
 }
