@@ -43,9 +43,6 @@ static class Globals
 		hotspots.powerupHotspot = Prefabs.Hotspot();
 		hotspots.coinPrefab = Prefabs.Coin();
 		hotspots.obstaclePrefabs = new[] { Prefabs.Cone() };
-		Manager<ShootoutGameManager>(root).hotspotPrefabs = new[] { Prefabs.Hotspot() };
-		Manager<AroundTheWorldGameManager>(root).hotspotPrefabs = new[] { Prefabs.Hotspot() };
-		Manager<HORSEGameManager>(root);
 		Manager<MultiplayerGameManager>(root);
 		Manager<MultiplayerManager>(root);
 		Manager<NetworkTime>(root);
@@ -164,6 +161,9 @@ static class Globals
 		Build.Screen<PostGameScreen>("Post Game", ui);
 		Build.Screen<FloatingPlayerName>("Player Name", ui);
 		Build.Screen<MissionsScreen>("Missions", ui);
+		UIScreen vs = Build.Screen<UIScreen>("VS UI", ui);
+		Text(vs.transform, "Left/Name");
+		Text(vs.transform, "Right/Name");
 		Build.Screen<Swiper>("Swiper", ui);
 		Build.Screen<Fader>("Fader", ui);
 		return cam.gameObject;

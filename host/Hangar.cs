@@ -123,6 +123,11 @@ static class Hangar
 		game.practicePrefabs = new[] { EngineHost.Prefab(() => Build.Obj("Practice Prop")) };
 		game.vsScreenPrefab = Prefabs.VSScreen();
 
+		// The shootout and around-the-world managers read the court's spots when they start.
+		Build.Add<ShootoutGameManager>("ShootoutGameManager").hotspotPrefabs = new[] { Prefabs.Hotspot() };
+		Build.Add<AroundTheWorldGameManager>("AroundTheWorldGameManager").hotspotPrefabs = new[] { Prefabs.Hotspot() };
+		Build.Add<HORSEGameManager>("HORSEGameManager");
+
 		BallRacks racks = Build.Add<BallRacks>("Ball Racks");
 		Vector3 start = new Vector3(7.5f, 0, -5);
 		racks.titleRack = Prefabs.Rack("Title Rack", racks.transform, new Vector3(-3, 0, 3), 3);

@@ -16,6 +16,9 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 
 	public List<Player> Players = new List<Player>();
 	public Player MainPlayer { get; set; }
+	/// <summary>
+	/// The character the other side plays: the team-match opponent's first player, or the other copy's choice.
+	/// </summary>
 	public int OpponentID { get; private set; }
 
 	public bool bigHeads {
@@ -47,6 +50,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 
 		if (gm.MultiplayerGame) {
 			bool server = SingletonScript<MultiplayerManager>.i.isServer;
+			OpponentID = SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter;
 			Player local = AddPlayer(selected, server ? 0 : 1, false);
 			Player remote = AddPlayer(SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter, server ? 1 : 0, false);
 			local.PlayerNum = server ? 0 : 1;

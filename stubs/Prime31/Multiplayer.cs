@@ -92,7 +92,11 @@ namespace Prime31
 			catch (ObjectDisposedException) { }
 		}
 
-		static void Send(byte kind, byte[] data) { lock (stream) Relay.Write(stream, kind, data); }
+		// A closed relay means the room is gone.
+		static void Send(byte kind, byte[] data) {
+			try { lock (stream) Relay.Write(stream, kind, data); }
+			catch (IOException) { room = null; }
+		}
 	}
 
 	// The relay: pairs copies as they join and forwards what each sends to the other.

@@ -105,7 +105,8 @@ namespace UnityEngine
 		public bool SetDestination(Vector3 target) { destination = new Vector3(target.x, transform.position.y, target.z); return true; }
 		public void Stop() { stopped = true; velocity = Vector3.zero; }
 		public void Resume() { stopped = false; }
-		public bool Warp(Vector3 p) { transform.position = p; nextPosition = p; destination = null; velocity = Vector3.zero; return true; }
+		// A warped agent is placed on the mesh anew, moving again.
+		public bool Warp(Vector3 p) { transform.position = p; nextPosition = p; destination = null; velocity = Vector3.zero; stopped = false; return true; }
 
 		internal void Tick(float dt) {
 			if (!destination.HasValue || stopped || dt <= 0) { velocity = Vector3.zero; return; }
