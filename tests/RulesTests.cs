@@ -1,0 +1,150 @@
+using UnityEngine;
+using Xunit;
+
+// The rules the jobs rest on, checked in the title scene the host builds.
+public class RulesTests
+{
+	static void Title() {
+		Game.Start();
+		Game.WaitFor("3D Menus/Main");
+	}
+
+	[Fact]
+	public void ShotWorthAndPlacementFollowWhereThePlayerStands() {
+		Title();
+		Assert.Equal(2, Court.CalculateShotWorth(new Vector3(10, 0, 0), 0));
+		Assert.Equal(3, Court.CalculateShotWorth(new Vector3(-2, 0, 0), 0));
+		Assert.Equal(2, Court.CalculateShotWorth(new Vector3(-10, 0, 0), 1));
+		Player p = PlayerManager.i.AddBot(new Vector3(-5, 0, 0), 0, -1).Player;
+		Assert.Equal(ShotPlacement.Backcourt, Court.GetPlacement(p));
+		p.transform.position = new Vector3(5, 0, 0);
+		Assert.Equal(ShotPlacement.Frontcourt, Court.GetPlacement(p));
+		Assert.Equal(new Vector3(15, 0, -25), Court.ConstrainToCourt(new Vector3(40, 0, -90)));
+	}
+
+	[Fact]
+	public void PlayerManagerFindsPlayersByTeamAndNumber() {
+		Title();
+		Bot mate = PlayerManager.i.AddBot(Vector3.zero, 0, 2001);
+		Bot rival = PlayerManager.i.AddBot(Vector3.zero, 1, 2002);
+		EngineHost.Frames(1);
+		Assert.Equal(new[] { rival.Player }, PlayerManager.i.PlayersForTeamNum(1).ToArray());
+		Assert.Equal(rival.Player, PlayerManager.i.PlayerForNum(rival.Player.PlayerNum));
+		Assert.Null(PlayerManager.i.PlayerForNum(99));
+		Assert.Equal(rival.Player, mate.Player.ClosestOpponent());
+		Assert.Equal(-1f, rival.Player.CourtSide);
+		Assert.False(PlayerManager.i.TeamHasBall());
+		BallManager.i.CreateBall(Vector3.up).Follow(mate.Player);
+		Assert.True(PlayerManager.i.TeamHasBall());
+	}
+
+	// A release near the perfect time scores, wider for a better shooter; never from the backcourt.
+	[Fact]
+	public void ReleaseTimingDecidesTheShot() {
+		Title();
+		Player p = PlayerManager.i.AddBot(new Vector3(8, 0, 0), 0, -1).Player;
+		float perfect = AnimationManager.i.perfectShotTime;
+		p.shooting2PtAbility = 0f;
+		Assert.True(p.CalculateWillScore(perfect, ShotPlacement.Frontcourt));
+		Assert.False(p.CalculateWillScore(perfect + 0.1f, ShotPlacement.Frontcourt));
+		Assert.Equal("Slightly Late", p.CalculateWillScoreStr(perfect + 0.1f, ShotPlacement.Frontcourt));
+		Assert.Equal("Early Release", p.CalculateWillScoreStr(perfect - 0.5f, ShotPlacement.Frontcourt));
+		p.shooting2PtAbility = 1f;
+		Assert.True(p.CalculateWillScore(perfect + 0.1f, ShotPlacement.Frontcourt));
+		Assert.Equal("IMPOSSIBLE", p.CalculateWillScoreStr(perfect, ShotPlacement.Backcourt));
+		Assert.True(Player.ShotDifficulty(new Vector3(12, 0, 0), CourtManager.i.RightBasket) > Player.ShotDifficulty(new Vector3(-5, 0, 0), CourtManager.i.RightBasket));
+	}
+
+	// Dunk power fills from scores and tells the modes once when full; a dunk needs it full and the
+	// basket near, a pass needs a teammate, a steal an opponent with the ball within reach.
+	[Fact]
+	public void DunkPowerPassStealAndBlockRules() {
+		Game.Start();
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Player a = PlayerManager.i.AddBot(new Vector3(9, 0, 0), 0, 2000).Player;
+		Player b = PlayerManager.i.AddBot(new Vector3(4, 0, 0), 0, 2001).Player;
+		Player rival = PlayerManager.i.AddBot(new Vector3(9, 0, 2), 1, 2002).Player;
+		EngineHost.Frames(1);
+		a.TargetBasket = CourtManager.i.RightBasket;
+		int full = 0;
+		System.Action<Player> onFull = p => full++;
+		Player.dunkPowerFullEvent += onFull;
+		try {
+			a.IncreaseDunkPower(0.6f);
+			a.IncreaseDunkPower(0.6f);
+			a.IncreaseDunkPower(0.6f);
+		} finally { Player.dunkPowerFullEvent -= onFull; }
+		Assert.Equal(1f, a.DunkPower);
+		Assert.Equal(1, full);
+
+		Ball ball = BallManager.i.CreateBall(Vector3.up);
+		ball.Follow(a);
+		Assert.True(a.CanDunk(false));
+		a.DunkPower = 0.5f;
+		Assert.False(a.CanDunk(false));
+		Assert.True(a.CanDunk(true));
+		Assert.False(a.CanPass());
+		a.Teammate = b;
+		Assert.True(a.CanPass());
+
+		Assert.True(rival.CanSteal());
+		rival.Steal(true);
+		EngineHost.Frames(2);
+		Assert.Null(a.HoldingBall);
+		Assert.Equal(1, rival.Steals);
+		Assert.False(rival.CanSteal());
+		Assert.False(rival.CanBlock());
+		EngineHost.Seconds(1);
+		Assert.True(rival.CanBlock());
+	}
+
+	[Fact]
+	public void HighScoresRankBestFirstAndTakeTheEnteredName() {
+		Title();
+		LocalHighScoreManager scores = LocalHighScoreManager.i;
+		scores.ReportScore("A", 20, "", "HOTSPOTS_SCORE");
+		scores.ReportScore("B", 50, "", "HOTSPOTS_SCORE");
+		scores.ReportScore("C", 30, "", "HOTSPOTS_SCORE");
+		Assert.Equal(new[] { 50, 30, 20 }, scores.LocalScoresDict["HOTSPOTS_SCORE"].ConvertAll(s => s.score).ToArray());
+		Assert.True(scores.ScoreIsHighScore(50, "HOTSPOTS_SCORE"));
+		Assert.False(scores.ScoreIsHighScore(49, "HOTSPOTS_SCORE"));
+		scores.UpdateScoreName("ZED", 30, "HOTSPOTS_SCORE");
+		Assert.Equal("ZED", scores.LocalScoresDict["HOTSPOTS_SCORE"][1].name);
+		Assert.Contains("ZED", PlayerPrefs.GetString("LocalScores"));
+	}
+
+	// Five opponents a season, none the player's own team, harder as it goes; the record is kept.
+	[Fact]
+	public void TeamMatchSeasonRecordAndNextOpponent() {
+		Title();
+		TeamMatchManager tm = TeamMatchManager.i;
+		int own = CharacterManager.i.TeamForCharID(CharacterManager.i.SelectedCharacterID).id;
+		Assert.Equal(5, tm.GetOpponents().Count);
+		Assert.DoesNotContain(own, tm.GetOpponents());
+		int first = tm.NextOpponent();
+		tm.LogMatch(true);
+		tm.LogMatch(false);
+		Assert.Equal(1, tm.GetWins());
+		Assert.Equal(1, tm.GetLosses());
+		Assert.Equal(tm.GetOpponents()[2], tm.NextOpponent());
+		Assert.NotEqual(first, tm.NextOpponent());
+		Assert.Equal(GameDifficulty.Medium, tm.DifficultyForMatch(tm.GetMatchesPlayed()));
+		Assert.True(tm.IsRecord());
+		tm.LogMatch(true); tm.LogMatch(true); tm.LogMatch(true);
+		Assert.Equal(-1, tm.NextOpponent());
+		tm.Reset();
+		Assert.Equal(0, tm.GetMatchesPlayed());
+	}
+
+	// A dialog's button reaches the method the caller bound to it, with the dialog.
+	[Fact]
+	public void DialogButtonReachesItsEvent() {
+		Title();
+		Dialog d = DialogManager.i.ShowTwoButtonDialog("Get Ball", "Unlock?", "Unlock Ball", "No Thanks");
+		GameObject store = StoreManager.i.gameObject;
+		d.SetEvent("Cancel Button", store, "CloseDialogEvent");
+		EngineHost.Seconds(0.5f);
+		Game.Tap("Managers/DialogManager/Two Button Dialog(Clone)/Cancel Button");
+		Assert.True(d == null);
+	}
+}
