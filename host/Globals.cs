@@ -34,8 +34,6 @@ static class Globals
 		Manager<TutorialManager>(root);
 		AdManager ads = Manager<AdManager>(root);
 		ads.gameObject.AddComponent<SupersonicEvents>();
-		PackManager packs = Manager<PackManager>(root);
-		packs.packs = new[] { new Pack { productIdentifier = "coins_small", purchaseMessage = "CoinPackPurchased" } };
 		Manager<CourtManager>(root);
 		Manager<PlayerManager>(root);
 		HotspotsGameManager hotspots = Manager<HotspotsGameManager>(root);

@@ -184,7 +184,14 @@ static class Hangar
 		stats.subheaderArrows = new[] { Build.Button(stats.transform, "Previous Button", stats.gameObject, "PreviousTypePressed"), Build.Button(stats.transform, "Next Button", stats.gameObject, "NextTypePressed") };
 		Build.Button(stats.transform, "Done Button", stats.gameObject, "DonePressed");
 
-		Build.Add<StoreManager>("Store Manager");
+		StoreManager store = Build.Add<StoreManager>("Store Manager");
+		// The store's coin packs: a purchase calls back the store, or CurrencyManager for the doubler.
+		PackManager packs = Build.Add<PackManager>("PackManager");
+		packs.packs = new[] {
+			new Pack { productIdentifier = "5K_COINS_PACK", purchaseCallbackObject = store.gameObject, purchaseMessage = "Give5kCoins" },
+			new Pack { productIdentifier = "20K_COINS_PACK", purchaseCallbackObject = store.gameObject, purchaseMessage = "Give20kCoins" },
+			new Pack { productIdentifier = "100K_COINS_PACK", purchaseCallbackObject = store.gameObject, purchaseMessage = "Give100kCoins" },
+			new Pack { productIdentifier = "COIN_DOUBLER", purchaseCallbackObject = GameObject.Find("Managers/CurrencyManager"), purchaseMessage = "SetDoubleCoins" } };
 		AttributeScreen attributes = Build.Screen<AttributeScreen>("Attributes");
 		attributes.attributeTransforms = Prefabs.Parts(attributes.transform, "Attribute", 5);
 		foreach (Transform a in attributes.attributeTransforms) for (int s = 1; s <= 5; s++) Build.Visual(Build.Obj("Star " + s, a));

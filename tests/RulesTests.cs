@@ -147,4 +147,44 @@ public class RulesTests
 		Game.Tap("Managers/DialogManager/Two Button Dialog(Clone)/Cancel Button");
 		Assert.True(d == null);
 	}
+
+	// Billing answers unpaid, so a coin pack grants nothing; a payment the store takes (recorded by
+	// this test) grants the pack's coins.
+	[Fact]
+	public void CoinPackIsGrantedOnlyWhenPaid() {
+		Title();
+		int coins = CurrencyManager.i.Amount;
+		StoreManager.i.SendMessage("Purchase5k", (UIButton)null);
+		EngineHost.Frames(2);
+		Assert.Equal(coins, CurrencyManager.i.Amount);
+		Assert.False(PackManager.HasBoughtSomething());
+
+		GoogleIAB.RecordPaymentForTest("5k_coins_pack");
+		StoreManager.i.SendMessage("Purchase5k", (UIButton)null);
+		EngineHost.Frames(2);
+		Assert.Equal(coins + 5000, CurrencyManager.i.Amount);
+		Assert.True(PackManager.HasBoughtSomething());
+	}
+
+	// No ad is ready, so none shows; an ad made ready by this test plays and its reward is given.
+	[Fact]
+	public void AdsShowOnlyWhenReadyAndAVideoGivesItsReward() {
+		Title();
+		bool rewarded = false;
+		AdManager.i.ShowRewardedVideo(() => rewarded = true);
+		AdManager.i.ShowInterstitial("Test");
+		EngineHost.Frames(2);
+		Assert.False(rewarded);
+		Assert.Contains("Flurry: Show Ad Failed [Description, No ads to show]", EngineHost.Log);
+
+		Supersonic.MakeReadyForTest(true, true);
+		AdManager.i.ShowRewardedVideo(() => rewarded = true);
+		EngineHost.Frames(2);
+		Assert.True(rewarded);
+		Assert.Contains("vid ended", EngineHost.Log);
+		AdManager.i.ShowInterstitial("Test");
+		EngineHost.Frames(2);
+		Assert.Equal(1f, AudioListener.volume);
+		Assert.False(Supersonic.Agent.isInterstitialReady());
+	}
 }
