@@ -212,6 +212,7 @@ static class Hangar
 		board.shoesScreen = shoes;
 		BallsScreen balls = Build.Screen<BallsScreen>("Balls", board.transform);
 		balls.defaultScreen = Build.Button(balls.transform, "Default Button", balls.gameObject, "DefaultPressed");
+		for (int n = 1; n <= 9; n++) Build.Add<FloatingBall>(Build.Button(balls.ballsGroupTransform, "Slot " + n, balls.gameObject, "ItemPressed").gameObject);
 		board.ballsScreen = balls;
 		DunkScreen dunks = Build.Screen<DunkScreen>("Dunks", board.transform);
 		dunks.slotButtons = new UIButton[0];

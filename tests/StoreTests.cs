@@ -1,0 +1,67 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+	const string Slots = "Playerboard/Balls/ballsGroupTransform/Slot ";
+	const string Unlock = "Playerboard/Unlock/Unlock Button";
+	const string Confirm = "Managers/DialogManager/Two Button Dialog(Clone)/Button 1";
+
+	// In the store a ball is bought for coins after the dialog is confirmed; a dearer one is refused
+	// for too few coins; the unlock is still there when the game starts again from its saved prefs.
+	[Fact]
+	public void BuyingABallSpendsCoinsRefusesTooFewAndTheUnlockPersists() {
+		string prefs = Path.GetTempFileName();
+		File.WriteAllText(prefs, "{\"FinishedTutorial\":1}");
+		EngineOutput.Writer = null;
+		HostMain.Start(prefs, 1);
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Roster Button");
+		EngineHost.Seconds(2);
+		Playerboard.i.ShowRosterUI(RosterState.Balls);
+		EngineHost.Seconds(2);
+		Assert.Equal(500, CurrencyManager.i.Amount);
+
+		Game.Tap(Slots + "2");
+		Game.Tap(Unlock);
+		Assert.Equal("Get Ball", Object.FindObjectOfType<Dialog>().titleText.Text);
+		Game.Tap(Confirm);
+		EngineHost.Seconds(2);
+		Assert.Equal(100, CurrencyManager.i.Amount);
+		Assert.True(CharacterManager.i.BallUnlocked(1001));
+
+		Game.Tap(Slots + "3");
+		Game.Tap(Unlock);
+		Assert.Equal("Not Enough Coins", Object.FindObjectOfType<Dialog>().titleText.Text);
+		Assert.False(CharacterManager.i.BallUnlocked(1002));
+		Assert.Equal(100, CurrencyManager.i.Amount);
+
+		EngineHost.SavePrefs();
+		HostMain.Start(prefs, 1);
+		EngineHost.Frames(2);
+		Assert.True(CharacterManager.i.BallUnlocked(1001));
+		Assert.False(CharacterManager.i.BallUnlocked(1002));
+	}
+
+	// Scratching a card on the reward screen chooses it; continuing gives its prize.
+	[Fact]
+	public void AScratchedRewardIsGiven() {
+		Game.Start();
+		Game.WaitFor("3D Menus/Main");
+		int coins = CurrencyManager.i.Amount;
+		RewardScreen.i.Show();
+		EngineHost.Seconds(2);
+		Game.Hold("GlobalManagers/UI Camera/Reward Screen/Scratch 2", 1f);
+		EngineHost.Seconds(1);
+		Game.Tap("GlobalManagers/UI Camera/Reward Screen/Continue Button");
+		EngineHost.Seconds(6);
+		bool itemUnlocked = CharacterManager.i.teams.Any(t => t.cost > 0 && CharacterManager.i.TeamUnlocked(t.id))
+			|| CharacterManager.i.balls.Any(b => b.cost > 0 && CharacterManager.i.BallUnlocked(b.id))
+			|| CharacterManager.i.shoes.Any(s => s.cost > 0 && CharacterManager.i.ShoesUnlocked(s.id))
+			|| CharacterManager.i.dunks.Any(d => d.cost > 0 && CharacterManager.i.DunkUnlocked(d.id));
+		Assert.True(CurrencyManager.i.Amount > coins || itemUnlocked);
+		Assert.False(RewardScreen.i.Visible);
+	}
+}
