@@ -1,0 +1,72 @@
+using UnityEngine;
+using Xunit;
+
+public class MenuTests
+{
+	// Settings: music, miss hints and the floating joystick flip and are saved.
+	[Fact]
+	public void SettingsTogglesPersist() {
+		Game.Start();
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Settings Button");
+		Game.WaitFor("Menus/Settings");
+		Assert.True(MusicManager.i.MusicOn);
+		Game.Tap("Menus/Settings/Music Button");
+		Game.Tap("Menus/Settings/MissHints Button");
+		Game.Tap("Menus/Settings/FloatJoystick Button");
+		Game.Tap("Menus/Settings/Done Button");
+		Assert.False(MusicManager.i.MusicOn);
+		Assert.Equal(0, PlayerPrefs.GetInt("MusicOn", 1));
+		Assert.Equal(0, PlayerPrefs.GetInt("ShowMissHints", 1));
+		Assert.Equal(1, PlayerPrefs.GetInt("FloatJoystick", 0));
+		Assert.NotNull(GameObject.Find("Controller Camera"));
+		Game.WaitFor("3D Menus/Main");
+	}
+
+	// More Games opens its store link, and the screen view is tracked.
+	[Fact]
+	public void MoreGamesOpensItsLinkAndIsTracked() {
+		Game.Start();
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/MoreInfo Button");
+		Game.WaitFor("Menus/More Games");
+		Game.Tap("Menus/More Games/Game Link");
+		Assert.Contains(EngineHost.Log, l => l.StartsWith("OpenURL: https://play.google.com/store/apps/details?id="));
+		Assert.Contains("Flurry: Screen View [Screen, More Games]", EngineHost.Log);
+	}
+
+	// Filling the level bar past full raises the level, saves it and opens the reward screen.
+	[Fact]
+	public void LevelBarPastFullLevelsUp() {
+		Game.Start();
+		Game.WaitFor("3D Menus/Main");
+		Assert.Equal(1, LevelingScreen.i.CurrentLevel);
+		LevelingScreen.i.Show(0.5f);
+		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		Assert.Equal(1, LevelingScreen.i.CurrentLevel);
+		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		LevelingScreen.i.Show(0.6f);
+		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		Assert.Equal(2, LevelingScreen.i.CurrentLevel);
+		Assert.Equal(2, PlayerPrefs.GetInt("CurrentLevel"));
+		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		EngineHost.Seconds(2);
+		Assert.True(RewardScreen.i.Visible);
+	}
+
+	// Pause slows time almost to a stop; resume brings it back and the game goes on.
+	[Fact]
+	public void PauseAndResume() {
+		Game.Start();
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Assert.True(GameManager.i.Paused);
+		Assert.True(Time.timeScale < 0.01f);
+		Assert.True(Game.Shown("GlobalManagers/UI Camera/Pause Screen/Resume Button"));
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Resume Button");
+		EngineHost.Seconds(1);
+		Assert.False(GameManager.i.Paused);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(CourtManager.i.GameOn);
+	}
+}
