@@ -187,4 +187,32 @@ public class RulesTests
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.False(Supersonic.Agent.isInterstitialReady());
 	}
+
+	// The AI: scanning finds the opponent and positions around the player, and the blocking action
+	// picks the position its scorers rate best: in the ball holder's line to his basket.
+	[Fact]
+	public void BlockingActionPicksAPositionBetweenTheHolderAndHisBasket() {
+		Game.Start();
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Player holder = PlayerManager.i.AddBot(new Vector3(-2, 0, 0), 1, 2002).Player;
+		Player guard = PlayerManager.i.MainPlayer;
+		guard.transform.position = new Vector3(-4, 0, 3);
+		EngineHost.Frames(1);
+		if (guard.HoldingBall != null) guard.HoldingBall.Free();
+		BallManager.i.CreateBall(Vector3.up).Follow(holder);
+		PlayerAIContext context = new PlayerAIContext(guard);
+		new ScanForEntities().Execute(context);
+		new ScanForPositions().Execute(context);
+		Assert.Equal(1, context.opponents.Count);
+		Assert.NotEmpty(context.sampledPositions);
+
+		MoveToBlockOpponent block = new MoveToBlockOpponent();
+		block.scorers.Add(new OpponentSightToBasket { score = 1, factor = 10 });
+		block.scorers.Add(new PositionProximityToSelf { score = 10, factor = 0.01f });
+		block.Execute(context);
+		Vector3 target = guard.PlayerAgent.TargetPos;
+		Assert.True(guard.PlayerAgent.HasTarget);
+		Assert.True(target.x < holder.transform.position.x);
+		Assert.True(Mathf.Abs(target.z) < 2f);
+	}
 }
