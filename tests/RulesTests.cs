@@ -215,4 +215,49 @@ public class RulesTests
 		Assert.True(target.x < holder.transform.position.x);
 		Assert.True(Mathf.Abs(target.z) < 2f);
 	}
+
+	// A bot runs faster the harder the game.
+	[Fact]
+	public void BotsRunFasterOnHarderGames() {
+		Game.Start();
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Bot bot = PlayerManager.i.AddBot(new Vector3(-5, 0, 0), 1, 2002);
+		EngineHost.Frames(1);
+		GameManager.i.difficulty = GameDifficulty.Easy;
+		bot.StartThinking();
+		float easy = bot.Player.BaseSpeed;
+		GameManager.i.difficulty = GameDifficulty.Hard;
+		bot.StartThinking();
+		Assert.True(bot.Player.BaseSpeed > easy);
+	}
+
+	// A signed-in player's reported score reaches the leaderboard and is read back best first.
+	[Fact]
+	public void LeaderboardKeepsReportedScores() {
+		Prime31.PlayGamesSettings.SignedIn = true;
+		try {
+			Title();
+			Prime31.PlayGameServices.authenticate();
+			EngineHost.Frames(2);
+			LeaderboardManager.i.ReportScore(40, 0, "HOTSPOTS_SCORE");
+			LeaderboardManager.i.ReportScore(25, 0, "HOTSPOTS_SCORE");
+			PlayServicesHighScoreManager.i.UpdateScores(new[] { "hotspots_score" });
+			EngineHost.Frames(2);
+			Assert.Equal(40, PlayServicesHighScoreManager.i.AllScorers("hotspots_score", -1)[0].value);
+		} finally { Prime31.PlayGamesSettings.SignedIn = false; }
+	}
+
+	// A reward promised for a day after a game comes when the player is back at the title after that.
+	[Fact]
+	public void PushRewardOpensTheRewardScreenWhenDue() {
+		Title();
+		PushRewardManager.i.ScheduleLocalNotifications("GIVE_REWARD");
+		PushRewardManager.i.CheckForLocalNotifications();
+		Assert.False(RewardScreen.i.Visible);
+		PushRewardManager.i.hoursUntilReward = -1;
+		PushRewardManager.i.ScheduleLocalNotifications("GIVE_REWARD");
+		PushRewardManager.i.CheckForLocalNotifications();
+		Assert.True(RewardScreen.i.Visible);
+		Assert.False(PlayerPrefs.HasKey("PushRewardId"));
+	}
 }
