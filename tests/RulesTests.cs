@@ -260,4 +260,28 @@ public class RulesTests
 		Assert.True(RewardScreen.i.Visible);
 		Assert.False(PlayerPrefs.HasKey("PushRewardId"));
 	}
+
+	// Three made shots in a game meet the first mission; the next game plays for the second.
+	[Fact]
+	public void MadeShotsCompleteTheFirstMission() {
+		Game.Start();
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Mission done = null;
+		System.Action<Mission, bool> onDone = (m, level) => done = m;
+		MissionManager.completedMissionEvent += onDone;
+		try {
+			MissionManager.i.Save();
+			Assert.False(MissionManager.i.CompletedMission);
+			for (int shot = 0; shot < 3; shot++) {
+				for (int n = 0; n < 600 && PlayerManager.i.MainPlayer.HoldingBall == null; n++) EngineHost.Frames(1);
+				Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+				EngineHost.Seconds(3);
+			}
+			Assert.Equal(3, PlayerManager.i.MainPlayer.ShotsMade);
+			MissionManager.i.Save();
+		} finally { MissionManager.completedMissionEvent -= onDone; }
+		Assert.True(MissionManager.i.CompletedMission);
+		Assert.Equal("MAKE 3 SHOTS IN ONE GAME", done.description);
+		Assert.Equal("MAKE A DUNK", MissionManager.i.Current.description);
+	}
 }
