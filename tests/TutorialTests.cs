@@ -1,0 +1,41 @@
+using UnityEngine;
+using Xunit;
+
+public class TutorialTests
+{
+	static bool Visible(string path) {
+		GameObject g = GameObject.Find(path);
+		return g != null && g.GetComponent<UIButton>().Visible;
+	}
+
+	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
+	// shot until the dunk bar fills, a dunk goes in, the reward is scratched; then the tutorial is
+	// saved as finished and the game goes to the title.
+	[Fact]
+	public void TutorialStepsRunToTheirEnd() {
+		Game.Start("{}");
+		const string ui = "GlobalManagers/UI Camera/";
+		for (int step = 0; step < 1200 && !EngineHost.Log.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]"); step++) {
+			EngineHost.Seconds(0.25f);
+			if (!GameManager.Exists() || PlayerManager.i.MainPlayer == null) continue;
+			Player player = PlayerManager.i.MainPlayer;
+			if (Visible(ui + "Tutorial/Continue Button")) Game.Tap(ui + "Tutorial/Continue Button");
+			else if (Visible(ui + "Reward Screen/Continue Button")) Game.Tap(ui + "Reward Screen/Continue Button");
+			else if (RewardScreen.i.Visible) Game.Hold(ui + "Reward Screen/Scratch 1", 1f);
+			else if (player.CanDunk(false)) {
+				Game.Hold(Game.Shoot, 0.1f);
+				EngineHost.Seconds(0.5f);
+				EngineHost.Touch(0, new Vector2(1000, 500));
+				EngineHost.Frames(2);
+				EngineHost.Release(0);
+			}
+			else if (player.CanShoot() && player.DunkPower < 1) Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+			else if (player.HoldingBall == null && BallRacks.i.tutorialRack.VisibleBalls > 0)
+				player.transform.position = BallRacks.i.tutorialRack.transform.position;
+		}
+		Assert.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]", EngineHost.Log);
+		Assert.Equal(1, PlayerPrefs.GetInt("FinishedTutorial"));
+		Game.WaitFor("3D Menus/Main");
+		Assert.Equal("Hangar", Application.loadedLevelName);
+	}
+}
