@@ -53,7 +53,7 @@ public class GameFlowTests
 	}
 
 	// Hotspots: a made shot from a hotspot hits it and scores; the clock ends the game and the score
-	// goes into the local high scores.
+	// goes into the local high scores; the end screen's replay starts a new game.
 	[Fact]
 	public void HotspotsShotsHitHotspotsAndTheClockEndsTheGameIntoTheHighScores() {
 		Game.Start("{\"FinishedTutorial\":1,\"FinishedHotspotsTutorial\":1}");
@@ -78,6 +78,11 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, 2]"));
+
+		Game.Tap("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button");
+		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+		Assert.True(CourtManager.i.GameOn);
+		Assert.Equal(0, CourtManager.i.LeftScore);
 	}
 
 	// Team match: four players, a jump ball, the main player runs into the front court and scores;
