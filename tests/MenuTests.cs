@@ -69,4 +69,16 @@ public class MenuTests
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(CourtManager.i.GameOn);
 	}
+
+	// The scores menu shows the all-time stats the games have added up.
+	[Fact]
+	public void StatsShowTheAllTimeTotals() {
+		Game.Start("{\"FinishedTutorial\":1,\"2pt Shots Made\":3,\"2pt Shots Attempted\":4,\"Steals\":2}");
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Scores Button");
+		Assert.True(StatsScreen.i.Visible);
+		Assert.Equal("3 / 4 2pt Shots (75%)", StatsScreen.i.shotsText.Text);
+		Assert.Equal("0 / 0 3pt Shots (100%)", StatsScreen.i.shots2Text.Text);
+		Assert.Equal("2 Steals", StatsScreen.i.stealsText.Text);
+	}
 }
