@@ -43,7 +43,7 @@ static class Hangar
 		Transform hard = Build.Obj("Hotspots (Hard)", locations).transform;
 		for (int i = 0; i < 3; i++) Build.Obj("Spot " + i, hard, 1.5f, 0, -10 + i * 10);
 		Transform atw = Build.Obj("Around The World Hotspots", locations).transform;
-		for (int i = 1; i <= 5; i++) Build.Obj(i.ToString(), atw, 13 - 10 * Mathf.Sin(i * 0.5f), 0, 10 * Mathf.Cos(i * 0.5f));
+		for (int i = 1; i <= 5; i++) Build.Obj(i.ToString(), atw).transform.localPosition = AroundTheWorldSpot(i);
 		foreach (string mode in new[] { "Around The World", "Shootout" }) {
 			Transform t = Build.Obj(mode, locations).transform;
 			Build.Obj("1", t, 3, 0, -4);
@@ -58,6 +58,11 @@ static class Hangar
 
 		Basket(court.transform, 1);
 		Basket(court.transform, -1);
+	}
+
+	// The i-th around-the-world spot, on an arc 10 units from the right basket; its rack stands there too.
+	static Vector3 AroundTheWorldSpot(int i) {
+		return new Vector3(13 - 10 * Mathf.Sin(i * 0.5f), 0, 10 * Mathf.Cos(i * 0.5f));
 	}
 
 	static void View(Transform parent, string name, Vector3 pos, Quaternion rot) {
@@ -134,7 +139,7 @@ static class Hangar
 		racks.hotspotRack = Prefabs.Rack("Hotspot Rack", racks.transform, start, 6);
 		racks.tutorialRack = Prefabs.Rack("Tutorial Rack", racks.transform, start, 3);
 		racks.practiceRacks.Add(Prefabs.Rack("Practice Rack", racks.transform, start, 3));
-		for (int i = 1; i <= 5; i++) racks.aroundTheWorldRacks.Add(Prefabs.Rack("Around The World Rack " + i, racks.transform, new Vector3(13 - 10 * Mathf.Sin(i * 0.5f), 0, 10 * Mathf.Cos(i * 0.5f)), 3));
+		for (int i = 1; i <= 5; i++) racks.aroundTheWorldRacks.Add(Prefabs.Rack("Around The World Rack " + i, racks.transform, AroundTheWorldSpot(i), 3));
 		return game;
 	}
 
