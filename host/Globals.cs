@@ -49,7 +49,8 @@ static class Globals
 		Manager<LocalHighScoreManager>(root);
 		Manager<PlayServicesHighScoreManager>(root);
 		Manager<LeaderboardManager>(root).leaderboards = new[] { new Leaderboard("HOTSPOTS_SCORE", "hotspots_score", "HOTSPOTS_SCORE", 0) };
-		Manager<AchievementManager>(root).achievements = new Achievement[0];
+		Manager<AchievementManager>(root).achievements = new[] { new Achievement("WIN_TEAM_MATCH", "win_team_match", "WIN_TEAM_MATCH", 0),
+			new Achievement("250_IN_HOTSPOTS", "250_in_hotspots", "250_IN_HOTSPOTS", 0), new Achievement("500_IN_HOTSPOTS", "500_in_hotspots", "500_IN_HOTSPOTS", 0) };
 		Manager<MissionManager>(root).missions = new[] {
 			new Mission { description = "MAKE 3 SHOTS IN ONE GAME", stat = "ShotsMade", target = 3 },
 			new Mission { description = "MAKE A DUNK", stat = "Dunks", target = 1 },

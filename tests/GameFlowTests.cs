@@ -86,7 +86,7 @@ public class GameFlowTests
 	}
 
 	// Team match: four players, a jump ball, the main player runs into the front court and scores;
-	// when the clock runs out the win is logged and the next opponent follows.
+	// when the clock runs out the win is logged, its achievement is kept and the next opponent follows.
 	[Fact]
 	public void TeamMatchRunsToItsEndAndLogsTheResult() {
 		Game.Start();
@@ -115,5 +115,6 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade"));
+		Assert.Equal(1, PlayerPrefs.GetInt("WIN_TEAM_MATCH"));
 	}
 }
