@@ -64,4 +64,28 @@ public class StoreTests
 		Assert.True(CurrencyManager.i.Amount > coins || itemUnlocked);
 		Assert.False(RewardScreen.i.Visible);
 	}
+
+	// The attribute stars add the previewed ball's shooting to the player's own: the gold ball's half star
+	// in 2pt and 3pt shooting shows blue on the first free star, and dunk, steal and speed stay as they were.
+	[Fact]
+	public void APreviewedBallAddsItsShootingStars() {
+		Game.Start();
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Roster Button");
+		EngineHost.Seconds(2);
+		Playerboard.i.ShowRosterUI(RosterState.Balls);
+		EngineHost.Seconds(2);
+		string[] before = Stars();
+		Assert.Equal("starMaterial starMaterial starMaterial starMaterial noStarMaterial", before[0]);
+		Game.Tap(Slots + "3");
+		string[] after = Stars();
+		Assert.Equal("starMaterial starMaterial starMaterial starMaterial blueHalfStarMat", after[0]);
+		Assert.Equal(after[0], after[1]);
+		Assert.Equal(before.Skip(2), after.Skip(2));
+	}
+
+	static string[] Stars() {
+		return Enumerable.Range(1, 5).Select(a => string.Join(" ", Enumerable.Range(1, 5).Select(s =>
+			GameObject.Find("Attributes/Attribute " + a + "/Star " + s).GetComponent<Renderer>().sharedMaterial.name))).ToArray();
+	}
 }
