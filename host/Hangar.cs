@@ -171,6 +171,10 @@ static class Hangar
 		foreach (string m in new[] { "MusicPressed", "MissHintsPressed", "FloatJoystickPressed", "PlayTutorialPressed", "DonePressed" })
 			Build.Button(settings.transform, m.Replace("Pressed", " Button"), settings.gameObject, m);
 
+		ChallengeScreen challenge = Build.Screen<ChallengeScreen>("Challenge", settings.transform.parent);
+		foreach (string m in new[] { "LocalGamePressed", "FacebookPressed", "GameCenterPressed", "RandomPressed" })
+			Build.Button(challenge.transform, m.Replace("Pressed", " Button"), challenge.gameObject, m);
+
 		TeamMatchScreen teamMatch = Build.Screen<TeamMatchScreen>("Team Match");
 		teamMatch.backButton = Build.Button(teamMatch.transform, "Back Button", teamMatch.gameObject, "BackPressed");
 		Build.Button(teamMatch.transform, "Play Button", teamMatch.gameObject, "PlayTeamMatchPressed");

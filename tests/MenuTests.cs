@@ -81,4 +81,18 @@ public class MenuTests
 		Assert.Equal("0 / 0 3pt Shots (100%)", StatsScreen.i.shots2Text.Text);
 		Assert.Equal("2 Steals", StatsScreen.i.stealsText.Text);
 	}
+
+	// The challenge screen keeps the game type it is shown for, and its local game starts that game.
+	[Fact]
+	public void TheChallengeScreensLocalGameStartsItsGameType() {
+		Game.Start("{\"FinishedTutorial\":1,\"FinishedHotspotsTutorial\":1}");
+		Game.WaitFor("3D Menus/Main");
+		ChallengeScreen.i.Show(GameType.Hotspots);
+		Game.WaitFor("Menus/Challenge");
+		Game.Tap("Menus/Challenge/LocalGame Button");
+		Assert.False(Game.Shown("Menus/Challenge"));
+		EngineHost.Seconds(6);
+		Assert.Equal(GameType.Hotspots, GameManager.i.GameType);
+		Assert.True(CourtManager.i.GameOn);
+	}
 }
