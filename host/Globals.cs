@@ -111,7 +111,7 @@ static class Globals
 			Build.Button(s.transform, "Replay Button", end.gameObject, "ReplayButtonPressed");
 			Build.Button(s.transform, "Quit Button", end.gameObject, "QuitButtonPressed");
 		}
-		end.rematchButton = Build.Button(end.hotspotsMultiplayerScreen.transform, "Rematch Button", end.gameObject, "RematchButtonPressed");
+		end.rematchButton = Build.Button(end.hotspotsMultiplayerScreen.transform, "Rematch Button", end.gameObject, "ReplayButtonPressed");
 		end.watchReplayButton = Build.Button(end.challengesScreen.transform, "Watch Replay Button", end.gameObject, "WatchReplayPressed");
 
 		Scoreboard board = Build.Screen<Scoreboard>("Scoreboard", ui);

@@ -6,13 +6,15 @@ using Xunit;
 public class MultiplayerTests
 {
 	// Two copies of the program, each started as the README says, meet through the relay: the handshake
-	// (ready, ack, clock sync) completes, the match starts on the shared clock and both reach its end.
+	// (ready, ack, clock sync) completes, the match starts on the shared clock and both reach its end;
+	// both ask for a rematch on the end screen and a second match begins.
 	[Fact]
-	public void TwoCopiesPlayAShootoutToItsEndThroughTheRelay() {
+	public void TwoCopiesPlayAShootoutToItsEndAndARematchThroughTheRelay() {
 		string dir = Path.Combine(Path.GetTempPath(), "mp-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"FinishedTutorial\":1}");
-		File.WriteAllText(Path.Combine(dir, "script.txt"), "20 tap 3D Menus/Main/Multiplayer Button\n21 tap Menus/Multiplayer/Shootout Button\n23 tap Menus/Multiplayer/Shootout Button\n");
+		File.WriteAllText(Path.Combine(dir, "script.txt"), "20 tap 3D Menus/Main/Multiplayer Button\n21 tap Menus/Multiplayer/Shootout Button\n23 tap Menus/Multiplayer/Shootout Button\n"
+			+ "106 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n110 tap GlobalManagers/UI Camera/End Game Screen/hotspotsOnlineTransform/Hotspots Online/Rematch Button\n");
 		string port = (28000 + new Random().Next(1000)).ToString();
 		System.Text.StringBuilder first = new System.Text.StringBuilder(), second = new System.Text.StringBuilder();
 		Process a = Copy(dir, "Ann", "1", port, first);
@@ -27,6 +29,9 @@ public class MultiplayerTests
 			Assert.Contains(">>>>>>>>> Handshake complete", log);
 			Assert.Contains("Flurry: Game Start [GameType, GameTypeShootoutMP]", log);
 			Assert.Contains("Game Over FinishedShootout", log);
+			Assert.Contains(">>>>>>>>>>> Player Wants Rematch", log);
+			Assert.Contains(">>>>>>>>> Other player wants rematch", log);
+			Assert.Equal(2, log.Split(">>>>>>>>>>>> Match Ready").Length - 1);
 		}
 		Assert.True(firstLog.Contains("we're the server") != secondLog.Contains("we're the server"));
 		Assert.Contains("[text] GlobalManagers/UI Camera/VS UI/Left/Name: ", firstLog);
@@ -35,7 +40,7 @@ public class MultiplayerTests
 	static Process Copy(string dir, string player, string seed, string port, System.Text.StringBuilder output) {
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", string.Join(" ", new[] {
 			Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--prefs", Path.Combine(dir, player + ".json"), "--script", Path.Combine(dir, "script.txt"),
-			"--seconds", "115", "--seed", seed, "--signed-in", "--player", player, "--relay-port", port }));
+			"--seconds", "128", "--seed", seed, "--signed-in", "--player", player, "--relay-port", port }));
 		File.Copy(Path.Combine(dir, "prefs.json"), Path.Combine(dir, player + ".json"));
 		start.RedirectStandardOutput = true;
 		start.UseShellExecute = false;
