@@ -21,7 +21,7 @@ static class Globals
 		CharacterManager characters = Manager<CharacterManager>(root);
 		Roster.Fill(characters);
 		characters.playerPrefab = Prefabs.Player();
-		Manager<AnimationManager>(root);
+		Manager<AnimationManager>(root).forceDunkNum = -1;
 		Manager<AudioManager>(root);
 		Manager<MusicManager>(root);
 		UIManager ui = Manager<UIManager>(root);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +54,22 @@ public class RulesTests
 		Assert.True(p.CalculateWillScore(perfect + 0.1f, ShotPlacement.Frontcourt));
 		Assert.Equal("IMPOSSIBLE", p.CalculateWillScoreStr(perfect, ShotPlacement.Backcourt));
 		Assert.True(Player.ShotDifficulty(new Vector3(12, 0, 0), CourtManager.i.RightBasket) > Player.ShotDifficulty(new Vector3(-5, 0, 0), CourtManager.i.RightBasket));
+	}
+
+	// The main player's dunk is drawn from the unlocked dunks, so a bought dunk joins the draws; bots draw
+	// from every dunk.
+	[Fact]
+	public void TheMainPlayerDunksOnlyUnlockedDunks() {
+		Title();
+		System.Func<bool, System.Collections.Generic.HashSet<int>> draws = main => {
+			var seen = new System.Collections.Generic.HashSet<int>();
+			for (int n = 0; n < 100; n++) seen.Add(AnimationManager.i.GetRandomDunkNum(main));
+			return seen;
+		};
+		Assert.Equal(new[] { 1000, 1001 }, draws(true).OrderBy(d => d));
+		Assert.Contains(1002, draws(false));
+		CharacterManager.i.UnlockDunk(1002);
+		Assert.Contains(1002, draws(true));
 	}
 
 	// Dunk power fills from scores and tells the modes once when full; a dunk needs it full and the
