@@ -24,7 +24,7 @@ public class GameFlowTests
 	}
 
 	// Practice: the player takes a ball from the rack, a release on the perfect time scores two, an
-	// early one misses; pause and quit go back to the title.
+	// early one misses, and the Y key taunts; pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
 		Game.Start();
@@ -41,6 +41,11 @@ public class GameFlowTests
 		EngineHost.Seconds(2);
 		Assert.NotNull(player.HoldingBall);
 		Game.Hold(Game.Shoot, 0.3f);
+		Assert.Equal(0, player.playerAnimator.animator.GetInteger("Taunt"));
+		EngineHost.Key("y", true);
+		EngineHost.Frames(1);
+		EngineHost.Key("y", false);
+		Assert.Equal(1, player.playerAnimator.animator.GetInteger("Taunt"));
 		EngineHost.Seconds(3);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.Equal(2, player.ShotsAttempted);
@@ -85,7 +90,8 @@ public class GameFlowTests
 		Assert.Equal(0, CourtManager.i.LeftScore);
 	}
 
-	// Team match: four players, a jump ball, the main player runs into the front court and scores;
+	// Team match: four players, a jump ball, a pass to the teammate (who gives it back), the main player runs into the
+	// front court and scores;
 	// when the clock runs out the win is logged, its achievement is kept and the next opponent follows.
 	[Fact]
 	public void TeamMatchRunsToItsEndAndLogsTheResult() {
@@ -99,6 +105,11 @@ public class GameFlowTests
 		Player player = PlayerManager.i.MainPlayer;
 		if (player.HoldingBall == null) player = player.Teammate;
 		Controller.i.MainPlayer = player;
+		EngineHost.Frames(2);
+		Game.Tap(Game.Pass);
+		for (int n = 0; n < 60 && player.Teammate.HoldingBall == null; n++) EngineHost.Frames(1);
+		Assert.NotNull(player.Teammate.HoldingBall);
+		for (int n = 0; n < 120 && player.HoldingBall == null; n++) EngineHost.Frames(1);
 
 		Game.Move(new Vector2(1, 0), 2.5f);
 		Assert.True(player.transform.position.x > 2f);
