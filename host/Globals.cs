@@ -87,7 +87,11 @@ static class Globals
 		Build.Screen<PowerupUI>("Powerup", ui);
 		Build.Screen<ChainUI>("Chain", ui);
 		Build.Screen<CountdownUI>("Countdown", ui);
-		Build.Screen<FloatingDunkBar>("Floating Dunk Bar", ui);
+		// The dunk bar runs from its bottom to its top along x; the target mark sits near the top.
+		FloatingDunkBar floatingBar = Build.Screen<FloatingDunkBar>("Floating Dunk Bar", ui);
+		floatingBar.bottomTransform.localPosition = new Vector3(-1.5f, 0, 0);
+		floatingBar.topTransform.localPosition = new Vector3(1.5f, 0, 0);
+		floatingBar.targetBarTransform.localPosition = new Vector3(0.9f, 0, 0);
 		Build.Screen<ShootingUI>("Shooting", ui);
 		Build.Screen<ConnectingUI>("Connecting", ui);
 		Build.Screen<WaitingForOpponentUI>("Waiting For Opponent", ui);

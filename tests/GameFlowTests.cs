@@ -24,7 +24,8 @@ public class GameFlowTests
 	}
 
 	// Practice: the player takes a ball from the rack, a release on the perfect time scores two, an
-	// early one misses, and the Y key taunts; pause and quit go back to the title.
+	// early one misses, the Y key taunts, and with full dunk power the shoot button dunks,
+	// which scores when a tap stops the dunk bar on its target; pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
 		Game.Start();
@@ -49,6 +50,21 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.Equal(2, player.ShotsAttempted);
+
+		EngineHost.Seconds(2);
+		player.transform.position = new Vector3(10, 0, 0);
+		player.DunkPower = 1;
+		EngineHost.Frames(2);
+		Game.Tap(Game.Shoot);
+		Assert.True(player.IsDunking());
+		Transform bar = FloatingDunkBar.i.barTransform, target = FloatingDunkBar.i.targetBarTransform;
+		for (int n = 0; n < 120 && Mathf.Abs(bar.position.x - target.position.x) > 0.3f; n++) EngineHost.Frames(1);
+		EngineHost.Touch(0, new Vector2(640, 360));
+		EngineHost.Frames(2);
+		EngineHost.Release(0);
+		EngineHost.Seconds(4);
+		Assert.Equal(1, player.Dunks);
+		Assert.Equal(4, CourtManager.i.LeftScore);
 
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
