@@ -73,7 +73,8 @@ public class RulesTests
 	}
 
 	// Dunk power fills from scores and tells the modes once when full; a dunk needs it full and the
-	// basket near, a pass needs a teammate, a steal an opponent with the ball within reach.
+	// basket near, a pass needs a teammate, a steal an opponent with the ball within reach;
+	// a block near an opponent rising to shoot knocks the ball away.
 	[Fact]
 	public void DunkPowerPassStealAndBlockRules() {
 		Game.Start();
@@ -113,6 +114,12 @@ public class RulesTests
 		Assert.False(rival.CanBlock());
 		EngineHost.Seconds(1);
 		Assert.True(rival.CanBlock());
+
+		ball.Follow(rival);
+		rival.ShootJump(Vector3.zero);
+		a.Block(false);
+		Assert.Equal(1, a.Blocks);
+		Assert.Null(rival.HoldingBall);
 	}
 
 	[Fact]
