@@ -218,6 +218,7 @@ static class Hangar
 		board.teamsScreen = teams;
 		ShoesScreen shoes = Build.Screen<ShoesScreen>("Shoes", board.transform);
 		shoes.defaultScreen = Build.Button(shoes.transform, "Default Button", shoes.gameObject, "DefaultPressed");
+		for (int n = 1; n <= 9; n++) Build.Add<FloatingShoe>(Build.Button(shoes.shoesGroupTransform, "Slot " + n, shoes.gameObject, "ItemPressed").gameObject);
 		board.shoesScreen = shoes;
 		BallsScreen balls = Build.Screen<BallsScreen>("Balls", board.transform);
 		balls.defaultScreen = Build.Button(balls.transform, "Default Button", balls.gameObject, "DefaultPressed");
@@ -225,6 +226,12 @@ static class Hangar
 		board.ballsScreen = balls;
 		DunkScreen dunks = Build.Screen<DunkScreen>("Dunks", board.transform);
 		dunks.slotButtons = new UIButton[0];
+		for (int n = 1; n <= 9; n++) {
+			UIButton slot = Build.Button(dunks.dunkGroupTransform, "Slot " + n, dunks.gameObject, "ItemPressed");
+			Build.Visual(Build.Obj("Lock", slot.transform));
+			Build.Visual(Build.Obj("Logo", slot.transform));
+			slot.gameObject.AddComponent<FloatingItem>();
+		}
 		dunks.slotIconTransforms = new Transform[0];
 		board.dunkScreen = dunks;
 		board.extrasScreen = Build.Screen<StoreScreen>("Extras", board.transform);

@@ -38,6 +38,7 @@ static class Roster
 		}
 		cm.shoes = new[] { new Shoes(1000, 1, "Court Classics", 0, 0, false, 0, 0, 0), new Shoes(1001, 2, "Jumpers", 300, 2, false, 0.1f, 0, 0.05f), new Shoes(1002, 3, "Gold", 900, 5, true, 0.2f, 0.1f, 0.1f) };
 		cm.balls = new[] { new BallItem(1000, 1, "Classic", 0, 0, false, 0, 0), new BallItem(1001, 2, "Fire", 400, 1, false, 0.05f, 0.05f), new BallItem(1002, 3, "Gold", 1200, 1, false, 0.1f, 0.1f) };
-		cm.dunks = new[] { new Dunk(1000, 1, "Slam", 0, 0, false, null), new Dunk(1001, 2, "Windmill", 0, 0, false, null), new Dunk(1002, 3, "Tomahawk", 500, 3, false, null) };
+		cm.dunks = new[] { new Dunk(1000, 1, "Slam", 0, 0, false, new Material((Shader)null)), new Dunk(1001, 2, "Windmill", 0, 0, false, new Material((Shader)null)),
+			new Dunk(1002, 3, "Tomahawk", 500, 3, false, new Material((Shader)null)) };
 	}
 }

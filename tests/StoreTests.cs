@@ -45,6 +45,31 @@ public class StoreTests
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
 	}
 
+	// Shoes are bought on their page and worn at once; a dunk above the player's level shows the level
+	// it needs and no unlock button.
+	[Fact]
+	public void ShoesAreBoughtAndWornAndADunkWaitsForItsLevel() {
+		Game.Start("{\"FinishedTutorial\":1,\"CurrentLevel\":2}");
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Roster Button");
+		EngineHost.Seconds(2);
+		Playerboard.i.ShowRosterUI(RosterState.Shoes);
+		EngineHost.Seconds(2);
+		Game.Tap("Playerboard/Shoes/shoesGroupTransform/Slot 2");
+		Game.Tap(Unlock);
+		Assert.Equal("Get Shoes", Object.FindObjectOfType<Dialog>().titleText.Text);
+		Game.Tap(Confirm);
+		EngineHost.Seconds(2);
+		Assert.Equal(200, CurrencyManager.i.Amount);
+		Assert.Equal(1001, CharacterManager.i.ShoesOnCharacter(StoreManager.i.CustomizePlayer.id).id);
+
+		Playerboard.i.ShowRosterUI(RosterState.Dunks);
+		EngineHost.Seconds(2);
+		Game.Tap("Playerboard/Dunks/dunkGroupTransform/Slot 3");
+		Assert.Equal("Level 3", UnlockDunkScreen.i.requiresText.Text);
+		Assert.False(Game.Shown("Playerboard/Unlock Dunk/Unlock Button"));
+	}
+
 	// Scratching a card on the reward screen chooses it; continuing gives its prize.
 	[Fact]
 	public void AScratchedRewardIsGiven() {
