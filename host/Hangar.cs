@@ -215,6 +215,11 @@ static class Hangar
 		TeamsScreen teams = Build.Screen<TeamsScreen>("Teams", board.transform);
 		teams.switchButton = Build.Button(teams.transform, "Switch Button", teams.gameObject, "SwitchPressed");
 		teams.infoButton = Build.Button(teams.transform, "Info Button", teams.gameObject, "InfoPressed");
+		for (int n = 1; n <= 9; n++) {
+			UIButton slot = Build.Button(teams.transform, "Team " + n, teams.gameObject, "ItemPressed");
+			slot.colors = new[] { Color.white, Color.grey };
+			Build.Add<FloatingTeam>(slot.gameObject);
+		}
 		board.teamsScreen = teams;
 		ShoesScreen shoes = Build.Screen<ShoesScreen>("Shoes", board.transform);
 		shoes.defaultScreen = Build.Button(shoes.transform, "Default Button", shoes.gameObject, "DefaultPressed");

@@ -45,6 +45,24 @@ public class StoreTests
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
 	}
 
+	// A team is bought on the teams page, and its first player becomes the selected character.
+	[Fact]
+	public void ABoughtTeamsFirstPlayerIsSelected() {
+		Game.Start("{\"FinishedTutorial\":1,\"Currency\":1500}");
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Roster Button");
+		EngineHost.Seconds(2);
+		Game.Tap("Playerboard/Teams/Team 2");
+		Game.Tap(Unlock);
+		Assert.Equal("Get Team", Object.FindObjectOfType<Dialog>().titleText.Text);
+		Game.Tap(Confirm);
+		EngineHost.Seconds(2);
+		Assert.Equal(500, CurrencyManager.i.Amount);
+		Assert.True(CharacterManager.i.TeamUnlocked(1001));
+		Assert.Equal(2002, CharacterManager.i.SelectedCharacterID);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
 	// Shoes are bought on their page and worn at once; a dunk above the player's level shows the level
 	// it needs and no unlock button.
 	[Fact]
