@@ -43,23 +43,19 @@ public class BerpIn : MonoBehaviour {
 	}
 
 	public static void BerpInChildren(Transform trans, float length, float startScale, float offset) {
-		int n = 0;
-		foreach (Transform child in trans) {
-			if(!child.gameObject.activeInHierarchy) {
-				continue;
-			}
-			BerpIn berp = child.gameObject.ReplaceComponent<BerpIn>();
-			berp.length = length + n * offset;
-			berp.startScale = startScale;
-			n++;
-		}
+		BerpInChildren(trans, length, startScale, offset, 0, 1);
 	}
 
 	/// <summary>
 	/// Counts down, so earlier children take longer.
 	/// </summary>
 	public static void ReverseBerpInChildren(Transform trans, float length, float startScale, float offset) {
-		int n = trans.ActiveChildCount() - 1;
+		BerpInChildren(trans, length, startScale, offset, trans.ActiveChildCount() - 1, -1);
+	}
+
+	// The n-th active child, counted from first by step, takes length + n * offset.
+	static void BerpInChildren(Transform trans, float length, float startScale, float offset, int first, int step) {
+		int n = first;
 		foreach (Transform child in trans) {
 			if(!child.gameObject.activeInHierarchy) {
 				continue;
@@ -67,7 +63,7 @@ public class BerpIn : MonoBehaviour {
 			BerpIn berp = child.gameObject.ReplaceComponent<BerpIn>();
 			berp.length = length + n * offset;
 			berp.startScale = startScale;
-			n--;
+			n += step;
 		}
 	}
 }
