@@ -4,11 +4,13 @@ using UnityEngine;
 // Starts the program as the host does, from a PlayerPrefs file with the given JSON, and drives it.
 static class Game
 {
-	public static void Start(string prefsJson = "{\"FinishedTutorial\":1}") {
+	// Returns the PlayerPrefs file, so a test can start again from what the game saved.
+	public static string Start(string prefsJson = "{\"FinishedTutorial\":1}") {
 		string prefs = Path.GetTempFileName();
 		File.WriteAllText(prefs, prefsJson);
 		EngineOutput.Writer = null;
 		HostMain.Start(prefs, 1);
+		return prefs;
 	}
 
 	public static void Until(float seconds) {

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,26 +8,33 @@ public class StoreTests
 	const string Unlock = "Playerboard/Unlock/Unlock Button";
 	const string Confirm = "Managers/DialogManager/Two Button Dialog(Clone)/Button 1";
 
+	// From the title's main menu into the store, on the given page.
+	static void Store(RosterState page) {
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Roster Button");
+		EngineHost.Seconds(2);
+		Playerboard.i.ShowRosterUI(page);
+		EngineHost.Seconds(2);
+	}
+
+	// Taps an item and its unlock button, checks the dialog's title and confirms the purchase.
+	static void Buy(string item, string title) {
+		Game.Tap(item);
+		Game.Tap(Unlock);
+		Assert.Equal(title, Object.FindObjectOfType<Dialog>().titleText.Text);
+		Game.Tap(Confirm);
+		EngineHost.Seconds(2);
+	}
+
 	// In the store a ball is bought for coins after the dialog is confirmed; a dearer one is refused
 	// for too few coins; the unlock is still there when the game starts again from its saved prefs.
 	[Fact]
 	public void BuyingABallSpendsCoinsRefusesTooFewAndTheUnlockPersists() {
-		string prefs = Path.GetTempFileName();
-		File.WriteAllText(prefs, "{\"FinishedTutorial\":1}");
-		EngineOutput.Writer = null;
-		HostMain.Start(prefs, 1);
-		Game.WaitFor("3D Menus/Main");
-		Game.Tap("3D Menus/Main/Roster Button");
-		EngineHost.Seconds(2);
-		Playerboard.i.ShowRosterUI(RosterState.Balls);
-		EngineHost.Seconds(2);
+		string prefs = Game.Start();
+		Store(RosterState.Balls);
 		Assert.Equal(500, CurrencyManager.i.Amount);
 
-		Game.Tap(Slots + "2");
-		Game.Tap(Unlock);
-		Assert.Equal("Get Ball", Object.FindObjectOfType<Dialog>().titleText.Text);
-		Game.Tap(Confirm);
-		EngineHost.Seconds(2);
+		Buy(Slots + "2", "Get Ball");
 		Assert.Equal(100, CurrencyManager.i.Amount);
 		Assert.True(CharacterManager.i.BallUnlocked(1001));
 
@@ -49,14 +55,8 @@ public class StoreTests
 	[Fact]
 	public void ABoughtTeamsFirstPlayerIsSelected() {
 		Game.Start("{\"FinishedTutorial\":1,\"Currency\":1500}");
-		Game.WaitFor("3D Menus/Main");
-		Game.Tap("3D Menus/Main/Roster Button");
-		EngineHost.Seconds(2);
-		Game.Tap("Playerboard/Teams/Team 2");
-		Game.Tap(Unlock);
-		Assert.Equal("Get Team", Object.FindObjectOfType<Dialog>().titleText.Text);
-		Game.Tap(Confirm);
-		EngineHost.Seconds(2);
+		Store(RosterState.Teams);
+		Buy("Playerboard/Teams/Team 2", "Get Team");
 		Assert.Equal(500, CurrencyManager.i.Amount);
 		Assert.True(CharacterManager.i.TeamUnlocked(1001));
 		Assert.Equal(2002, CharacterManager.i.SelectedCharacterID);
@@ -68,16 +68,8 @@ public class StoreTests
 	[Fact]
 	public void ShoesAreBoughtAndWornAndADunkWaitsForItsLevel() {
 		Game.Start("{\"FinishedTutorial\":1,\"CurrentLevel\":2}");
-		Game.WaitFor("3D Menus/Main");
-		Game.Tap("3D Menus/Main/Roster Button");
-		EngineHost.Seconds(2);
-		Playerboard.i.ShowRosterUI(RosterState.Shoes);
-		EngineHost.Seconds(2);
-		Game.Tap("Playerboard/Shoes/shoesGroupTransform/Slot 2");
-		Game.Tap(Unlock);
-		Assert.Equal("Get Shoes", Object.FindObjectOfType<Dialog>().titleText.Text);
-		Game.Tap(Confirm);
-		EngineHost.Seconds(2);
+		Store(RosterState.Shoes);
+		Buy("Playerboard/Shoes/shoesGroupTransform/Slot 2", "Get Shoes");
 		Assert.Equal(200, CurrencyManager.i.Amount);
 		Assert.Equal(1001, CharacterManager.i.ShoesOnCharacter(StoreManager.i.CustomizePlayer.id).id);
 
@@ -113,11 +105,7 @@ public class StoreTests
 	[Fact]
 	public void APreviewedBallAddsItsShootingStars() {
 		Game.Start();
-		Game.WaitFor("3D Menus/Main");
-		Game.Tap("3D Menus/Main/Roster Button");
-		EngineHost.Seconds(2);
-		Playerboard.i.ShowRosterUI(RosterState.Balls);
-		EngineHost.Seconds(2);
+		Store(RosterState.Balls);
 		string[] before = Stars();
 		Assert.Equal("starMaterial starMaterial starMaterial starMaterial noStarMaterial", before[0]);
 		Game.Tap(Slots + "3");
