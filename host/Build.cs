@@ -85,6 +85,11 @@ static class Build
 		return Button<UIButton>(parent, name, target, message);
 	}
 
+	// Buttons under parent named after their messages: "DonePressed" or "DoneButtonPressed" is "Done Button".
+	public static void Buttons(Transform parent, GameObject target, params string[] messages) {
+		foreach (string m in messages) Button(parent, m.Replace("ButtonPressed", "Pressed").Replace("Pressed", " Button"), target, m);
+	}
+
 	public static T Button<T>(Transform parent, string name, GameObject target, string message) where T : UIButton {
 		int slot = buttonSlot++;
 		GameObject g = Obj(name, null);

@@ -100,8 +100,7 @@ static class Globals
 		pause.target = pause.gameObject;
 
 		PauseScreen pauseScreen = Build.Screen<PauseScreen>("Pause Screen", ui);
-		foreach (string m in new[] { "ResumeButtonPressed", "RetryButtonPressed", "QuitButtonPressed" })
-			Build.Button(pauseScreen.transform, m.Replace("ButtonPressed", " Button"), pauseScreen.gameObject, m);
+		Build.Buttons(pauseScreen.transform, pauseScreen.gameObject, "ResumeButtonPressed", "RetryButtonPressed", "QuitButtonPressed");
 
 		EndGameScreen end = Build.Screen<EndGameScreen>("End Game Screen", ui);
 		end.arcadeScreen = Build.Screen<UIScreen>("Arcade", end.arcadeTransform);

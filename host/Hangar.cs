@@ -168,12 +168,10 @@ static class Hangar
 		SettingsScreen settings = Build.Screen<SettingsScreen>("Settings", GameObject.Find("Menus").transform);
 		settings.toggles = new[] { Build.Visual(Build.Obj("Music Toggle", settings.transform)), Build.Visual(Build.Obj("Miss Hints Toggle", settings.transform)), Build.Visual(Build.Obj("Joystick Toggle", settings.transform)) };
 		settings.controllerCameraPrefab = EngineHost.Prefab(() => Globals.ControllerCamera());
-		foreach (string m in new[] { "MusicPressed", "MissHintsPressed", "FloatJoystickPressed", "PlayTutorialPressed", "DonePressed" })
-			Build.Button(settings.transform, m.Replace("Pressed", " Button"), settings.gameObject, m);
+		Build.Buttons(settings.transform, settings.gameObject, "MusicPressed", "MissHintsPressed", "FloatJoystickPressed", "PlayTutorialPressed", "DonePressed");
 
 		ChallengeScreen challenge = Build.Screen<ChallengeScreen>("Challenge", settings.transform.parent);
-		foreach (string m in new[] { "LocalGamePressed", "FacebookPressed", "GameCenterPressed", "RandomPressed" })
-			Build.Button(challenge.transform, m.Replace("Pressed", " Button"), challenge.gameObject, m);
+		Build.Buttons(challenge.transform, challenge.gameObject, "LocalGamePressed", "FacebookPressed", "GameCenterPressed", "RandomPressed");
 
 		TeamMatchScreen teamMatch = Build.Screen<TeamMatchScreen>("Team Match");
 		teamMatch.backButton = Build.Button(teamMatch.transform, "Back Button", teamMatch.gameObject, "BackPressed");
@@ -242,14 +240,13 @@ static class Hangar
 		board.extrasScreen = Build.Screen<StoreScreen>("Extras", board.transform);
 		board.coinsScreen = Build.Screen<CoinScreen>("Coins", board.transform);
 		board.bigHeadsButton = Build.Button<UIToggleButton>(board.transform, "Big Heads", board.gameObject, "ToggleBigHeadsPressed");
-		foreach (string m in new[] { "PreviousCategoryPressed", "NextCategoryPressed", "PreviousGroupPressed", "NextGroupPressed", "BuyPressed" })
-			Build.Button(board.transform, m.Replace("Pressed", " Button"), board.gameObject, m);
+		Build.Buttons(board.transform, board.gameObject, "PreviousCategoryPressed", "NextCategoryPressed", "PreviousGroupPressed", "NextGroupPressed", "BuyPressed");
 	}
 
 	static UIScreen Menu(string group, string name, GameObject target, params string[] messages) {
 		GameObject parent = GameObject.Find(group) ?? Build.Obj(group);
 		UIScreen screen = Build.Screen<UIScreen>(name, parent.transform);
-		foreach (string m in messages) Build.Button(screen.transform, m.Replace("Pressed", " Button"), target, m);
+		Build.Buttons(screen.transform, target, messages);
 		return screen;
 	}
 }
