@@ -240,7 +240,8 @@ static class Hangar
 		board.extrasScreen = Build.Screen<StoreScreen>("Extras", board.transform);
 		board.coinsScreen = Build.Screen<CoinScreen>("Coins", board.transform);
 		board.bigHeadsButton = Build.Button<UIToggleButton>(board.transform, "Big Heads", board.gameObject, "ToggleBigHeadsPressed");
-		Build.Buttons(board.transform, board.gameObject, "PreviousCategoryPressed", "NextCategoryPressed", "PreviousGroupPressed", "NextGroupPressed", "BuyPressed");
+		Build.Buttons(board.header.transform, board.gameObject, "PreviousCategoryPressed", "NextCategoryPressed");
+		Build.Buttons(board.subheader.transform, board.gameObject, "PreviousGroupPressed", "NextGroupPressed");
 	}
 
 	static UIScreen Menu(string group, string name, GameObject target, params string[] messages) {

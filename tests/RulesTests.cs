@@ -227,7 +227,7 @@ public class RulesTests
 		PlayerAIContext context = new PlayerAIContext(guard);
 		new ScanForEntities().Execute(context);
 		new ScanForPositions().Execute(context);
-		Assert.Equal(1, context.opponents.Count);
+		Assert.Single(context.opponents);
 		Assert.NotEmpty(context.sampledPositions);
 
 		MoveToBlockOpponent block = new MoveToBlockOpponent();

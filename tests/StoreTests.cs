@@ -8,12 +8,13 @@ public class StoreTests
 	const string Unlock = "Playerboard/Unlock/Unlock Button";
 	const string Confirm = "Managers/DialogManager/Two Button Dialog(Clone)/Button 1";
 
-	// From the title's main menu into the store, on the given page.
+	// From the title's main menu into the store, which opens on Teams, and back from there round
+	// to the last page and on to the given one.
 	static void Store(RosterState page) {
 		Game.WaitFor("3D Menus/Main");
 		Game.Tap("3D Menus/Main/Roster Button");
 		EngineHost.Seconds(2);
-		Playerboard.i.ShowRosterUI(page);
+		for (int n = 0; n < (6 - (int)page) % 6; n++) Game.Tap("Playerboard/Header/PreviousCategory Button");
 		EngineHost.Seconds(2);
 	}
 
@@ -73,7 +74,7 @@ public class StoreTests
 		Assert.Equal(200, CurrencyManager.i.Amount);
 		Assert.Equal(1001, CharacterManager.i.ShoesOnCharacter(StoreManager.i.CustomizePlayer.id).id);
 
-		Playerboard.i.ShowRosterUI(RosterState.Dunks);
+		Game.Tap("Playerboard/Header/NextCategory Button");
 		EngineHost.Seconds(2);
 		Game.Tap("Playerboard/Dunks/dunkGroupTransform/Slot 3");
 		Assert.Equal("Level 3", UnlockDunkScreen.i.requiresText.Text);
