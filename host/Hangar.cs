@@ -238,7 +238,9 @@ static class Hangar
 		dunks.slotIconTransforms = new Transform[0];
 		board.dunkScreen = dunks;
 		board.extrasScreen = Build.Screen<StoreScreen>("Extras", board.transform);
+		Build.Buttons(board.extrasScreen.transform, store.gameObject, "Purchase2xCoins", "PurchaseUnlockAll");
 		board.coinsScreen = Build.Screen<CoinScreen>("Coins", board.transform);
+		Build.Buttons(board.coinsScreen.transform, store.gameObject, "Purchase5k", "Purchase20k", "Purchase100k");
 		board.bigHeadsButton = Build.Button<UIToggleButton>(board.transform, "Big Heads", board.gameObject, "ToggleBigHeadsPressed");
 		Build.Buttons(board.header.transform, board.gameObject, "PreviousCategoryPressed", "NextCategoryPressed");
 		Build.Buttons(board.subheader.transform, board.gameObject, "PreviousGroupPressed", "NextGroupPressed");

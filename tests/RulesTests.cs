@@ -172,24 +172,6 @@ public class RulesTests
 		Assert.True(d == null);
 	}
 
-	// Billing answers unpaid, so a coin pack grants nothing; a payment the store takes (recorded by
-	// this test) grants the pack's coins.
-	[Fact]
-	public void CoinPackIsGrantedOnlyWhenPaid() {
-		Title();
-		int coins = CurrencyManager.i.Amount;
-		StoreManager.i.SendMessage("Purchase5k", (UIButton)null);
-		EngineHost.Frames(2);
-		Assert.Equal(coins, CurrencyManager.i.Amount);
-		Assert.False(PackManager.HasBoughtSomething());
-
-		GoogleIAB.RecordPaymentForTest("5k_coins_pack");
-		StoreManager.i.SendMessage("Purchase5k", (UIButton)null);
-		EngineHost.Frames(2);
-		Assert.Equal(coins + 5000, CurrencyManager.i.Amount);
-		Assert.True(PackManager.HasBoughtSomething());
-	}
-
 	// No ad is ready, so none shows; an ad made ready by this test plays and its reward is given.
 	[Fact]
 	public void AdsShowOnlyWhenReadyAndAVideoGivesItsReward() {

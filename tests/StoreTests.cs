@@ -81,6 +81,22 @@ public class StoreTests
 		Assert.False(Game.Shown("Playerboard/Unlock Dunk/Unlock Button"));
 	}
 
+	// Billing answers unpaid, so the coin page's pack grants nothing; a payment the store takes
+	// (recorded by this test) grants the pack's coins.
+	[Fact]
+	public void ACoinPackIsGrantedOnlyWhenPaid() {
+		Game.Start();
+		Store(RosterState.Coins);
+		Game.Tap("Playerboard/Coins/Purchase5k");
+		Assert.Equal(500, CurrencyManager.i.Amount);
+		Assert.False(PackManager.HasBoughtSomething());
+
+		GoogleIAB.RecordPaymentForTest("5k_coins_pack");
+		Game.Tap("Playerboard/Coins/Purchase5k");
+		Assert.Equal(5500, CurrencyManager.i.Amount);
+		Assert.True(PackManager.HasBoughtSomething());
+	}
+
 	// Scratching a card on the reward screen chooses it; continuing gives its prize.
 	[Fact]
 	public void AScratchedRewardIsGiven() {
