@@ -14,7 +14,8 @@ public class StoreTests
 		Game.WaitFor("3D Menus/Main");
 		Game.Tap("3D Menus/Main/Roster Button");
 		EngineHost.Seconds(2);
-		for (int n = 0; n < (6 - (int)page) % 6; n++) Game.Tap("Playerboard/Header/PreviousCategory Button");
+		int pages = System.Enum.GetNames(typeof(RosterState)).Length;
+		for (int n = 0; n < (pages - (int)page) % pages; n++) Game.Tap("Playerboard/Header/PreviousCategory Button");
 		EngineHost.Seconds(2);
 	}
 
