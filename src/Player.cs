@@ -455,7 +455,7 @@ public class Player : LivingEntity {
 	}
 
 	/// <summary>
-	/// How far a release held heldTime may miss the perfect time and still score: wider for a
+	/// How far a release may miss the perfect time and still score: wider for a
 	/// better shooter, and never from the backcourt.
 	/// </summary>
 	float ReleaseWindow () {
@@ -656,7 +656,8 @@ public class Player : LivingEntity {
 		SingletonScript<CourtManager>.i.Stun(this, holdingBall);
 		StartState(PlayerAnimator.State.Stunned, 1f);
 		animator.SetBool("Is Stunned", true);
-		transform.rotation = Quaternion.LookRotation(new Vector3(-direction.x, 0f, -direction.z).sqrMagnitude > 0f ? new Vector3(-direction.x, 0f, -direction.z) : transform.forward);
+		Vector3 away = new Vector3(-direction.x, 0f, -direction.z);
+		transform.rotation = Quaternion.LookRotation(away.sqrMagnitude > 0f ? away : transform.forward);
 
 		ByteStream packet = Packet(PacketType.STUN);
 		packet.Serialize(transform.position);

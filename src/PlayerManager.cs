@@ -52,7 +52,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 			bool server = SingletonScript<MultiplayerManager>.i.isServer;
 			OpponentID = SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter;
 			Player local = AddPlayer(selected, server ? 0 : 1, false);
-			Player remote = AddPlayer(SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter, server ? 1 : 0, false);
+			Player remote = AddPlayer(OpponentID, server ? 1 : 0, false);
 			local.PlayerNum = server ? 0 : 1;
 			remote.PlayerNum = server ? 1 : 0;
 			local.TargetBasket = remote.TargetBasket = court.RightBasket;

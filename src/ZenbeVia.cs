@@ -44,7 +44,7 @@ public class ZenbeVia : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Records nothing.
+	/// Logs a "Screen View" event with the screen's name.
 	/// </summary>
 	public static void TrackScreen (string name) {
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
