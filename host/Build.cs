@@ -19,9 +19,7 @@ static class Build
 
 	// Adds a component and gives its unset art and sound fields blank placeholders (see Fill).
 	public static T Add<T>(GameObject g) where T : Component {
-		T c = g.AddComponent<T>();
-		Fill(c);
-		return c;
+		return (T)Add(g, typeof(T));
 	}
 
 	public static T Add<T>(string name, Transform parent = null, float x = 0, float y = 0, float z = 0) where T : Component {

@@ -177,7 +177,7 @@ static class Hangar
 		teamMatch.backButton = Build.Button(teamMatch.transform, "Back Button", teamMatch.gameObject, "BackPressed");
 		Build.Button(teamMatch.transform, "Play Button", teamMatch.gameObject, "PlayTeamMatchPressed");
 		TeamMatchMap map = Build.Add<TeamMatchMap>("Map", teamMatch.transform);
-		foreach (Team team in Roster.Teams()) Build.Visual(Build.Obj(team.name, map.mapLocations));
+		foreach (Team team in CharacterManager.i.teams) Build.Visual(Build.Obj(team.name, map.mapLocations));
 		foreach (string name in new[] { "Team Text", "Location Text" }) Build.Text(map.popupTransform, name);
 		Build.Visual(Build.Obj("Team Header", map.popupTransform));
 		teamMatch.teamMatchMap = map;

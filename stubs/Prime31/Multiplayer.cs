@@ -39,7 +39,7 @@ namespace Prime31
 	public static class GPGMultiplayer
 	{
 		// Frame kinds between a copy and the relay: [int length][byte kind][payload].
-		const byte Join = 1, Start = 2, Message = 3, Left = 4;
+		internal const byte Join = 1, Start = 2, Message = 3, Left = 4;
 		static TcpClient client;
 		static Stream stream;
 		static GPGRoom room;
@@ -125,22 +125,22 @@ namespace Prime31
 				new Thread(() => {
 					byte kind; byte[] data;
 					while (Read(s.stream, out kind, out data)) {
-						if (kind == 1) {
+						if (kind == GPGMultiplayer.Join) {
 							s.name = data;
 							lock (gate) {
 								if (waiting != null && waiting.open) {
 									s.other = waiting; waiting.other = s; waiting = null;
-									s.other.Send(2, s.name); s.Send(2, s.other.name);
+									s.other.Send(GPGMultiplayer.Start, s.name); s.Send(GPGMultiplayer.Start, s.other.name);
 								}
 								else waiting = s;
 							}
 						}
 						else if (s.other != null) s.other.Send(kind, data);
-						if (kind == 4) break;
+						if (kind == GPGMultiplayer.Left) break;
 					}
 					s.open = false;
 					lock (gate) if (waiting == s) waiting = null;
-					if (s.other != null) s.other.Send(4, new byte[0]);
+					if (s.other != null) s.other.Send(GPGMultiplayer.Left, new byte[0]);
 				}) { IsBackground = true }.Start();
 			}
 		}
