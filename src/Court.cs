@@ -64,12 +64,15 @@ public class Court : MonoBehaviour {
 		if (player == null) {
 			return 0;
 		}
-		return CalculateShotWorth(player.transform.position, player.TeamNum);
+		return CalculateShotWorth(player.transform.position, player.TargetBasket, player.CourtSide);
 	}
 
 	public static int CalculateShotWorth (Vector3 pos, int teamNum) {
-		Vector3 basketSpot = new Vector3(TargetSide(teamNum) * current.width * 0.5f, 0f, 0f);
-		Basket basket = teamNum == 0 ? SingletonScript<CourtManager>.i.RightBasket : SingletonScript<CourtManager>.i.LeftBasket;
+		return CalculateShotWorth(pos, teamNum == 0 ? SingletonScript<CourtManager>.i.RightBasket : SingletonScript<CourtManager>.i.LeftBasket, TargetSide(teamNum));
+	}
+
+	static int CalculateShotWorth (Vector3 pos, Basket basket, float side) {
+		Vector3 basketSpot = new Vector3(side * current.width * 0.5f, 0f, 0f);
 		if (basket != null) {
 			basketSpot = basket.transform.position;
 		}
@@ -81,7 +84,7 @@ public class Court : MonoBehaviour {
 	/// Behind the half-court line, away from the basket the player shoots at.
 	/// </summary>
 	public static ShotPlacement GetPlacement (Player player) {
-		return player.transform.position.x * TargetSide(player.TeamNum) < 0f ? ShotPlacement.Backcourt : ShotPlacement.Frontcourt;
+		return player.transform.position.x * player.CourtSide < 0f ? ShotPlacement.Backcourt : ShotPlacement.Frontcourt;
 	}
 
 	/// <summary>

@@ -364,6 +364,8 @@ public class Player : LivingEntity {
 		if (holdingBall == ball) {
 			holdingBall = null;
 			playerAnimator.DropBall();
+			// A jump shot that loses its ball to a block or a steal lands too.
+			if (IsShooting()) { StartCoroutine(EndState(PlayerAnimator.State.Shooting, 0.4f)); }
 		}
 	}
 
@@ -412,6 +414,7 @@ public class Player : LivingEntity {
 		}
 		State = PlayerAnimator.State.Shooting;
 		animator.SetBool("Is Shooting", true);
+		holdingBall.GetShotWorth();
 		ByteStream packet = Packet(PacketType.SHOOT_JUMP);
 		packet.Serialize(transform.position);
 		packet.Serialize(jumpVel);
@@ -587,19 +590,30 @@ public class Player : LivingEntity {
 	// Defence
 
 	public bool CanSteal () {
-		Player target = ClosestOpponent();
-		return holdingBall == null && !playerAnimator.PlayingOneShotAnimation() && target != null && target.HoldingBall != null
+		Player target = OpponentWithBall();
+		return holdingBall == null && !playerAnimator.PlayingOneShotAnimation() && target != null
 			&& (target.transform.position - transform.position).magnitude <= stealRange;
 	}
 
+	Player OpponentWithBall () {
+		Player closest = null;
+		foreach (Player p in PlayerManager.i.Players) {
+			if (p != null && p.TeamNum != TeamNum && p.HoldingBall != null
+				&& (closest == null || (p.transform.position - transform.position).sqrMagnitude < (closest.transform.position - transform.position).sqrMagnitude)) {
+				closest = p;
+			}
+		}
+		return closest;
+	}
+
 	/// <summary>
-	/// Reaches for the nearest opponent's ball; a better stealer takes it more often.
+	/// Reaches for the ball an opponent holds; a better stealer takes it more often.
 	/// </summary>
 	public void Steal (bool forced) {
 		if (!CanSteal()) {
 			return;
 		}
-		Player target = ClosestOpponent();
+		Player target = OpponentWithBall();
 		StartState(PlayerAnimator.State.Stealing, 0.5f);
 		Ball ball = target.HoldingBall;
 		if (ball.CanSteal() && (forced || UnityEngine.Random.value < 0.25f + stealAbility * 0.5f)) {

@@ -21,6 +21,26 @@ public class RulesTests
 		p.transform.position = new Vector3(5, 0, 0);
 		Assert.Equal(ShotPlacement.Frontcourt, Court.GetPlacement(p));
 		Assert.Equal(new Vector3(15, 0, -25), Court.ConstrainToCourt(new Vector3(40, 0, -90)));
+		// A multiplayer client is team 1 and shoots at the right basket, as the server does.
+		Player client = PlayerManager.i.AddBot(new Vector3(10, 0, 0), 1, -1).Player;
+		client.TargetBasket = CourtManager.i.RightBasket;
+		Assert.Equal(ShotPlacement.Frontcourt, Court.GetPlacement(client));
+		Assert.Equal(2, Court.CalculateShotWorth(client));
+
+		// A ball shot from beyond the arc and shot again from inside it counts two the second time.
+		p.TargetBasket = CourtManager.i.RightBasket;
+		Ball ball = BallManager.i.CreateBall(Vector3.up);
+		foreach (float x in new[] { -2f, 10f }) {
+			EngineHost.Seconds(2);
+			p.transform.position = new Vector3(x, 0, 0);
+			ball.Follow(p);
+			EngineHost.Frames(1);
+			p.ShootJump(Vector3.zero);
+			EngineHost.Seconds(0.8f);
+			p.ShootRelease(true, 0f);
+			EngineHost.Frames(1);
+			Assert.Equal(Court.CalculateShotWorth(p), ball.ShotWorth);
+		}
 	}
 
 	[Fact]
@@ -74,13 +94,13 @@ public class RulesTests
 
 	// Dunk power fills from scores and tells the modes once when full; a dunk needs it full and the
 	// basket near, a pass needs a teammate, a steal an opponent with the ball within reach;
-	// a block near an opponent rising to shoot knocks the ball away.
+	// a block near an opponent rising to shoot knocks the ball away, and the shooter lands.
 	[Fact]
 	public void DunkPowerPassStealAndBlockRules() {
 		Game.Start();
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
 		Player a = PlayerManager.i.AddBot(new Vector3(9, 0, 0), 0, 2000).Player;
-		Player b = PlayerManager.i.AddBot(new Vector3(4, 0, 0), 0, 2001).Player;
+		Player b = PlayerManager.i.AddBot(new Vector3(9, 0, 1), 0, 2001).Player;
 		Player rival = PlayerManager.i.AddBot(new Vector3(9, 0, 2), 1, 2002).Player;
 		EngineHost.Frames(1);
 		a.TargetBasket = CourtManager.i.RightBasket;
@@ -120,6 +140,8 @@ public class RulesTests
 		a.Block(false);
 		Assert.Equal(1, a.Blocks);
 		Assert.Null(rival.HoldingBall);
+		EngineHost.Seconds(1);
+		Assert.True(rival.CanMove());
 	}
 
 	[Fact]
