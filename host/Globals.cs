@@ -1,11 +1,11 @@
-// The first scene: the logo, and GlobalManagers with the managers, the UI camera (HUD and screens) and the
-// controller camera, which it keeps for the whole run.
+// The first scene: the logo, and GlobalManagers with the managers and the UI camera (HUD and screens), which
+// it keeps for the whole run. Each court scene has its own controller camera, which Settings replaces.
 using UnityEngine;
 
 static class Globals
 {
 	public static void Logo() {
-		GameObject[] managers = EngineHost.Prefab(() => new[] { Managers(), UICamera(), ControllerCamera() });
+		GameObject[] managers = EngineHost.Prefab(() => new[] { Managers(), UICamera() });
 		GlobalManagers gm = new GameObject("GlobalManagers").AddComponent<GlobalManagers>();
 		gm.general = managers;
 		gm.android = new GameObject[0];
@@ -121,14 +121,17 @@ static class Globals
 		board.scoreEntries = new Score[0];
 		board.tabTransforms = new Transform[3];
 		for (int t = 0; t < 3; t++) {
-			UIButton tab = Build.Button(board.transform, "Tab " + (t + 1), board.gameObject, "Category" + (t + 1) + "Pressed");
+			// The third tab has no board of its own.
+			UIButton tab = Build.Button(board.transform, "Tab " + (t + 1), t < 2 ? board.gameObject : null, "Category" + (t + 1) + "Pressed");
 			tab.colors = new[] { Color.white, Color.grey };
 			board.tabTransforms[t] = tab.transform;
 		}
-		board.signInButton = Build.Button(board.transform, "Sign In", board.gameObject, "SignInPressed");
-		board.showNativeLeaderboard = Build.Button(board.transform, "Leaderboard", board.gameObject, "ShowNativeLeaderboardPressed");
-		board.leftArrowButton = Build.Button(board.transform, "Left Arrow", board.gameObject, "LeftArrowPressed");
-		board.rightArrowButton = Build.Button(board.transform, "Right Arrow", board.gameObject, "RightArrowPressed");
+		board.signInButton = Build.Button(board.transform, "Sign In", board.gameObject, "FacebookLoginPressed");
+		board.showNativeLeaderboard = Build.Button(board.transform, "Leaderboard", null, "ButtonPressed");
+		board.showNativeLeaderboard.target = board.showNativeLeaderboard.gameObject;
+		board.showNativeLeaderboard.gameObject.AddComponent<ShowGameCenterButton>();
+		board.leftArrowButton = Build.Button(board.transform, "Left Arrow", board.gameObject, "PreviousPagePressed");
+		board.rightArrowButton = Build.Button(board.transform, "Right Arrow", board.gameObject, "NextPagePressed");
 
 		LevelingScreen leveling = Build.Screen<LevelingScreen>("Leveling Screen", ui);
 		leveling.gameObject.AddComponent<AudioSource>();

@@ -116,6 +116,7 @@ static class Hangar
 		GameObject vignette = Build.Obj("Vignette", vignetteCam.transform, 0, 0, 5);
 		Build.Visual(vignette);
 		Build.Add<Vignette>(vignette);
+		Globals.ControllerCamera();
 	}
 
 	// The game: its manager (inactive under the title until a game starts there), its ball racks and
@@ -209,10 +210,10 @@ static class Hangar
 		unlock.unlockButton = Build.Button(unlock.transform, "Unlock Button", board.gameObject, "BuyPressed");
 		UnlockDunkScreen unlockDunk = Build.Screen<UnlockDunkScreen>("Unlock Dunk", board.transform);
 		unlockDunk.unlockButton = Build.Button(unlockDunk.transform, "Unlock Button", board.gameObject, "BuyPressed");
-		unlockDunk.previewButton = Build.Button(unlockDunk.transform, "Preview Button", unlockDunk.gameObject, "PreviewPressed");
+		unlockDunk.previewButton = Build.Button(unlockDunk.transform, "Preview Button", null, null);
 		TeamsScreen teams = Build.Screen<TeamsScreen>("Teams", board.transform);
 		teams.switchButton = Build.Button(teams.transform, "Switch Button", teams.gameObject, "SwitchPressed");
-		teams.infoButton = Build.Button(teams.transform, "Info Button", teams.gameObject, "InfoPressed");
+		teams.infoButton = Build.Button(teams.transform, "Info Button", attributes.gameObject, "InfoPressed");
 		for (int n = 1; n <= 9; n++) {
 			UIButton slot = Build.Button(teams.transform, "Team " + n, teams.gameObject, "ItemPressed");
 			slot.colors = new[] { Color.white, Color.grey };
@@ -224,7 +225,7 @@ static class Hangar
 		for (int n = 1; n <= 9; n++) Build.Add<FloatingShoe>(Build.Button(shoes.shoesGroupTransform, "Slot " + n, shoes.gameObject, "ItemPressed").gameObject);
 		board.shoesScreen = shoes;
 		BallsScreen balls = Build.Screen<BallsScreen>("Balls", board.transform);
-		balls.defaultScreen = Build.Button(balls.transform, "Default Button", balls.gameObject, "DefaultPressed");
+		balls.defaultScreen = Build.Button(balls.transform, "Default Button", null, null);
 		for (int n = 1; n <= 9; n++) Build.Add<FloatingBall>(Build.Button(balls.ballsGroupTransform, "Slot " + n, balls.gameObject, "ItemPressed").gameObject);
 		board.ballsScreen = balls;
 		DunkScreen dunks = Build.Screen<DunkScreen>("Dunks", board.transform);

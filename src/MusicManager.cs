@@ -41,18 +41,25 @@ public class MusicManager : SingletonScript<MusicManager> {
 	}
 
 	/// <summary>
-	/// Switches to clip; RevertTrack goes back to the track before it.
+	/// Switches to clip; RevertTrack goes back to the track before it, or to the music once it has.
 	/// </summary>
 	public void PlayTrack (AudioClip clip) {
-		previousClip = source.clip;
+		if (clip != source.clip) {
+			previousClip = source.clip;
+		}
+		Play(clip);
+	}
+
+	public void RevertTrack () {
+		Play(previousClip != null ? previousClip : musicClip);
+		previousClip = null;
+	}
+
+	void Play (AudioClip clip) {
 		source.clip = clip;
 		if (MusicOn) {
 			source.Play();
 		}
-	}
-
-	public void RevertTrack () {
-		PlayTrack(previousClip != null ? previousClip : musicClip);
 	}
 
 	public void StopMusic () {

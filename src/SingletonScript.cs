@@ -22,13 +22,14 @@ public class SingletonScript<T> : MonoBehaviour where T : SingletonScript<T> {
 	}
 
 	/// <summary>
-	/// True while an instance is in the scene; unlike i, it logs nothing when there is none.
+	/// True while an active instance is in the scene, so a GameManager switched off under the title
+	/// does not count; unlike i, it logs nothing when there is none.
 	/// </summary>
 	public static bool Exists () {
 		if (s_Instance == null) {
 			s_Instance = FindObjectOfType(typeof(T)) as T;
 		}
-		return s_Instance != null;
+		return s_Instance != null && s_Instance.gameObject.activeInHierarchy;
 	}
 
 	/// <summary>

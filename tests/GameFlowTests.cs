@@ -70,6 +70,10 @@ public class GameFlowTests
 		Assert.True(GameManager.i.Paused);
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
 		Game.WaitFor("3D Menus/Main");
+		// Back at the title, the game's manager is off: the stats screen's Done returns to the menu.
+		Game.Tap("3D Menus/Main/Scores Button");
+		Game.Tap("Stats/Done Button");
+		Game.WaitFor("3D Menus/Main");
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

@@ -3,7 +3,7 @@ using Xunit;
 
 public class MenuTests
 {
-	// Settings: music, miss hints and the floating joystick flip and are saved.
+	// Settings: music, miss hints and the floating joystick flip and are saved; Play Tutorial starts it.
 	[Fact]
 	public void SettingsTogglesPersist() {
 		Game.Start();
@@ -21,6 +21,13 @@ public class MenuTests
 		Assert.Equal(1, PlayerPrefs.GetInt("FloatJoystick", 0));
 		Assert.NotNull(GameObject.Find("Controller Camera"));
 		Game.WaitFor("3D Menus/Main");
+		// The tutorial from Settings starts on its own court with a controller of its own.
+		Game.Tap("3D Menus/Main/Settings Button");
+		Game.WaitFor("Menus/Settings");
+		Game.Tap("Menus/Settings/PlayTutorial Button");
+		EngineHost.Seconds(8);
+		Assert.Equal(GameType.Tutorial, GameManager.i.GameType);
+		Assert.NotNull(Controller.i.MainPlayer);
 	}
 
 	// More Games opens its store link, and the screen view is tracked.

@@ -62,6 +62,13 @@ public class StoreTests
 		Assert.Equal(500, CurrencyManager.i.Amount);
 		Assert.True(CharacterManager.i.TeamUnlocked(1001));
 		Assert.Equal(2002, CharacterManager.i.SelectedCharacterID);
+		// Info hides the attribute stars; leaving the store brings back the title's music.
+		Assert.True(AttributeScreen.i.ShowingAttributes);
+		Game.Tap("Playerboard/Teams/Info Button");
+		Assert.False(AttributeScreen.i.ShowingAttributes);
+		Game.Tap("Back Button");
+		Game.WaitFor("3D Menus/Main");
+		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
