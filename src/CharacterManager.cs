@@ -142,12 +142,14 @@ public class CharacterManager : SingletonScript<CharacterManager> {
 
 	/// <summary>
 	/// A scratch-off prize: coins, or one time in four (never in multiplayer) an item still locked.
+	/// The first tutorial's prize is a pair of shoes still locked.
 	/// </summary>
 	public PossibleReward PossibleReward (bool multiplayerGame) {
 		PossibleReward reward = new PossibleReward();
 		reward.type = ScratchRewardType.Coins;
 		reward.number = Random.Range(1, 11) * 50;
-		if (multiplayerGame || Random.Range(0, 4) != 0) {
+		bool firstTutorial = SingletonScript<GameManager>.Exists() && SingletonScript<GameManager>.i.TutorialGame && !SingletonScript<TutorialManager>.i.FinishedTutorial;
+		if (!firstTutorial && (multiplayerGame || Random.Range(0, 4) != 0)) {
 			return reward;
 		}
 		List<PossibleReward> locked = new List<PossibleReward>();
@@ -155,6 +157,9 @@ public class CharacterManager : SingletonScript<CharacterManager> {
 		foreach (Shoes s in shoes) { if (!ShoesUnlocked(s.id)) locked.Add(new PossibleReward(ScratchRewardType.Shoes, s.id)); }
 		foreach (BallItem b in balls) { if (!BallUnlocked(b.id)) locked.Add(new PossibleReward(ScratchRewardType.Ball, b.id)); }
 		foreach (Dunk d in dunks) { if (!DunkUnlocked(d.id)) locked.Add(new PossibleReward(ScratchRewardType.Dunk, d.id)); }
+		if (firstTutorial) {
+			locked = locked.FindAll(r => r.type == ScratchRewardType.Shoes);
+		}
 		return locked.Count > 0 ? locked[Random.Range(0, locked.Count)] : reward;
 	}
 

@@ -14,6 +14,7 @@ public class MissionManager : SingletonScript<MissionManager> {
 
 	private bool completedMission;
 	public bool CompletedMission { get { return completedMission; } }
+	private Player completedBy;
 
 	public int MissionIndex {
 		get { return PlayerPrefs.GetInt("MissionIndex", 0); }
@@ -27,14 +28,19 @@ public class MissionManager : SingletonScript<MissionManager> {
 	}
 
 	/// <summary>
-	/// Checks the game just played against the current mission and moves on when it is met.
+	/// Checks the game just played against the current mission and moves on when it is met. A game
+	/// meets one mission at most, though a hotspots game's end saves twice.
 	/// </summary>
 	public void Save () {
+		if (completedMission && completedBy == PlayerManager.i.MainPlayer) {
+			return;
+		}
 		Mission mission = Current;
 		completedMission = mission != null && StatForGame(mission.stat) >= mission.target;
 		if (!completedMission) {
 			return;
 		}
+		completedBy = PlayerManager.i.MainPlayer;
 		int index = MissionIndex + 1;
 		PlayerPrefs.SetInt("MissionIndex", index);
 		if (completedMissionEvent != null) {

@@ -33,6 +33,10 @@ public class ScratchOffItem : MonoBehaviour {
 	}
 
 	IEnumerator ScratchHelper () {
+		// No scratch counts until the screen has laid its prizes out under the cards.
+		while (System.Array.Exists(SingletonScript<RewardScreen>.i.rewardTransforms, t => t.childCount == 0)) {
+			yield return null;
+		}
 		Camera cam = GameObject.FindWithTag("UICamera").GetComponent<Camera>();
 		float scratched = 0f;
 		while (scratched < scratchTime) {

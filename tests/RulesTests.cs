@@ -289,7 +289,8 @@ public class RulesTests
 		Assert.False(PlayerPrefs.HasKey("PushRewardId"));
 	}
 
-	// Three made shots in a game meet the first mission; the next game plays for the second.
+	// Three made shots in a game meet the first mission, once however often the end saves; the next game
+	// plays for the second.
 	[Fact]
 	public void MadeShotsCompleteTheFirstMission() {
 		Game.Start();
@@ -306,6 +307,7 @@ public class RulesTests
 				EngineHost.Seconds(3);
 			}
 			Assert.Equal(3, PlayerManager.i.MainPlayer.ShotsMade);
+			MissionManager.i.Save();
 			MissionManager.i.Save();
 		} finally { MissionManager.completedMissionEvent -= onDone; }
 		Assert.True(MissionManager.i.CompletedMission);

@@ -9,19 +9,23 @@ public class TutorialTests
 	}
 
 	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
-	// shot until the dunk bar fills, a dunk goes in, the reward is scratched; then the tutorial is
-	// saved as finished and the game goes to the title.
+	// shot until the dunk bar fills, a dunk goes in, a reward is scratched (every card holds shoes);
+	// then the tutorial is saved as finished and the game goes to the title.
 	[Fact]
 	public void TutorialStepsRunToTheirEnd() {
 		Game.Start("{}");
 		const string ui = "GlobalManagers/UI Camera/";
+		ScratchReward[] prizes = new ScratchReward[0];
 		for (int step = 0; step < 1200 && !EngineHost.Log.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]"); step++) {
 			EngineHost.Seconds(0.25f);
 			if (!GameManager.Exists() || PlayerManager.i.MainPlayer == null) continue;
 			Player player = PlayerManager.i.MainPlayer;
 			if (Visible(ui + "Tutorial/Continue Button")) Game.Tap(ui + "Tutorial/Continue Button");
 			else if (Visible(ui + "Reward Screen/Continue Button")) Game.Tap(ui + "Reward Screen/Continue Button");
-			else if (RewardScreen.i.Visible) Game.Hold(ui + "Reward Screen/Scratch 1", 1f);
+			else if (RewardScreen.i.Visible) {
+				if (RewardScreen.i.GetComponentsInChildren<ScratchReward>().Length > 0) prizes = RewardScreen.i.GetComponentsInChildren<ScratchReward>();
+				Game.Hold(ui + "Reward Screen/Scratch 1", 1f);
+			}
 			else if (player.CanDunk(false)) {
 				Game.Hold(Game.Shoot, 0.1f);
 				EngineHost.Seconds(0.5f);
@@ -35,6 +39,9 @@ public class TutorialTests
 		}
 		Assert.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]", EngineHost.Log);
 		Assert.Equal(1, PlayerPrefs.GetInt("FinishedTutorial"));
+		Assert.NotEmpty(prizes);
+		Assert.All(prizes, prize => Assert.Equal(ScratchRewardType.Shoes, prize.type));
+		Assert.Contains(CharacterManager.i.shoes, s => s.cost > 0 && CharacterManager.i.ShoesUnlocked(s.id));
 		Game.WaitFor("3D Menus/Main");
 		Assert.Equal("Hangar", Application.loadedLevelName);
 	}
