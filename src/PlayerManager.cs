@@ -52,6 +52,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 			bool server = SingletonScript<MultiplayerManager>.i.isServer;
 			OpponentID = SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter;
 			Player local = AddPlayer(selected, server ? 0 : 1, false);
+			AddBallAbilities(local);
 			Player remote = AddPlayer(OpponentID, server ? 1 : 0, false);
 			local.PlayerNum = server ? 0 : 1;
 			remote.PlayerNum = server ? 1 : 0;
@@ -64,6 +65,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 		}
 
 		MainPlayer = AddPlayer(selected, 0, false);
+		AddBallAbilities(MainPlayer);
 		if (gm.ArcadeGame) {
 			OpponentID = cm.TeamForID(SingletonScript<TeamMatchManager>.i.NextOpponent()).players[0];
 			if (gm.GameType == GameType.ArcadeOneOnOne) {
@@ -81,8 +83,19 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 	}
 
 	/// <summary>
+	/// The selected ball adds its shooting to the player who plays with it.
+	/// </summary>
+	void AddBallAbilities (Player p) {
+		BallItem ball = SingletonScript<CharacterManager>.i.BallForID(SingletonScript<CharacterManager>.i.SelectedBallID);
+		if (ball != null) {
+			p.shooting2PtAbility += ball.shooting2PtAbility;
+			p.shooting3PtAbility += ball.shooting3PtAbility;
+		}
+	}
+
+	/// <summary>
 	/// A new player of the character (a random one for -1) in the next slot, shooting at the basket
-	/// of its team.
+	/// of its team, with what the shoes on the character add.
 	/// </summary>
 	Player AddPlayer (int charID, int teamNum, bool computer) {
 		CharacterManager cm = SingletonScript<CharacterManager>.i;
@@ -91,6 +104,10 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 			charID = team.players[Random.Range(0, team.players.Length)];
 		}
 		Player p = cm.InstantiatePlayer(charID);
+		Shoes shoes = cm.ShoesOnCharacter(charID);
+		p.dunkAbility += shoes.dunkAbility;
+		p.stealAbility += shoes.stealAbility;
+		p.speedAbility += shoes.speedAbility;
 		p.TeamNum = teamNum;
 		p.PlayerNum = Players.Count;
 		p.computerControlled = computer;

@@ -564,6 +564,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 	
 	public void PlayTeamMatchPressed() {
 		UIManager.i.PlaySound(UISound.MainButton);
+		HideAllScreens();
 		LoadGameLevel(GameType.Arcade);
 	}
 

@@ -118,6 +118,7 @@ public class GameFlowTests
 		Game.Start();
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
 		int firstOpponent = TeamMatchManager.i.NextOpponent();
+		Assert.False(Game.Shown("Team Match"));
 		Assert.Equal(GameType.Arcade, GameManager.i.GameType);
 		Assert.Equal(4, PlayerManager.i.Players.Count);
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);

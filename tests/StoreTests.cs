@@ -72,8 +72,8 @@ public class StoreTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Shoes are bought on their page and worn at once; a dunk above the player's level shows the level
-	// it needs and no unlock button.
+	// Shoes are bought on their page and worn at once, and add to the wearer's play; a dunk above the
+	// player's level shows the level it needs and no unlock button.
 	[Fact]
 	public void ShoesAreBoughtAndWornAndADunkWaitsForItsLevel() {
 		Game.Start("{\"FinishedTutorial\":1,\"CurrentLevel\":2}");
@@ -87,6 +87,13 @@ public class StoreTests
 		Game.Tap("Playerboard/Dunks/dunkGroupTransform/Slot 3");
 		Assert.Equal("Level 3", UnlockDunkScreen.i.requiresText.Text);
 		Assert.False(Game.Shown("Playerboard/Unlock Dunk/Unlock Button"));
+
+		// In a game the shoes add their dunk ability to the player wearing them.
+		Game.Tap("Back Button");
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Player main = PlayerManager.i.MainPlayer;
+		Assert.Equal(1001, CharacterManager.i.ShoesOnCharacter(main.id).id);
+		Assert.Equal(CharacterManager.i.CharacterForID(main.id).agression / 100f + 0.1f, main.dunkAbility, 3);
 	}
 
 	// Billing answers unpaid, so the coin page's pack grants nothing; a payment the store takes
