@@ -62,6 +62,8 @@ static class Globals
 		Manager<ZenbeVia>(root);
 		FlyingTextManager flying = Manager<FlyingTextManager>(root);
 		flying.coinTextPrefab = Prefabs.FlyingText();
+		flying.scoreTextPrefab = Prefabs.FlyingText();
+		flying.scoreTextPrefab.name = "Score Text";
 		DialogManager dialogs = Manager<DialogManager>(root);
 		dialogs.oneButtonDialogPrefab = Prefabs.Dialog(false);
 		dialogs.twoButtonDialogPrefab = Prefabs.Dialog(true);

@@ -140,7 +140,8 @@ static class Hangar
 		racks.hotspotRack = Prefabs.Rack("Hotspot Rack", racks.transform, start, 6);
 		racks.tutorialRack = Prefabs.Rack("Tutorial Rack", racks.transform, start, 3);
 		racks.practiceRacks.Add(Prefabs.Rack("Practice Rack", racks.transform, start, 3));
-		for (int i = 1; i <= 5; i++) racks.aroundTheWorldRacks.Add(Prefabs.Rack("Around The World Rack " + i, racks.transform, AroundTheWorldSpot(i), 3));
+		// Around the world uses the first five racks; the shootout gives the server the first three and the client the next three.
+		for (int i = 1; i <= 6; i++) racks.aroundTheWorldRacks.Add(Prefabs.Rack("Around The World Rack " + i, racks.transform, AroundTheWorldSpot(i), 3));
 		return game;
 	}
 

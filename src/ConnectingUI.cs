@@ -1,17 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// The notice shown while a match connects; it goes when the match is left.
+/// The notice shown while a match connects; it goes when the match starts or is left.
 /// </summary>
 public class ConnectingUI : SingletonScript<ConnectingUI> {
 	public CCText text;
 
 	void OnEnable () {
 		MultiplayerManager.leaveEvent += Hide;
+		GameManager.newGameEvent += newGameEvent;
 	}
 
 	void OnDisable () {
 		MultiplayerManager.leaveEvent -= Hide;
+		GameManager.newGameEvent -= newGameEvent;
+	}
+
+	void newGameEvent (GameType gameType) {
+		Hide();
 	}
 
 	public void Show (string message) {

@@ -53,7 +53,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 			OpponentID = SingletonScript<MultiplayerGameManager>.i.opponentSelectedCharacter;
 			Player local = AddPlayer(selected, server ? 0 : 1, false);
 			AddBallAbilities(local);
-			Player remote = AddPlayer(OpponentID, server ? 1 : 0, false);
+			Player remote = AddPlayer(OpponentID, server ? 1 : 0, false, SingletonScript<MultiplayerGameManager>.i.opponentSelectedShoes);
 			local.PlayerNum = server ? 0 : 1;
 			remote.PlayerNum = server ? 1 : 0;
 			local.TargetBasket = remote.TargetBasket = court.RightBasket;
@@ -95,16 +95,17 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 
 	/// <summary>
 	/// A new player of the character (a random one for -1) in the next slot, shooting at the basket
-	/// of its team, with what the shoes on the character add.
+	/// of its team, wearing the shoes (those on the character for -1) and what they add.
 	/// </summary>
-	Player AddPlayer (int charID, int teamNum, bool computer) {
+	Player AddPlayer (int charID, int teamNum, bool computer, int shoesID = -1) {
 		CharacterManager cm = SingletonScript<CharacterManager>.i;
 		if (charID < 0) {
 			Team team = cm.teams[Random.Range(0, cm.teams.Length)];
 			charID = team.players[Random.Range(0, team.players.Length)];
 		}
 		Player p = cm.InstantiatePlayer(charID);
-		Shoes shoes = cm.ShoesOnCharacter(charID);
+		Shoes shoes = shoesID < 0 || cm.ShoesForID(shoesID) == null ? cm.ShoesOnCharacter(charID) : cm.ShoesForID(shoesID);
+		cm.GetShoesTexture(p, p.mainRenderer.material.mainTexture as Texture2D, shoes.id);
 		p.dunkAbility += shoes.dunkAbility;
 		p.stealAbility += shoes.stealAbility;
 		p.speedAbility += shoes.speedAbility;

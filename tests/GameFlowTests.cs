@@ -23,8 +23,8 @@ public class GameFlowTests
 		Assert.Equal(GameType.Tutorial, GameManager.i.GameType);
 	}
 
-	// Practice: the player takes a ball from the rack, a release on the perfect time scores two, an
-	// early one misses, the Y key taunts, and with full dunk power the shoot button dunks,
+	// Practice: the player takes a ball from the rack, a release on the perfect time scores two on the
+	// score board, an early one misses with its hint, the Y key taunts, and with full dunk power the shoot button dunks,
 	// which scores when a tap stops the dunk bar on its target; pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
@@ -38,6 +38,7 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.Equal(1, player.ShotsMade);
+		Assert.Equal("2", ScoreUI.i.textMesh.Text);
 
 		EngineHost.Seconds(2);
 		Assert.NotNull(player.HoldingBall);
@@ -47,7 +48,9 @@ public class GameFlowTests
 		EngineHost.Frames(1);
 		EngineHost.Key("y", false);
 		Assert.Equal(1, player.playerAnimator.animator.GetInteger("Taunt"));
-		EngineHost.Seconds(3);
+		EngineHost.Seconds(1.8f);
+		Assert.Contains(Object.FindObjectsOfType<FlyingText>(), t => t.text.Text == "Early Release");
+		EngineHost.Seconds(1.2f);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.Equal(2, player.ShotsAttempted);
 
