@@ -513,10 +513,11 @@ public class Player : LivingEntity {
 	// Dunking
 
 	/// <summary>
-	/// A bot may dunk whenever it is near enough; a person needs a full dunk bar too.
+	/// Like a shot, a dunk needs the ball in hand and no other action under way. A bot may dunk
+	/// whenever it is near enough; a person needs a full dunk bar too.
 	/// </summary>
 	public bool CanDunk (bool bot) {
-		if (holdingBall == null || TargetBasket == null || IsDunking() || IsShooting()) {
+		if (!CanShoot()) {
 			return false;
 		}
 		Vector3 flat = TargetBasket.transform.position - transform.position;

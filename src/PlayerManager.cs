@@ -109,6 +109,10 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 		p.dunkAbility += shoes.dunkAbility;
 		p.stealAbility += shoes.stealAbility;
 		p.speedAbility += shoes.speedAbility;
+		// A person runs as fast as the character and shoes allow; Bot.SetSpeed sets a bot's speed.
+		if (!computer) {
+			p.BaseSpeed = cm.speedRange.Lerp(p.speedAbility);
+		}
 		p.TeamNum = teamNum;
 		p.PlayerNum = Players.Count;
 		p.computerControlled = computer;

@@ -92,8 +92,9 @@ public class RulesTests
 		Assert.Contains(1002, draws(true));
 	}
 
-	// Dunk power fills from scores and tells the modes once when full; a dunk needs it full and the
-	// basket near, a pass needs a teammate, a steal an opponent with the ball within reach;
+	// Dunk power fills from scores and tells the modes once when full; a dunk needs it full, the
+	// basket near and the ball in hand, a pass needs a teammate, a steal an opponent with the ball
+	// within reach;
 	// a block near an opponent rising to shoot knocks the ball away, and the shooter lands.
 	[Fact]
 	public void DunkPowerPassStealAndBlockRules() {
@@ -124,11 +125,15 @@ public class RulesTests
 		Assert.False(a.CanPass());
 		a.Teammate = b;
 		Assert.True(a.CanPass());
+		a.Pass();
+		Assert.False(a.CanDunk(true));
+		EngineHost.Seconds(1);
+		Assert.Equal(ball, b.HoldingBall);
 
 		Assert.True(rival.CanSteal());
 		rival.Steal(true);
 		EngineHost.Frames(2);
-		Assert.Null(a.HoldingBall);
+		Assert.Null(b.HoldingBall);
 		Assert.Equal(1, rival.Steals);
 		Assert.False(rival.CanSteal());
 		Assert.False(rival.CanBlock());

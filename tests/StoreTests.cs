@@ -88,12 +88,14 @@ public class StoreTests
 		Assert.Equal("Level 3", UnlockDunkScreen.i.requiresText.Text);
 		Assert.False(Game.Shown("Playerboard/Unlock Dunk/Unlock Button"));
 
-		// In a game the shoes add their dunk ability to the player wearing them.
+		// In a game the shoes add their dunk ability and speed to the player wearing them.
 		Game.Tap("Back Button");
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
 		Player main = PlayerManager.i.MainPlayer;
 		Assert.Equal(1001, CharacterManager.i.ShoesOnCharacter(main.id).id);
-		Assert.Equal(CharacterManager.i.CharacterForID(main.id).agression / 100f + 0.1f, main.dunkAbility, 3);
+		Character character = CharacterManager.i.CharacterForID(main.id);
+		Assert.Equal(character.agression / 100f + 0.1f, main.dunkAbility, 3);
+		Assert.True(main.BaseSpeed > CharacterManager.i.speedRange.Lerp(character.speed / 100f));
 	}
 
 	// Billing answers unpaid, so the coin page's pack grants nothing; a payment the store takes
