@@ -89,6 +89,15 @@ static class Build
 	}
 
 	public static T Button<T>(Transform parent, string name, GameObject target, string message) where T : UIButton {
+		T b = Pressable(parent, name).AddComponent<T>();
+		b.target = target;
+		b.messageName = message;
+		Fill(b);
+		return b;
+	}
+
+	// Something to press: a collider on the UI layer at a screen spot of its own.
+	public static GameObject Pressable(Transform parent, string name) {
 		int slot = buttonSlot++;
 		GameObject g = Obj(name, null);
 		g.transform.position = new Vector3(-8.4f + (slot % 18) * 0.95f, -4.5f + (slot / 18 % 10) * 0.95f, 10f);
@@ -96,11 +105,7 @@ static class Build
 		g.layer = UILayer;
 		Visual(g);
 		g.AddComponent<BoxCollider>().size = new Vector3(0.8f, 0.8f, 0.2f);
-		T b = g.AddComponent<T>();
-		b.target = target;
-		b.messageName = message;
-		Fill(b);
-		return b;
+		return g;
 	}
 
 	public static CCText Text(Transform parent, string name, string text = "") {

@@ -75,19 +75,20 @@ static class Globals
 		Camera cam = Build.Camera("UI Camera", "UICamera", Vector3.zero, Quaternion.identity, true);
 		Transform ui = cam.transform;
 
-		Build.Screen<HeaderUI>("Header", ui);
-		Build.Screen<ScoreUI>("Score", ui);
-		Build.Screen<ClockUI>("Clock", ui);
-		BallsLeftUI ballsLeft = Build.Screen<BallsLeftUI>("Balls Left", ui);
+		// The header's parts sit under it, so sliding it away takes them along.
+		Transform header = Build.Screen<HeaderUI>("Header", ui).transform;
+		Build.Screen<ScoreUI>("Score", header);
+		Build.Screen<ClockUI>("Clock", header);
+		BallsLeftUI ballsLeft = Build.Screen<BallsLeftUI>("Balls Left", header);
 		ballsLeft.balls = Prefabs.Parts(ballsLeft.transform, "Ball", 3);
-		DunkBarUI dunkBar = Build.Screen<DunkBarUI>("Dunk Bar", ui);
+		DunkBarUI dunkBar = Build.Screen<DunkBarUI>("Dunk Bar", header);
 		dunkBar.gameObject.AddComponent<AudioSource>();
-		dunkBar.headerBar = Build.Visual(Build.Obj("Header Bar", dunkBar.transform)).gameObject;
-		dunkBar.headerBarBlurred = Build.Visual(Build.Obj("Header Bar Blurred", dunkBar.transform)).gameObject;
-		dunkBar.controllerBar = Build.Visual(Build.Obj("Controller Bar", dunkBar.transform)).gameObject;
-		Build.Screen<POWManager>("POW", ui);
-		Build.Screen<PowerupUI>("Powerup", ui);
-		Build.Screen<ChainUI>("Chain", ui);
+		dunkBar.headerBar = Build.Visual(Build.Obj("Header Bar", dunkBar.headerTransform)).gameObject;
+		dunkBar.headerBarBlurred = Build.Visual(Build.Obj("Header Bar Blurred", dunkBar.headerTransform)).gameObject;
+		dunkBar.controllerBar = Build.Visual(Build.Obj("Controller Bar", dunkBar.controllerTransform)).gameObject;
+		Build.Screen<POWManager>("POW", header);
+		Build.Screen<PowerupUI>("Powerup", header);
+		Build.Screen<ChainUI>("Chain", header);
 		Build.Screen<CountdownUI>("Countdown", ui);
 		// The dunk bar runs from its bottom to its top along x; the target mark sits near the top.
 		FloatingDunkBar floatingBar = Build.Screen<FloatingDunkBar>("Floating Dunk Bar", ui);
@@ -120,7 +121,18 @@ static class Globals
 		end.watchReplayButton = Build.Button(end.challengesScreen.transform, "Watch Replay Button", end.gameObject, "WatchReplayPressed");
 
 		Scoreboard board = Build.Screen<Scoreboard>("Scoreboard", ui);
-		board.scoreEntries = new Score[0];
+		// Five rows of local scores; the newest one's name is typed in on the on-screen keyboard.
+		board.scoreEntries = new Score[5];
+		for (int r = 0; r < 5; r++) {
+			Transform row = Build.Obj("Row " + (r + 1), board.transform).transform;
+			GameObject name = Build.Pressable(row, "Name");
+			Build.Add<CCText>(name);
+			UIEditableText edit = name.AddComponent<UIEditableText>();
+			edit.target = board.gameObject;
+			edit.messageName = "ScoreNameEdited";
+			board.scoreEntries[r] = new Score { score = Build.Text(row, "Score"), playerName = name.GetComponent<CCText>(), icon = Build.Visual(Build.Obj("Icon", row)),
+				iconOverlay = Build.Visual(Build.Obj("Icon Overlay", row)), editableText = edit };
+		}
 		board.tabTransforms = new Transform[3];
 		for (int t = 0; t < 3; t++) {
 			// The third tab has no board of its own.

@@ -209,7 +209,12 @@ static class Hangar
 		board.subheader = Build.Screen<UIScreen>("Subheader", board.transform);
 		UnlockScreen unlock = Build.Screen<UnlockScreen>("Unlock", board.transform);
 		unlock.unlockButton = Build.Button(unlock.transform, "Unlock Button", board.gameObject, "BuyPressed");
+		// The cost and the level needed show and hide with their transforms.
+		unlock.costText.transform.SetParent(unlock.costTransform, false);
+		unlock.requiresText.transform.SetParent(unlock.requiresTransform, false);
 		UnlockDunkScreen unlockDunk = Build.Screen<UnlockDunkScreen>("Unlock Dunk", board.transform);
+		unlockDunk.costText.transform.SetParent(unlockDunk.costTransform, false);
+		unlockDunk.requiresText.transform.SetParent(unlockDunk.requiresTransform, false);
 		unlockDunk.unlockButton = Build.Button(unlockDunk.transform, "Unlock Button", board.gameObject, "BuyPressed");
 		unlockDunk.previewButton = Build.Button(unlockDunk.transform, "Preview Button", null, null);
 		TeamsScreen teams = Build.Screen<TeamsScreen>("Teams", board.transform);
@@ -243,7 +248,7 @@ static class Hangar
 		Build.Buttons(board.extrasScreen.transform, store.gameObject, "Purchase2xCoins", "PurchaseUnlockAll");
 		board.coinsScreen = Build.Screen<CoinScreen>("Coins", board.transform);
 		Build.Buttons(board.coinsScreen.transform, store.gameObject, "Purchase5k", "Purchase20k", "Purchase100k");
-		board.bigHeadsButton = Build.Button<UIToggleButton>(board.transform, "Big Heads", board.gameObject, "ToggleBigHeadsPressed");
+		board.bigHeadsButton = Build.Button<UIToggleButton>(board.header.transform, "Big Heads", board.gameObject, "ToggleBigHeadsPressed");
 		Build.Buttons(board.header.transform, board.gameObject, "PreviousCategoryPressed", "NextCategoryPressed");
 		Build.Buttons(board.subheader.transform, board.gameObject, "PreviousGroupPressed", "NextGroupPressed");
 	}

@@ -70,11 +70,14 @@ static class Prefabs
 		});
 	}
 
+	// A cone falls to the floor; a trigger around it catches the players who run into it.
 	public static GameObject Cone() {
 		return EngineHost.Prefab(() => {
 			GameObject g = Build.Obj("Cone");
 			Build.Visual(g);
-			BoxCollider box = g.AddComponent<BoxCollider>();
+			g.AddComponent<Rigidbody>();
+			g.AddComponent<BoxCollider>();
+			BoxCollider box = Build.Obj("Trigger", g.transform).AddComponent<BoxCollider>();
 			box.isTrigger = true;
 			box.size = new Vector3(1.5f, 3f, 1.5f);
 			Build.Add<Cone>(g);

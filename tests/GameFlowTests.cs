@@ -80,8 +80,8 @@ public class GameFlowTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Hotspots: a made shot from a hotspot hits it and scores; the clock ends the game and the score
-	// goes into the local high scores; the end screen's replay starts a new game.
+	// Hotspots: a made shot from a hotspot hits it and scores; a cone stuns; the clock ends the game and the score
+	// goes into the local high scores, named on the scoreboard; the end screen's replay starts a new game.
 	[Fact]
 	public void HotspotsShotsHitHotspotsAndTheClockEndsTheGameIntoTheHighScores() {
 		Game.Start("{\"FinishedTutorial\":1,\"FinishedHotspotsTutorial\":1}");
@@ -97,6 +97,13 @@ public class GameFlowTests
 		EngineHost.Seconds(2);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.True(spot == null);
+		// The next round's cones drop to the floor, and running into one stuns the player.
+		EngineHost.Seconds(5);
+		Cone cone = Object.FindObjectOfType<Cone>();
+		Assert.True(cone.transform.position.y < 1f);
+		player.transform.position = new Vector3(cone.transform.position.x, 0, cone.transform.position.z);
+		EngineHost.Frames(3);
+		Assert.Equal(PlayerAnimator.State.Stunned, player.State);
 
 		EngineHost.Seconds(40);
 		Assert.False(CourtManager.i.GameOn);
@@ -106,6 +113,13 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, 2]"));
+		// The scoreboard lists it, and its name is typed in on the keyboard.
+		const string row = "GlobalManagers/UI Camera/Scoreboard/Row 1/";
+		Assert.Equal("2", GameObject.Find(row + "Score").GetComponent<CCText>().Text);
+		Game.Tap(row + "Name");
+		EngineHost.Type("ANN");
+		EngineHost.Seconds(0.5f);
+		Assert.Equal("ANN", LocalHighScoreManager.i.LocalScoresDict["HOTSPOTS_SCORE"][0].name);
 
 		Game.Tap("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button");
 		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);

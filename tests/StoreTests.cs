@@ -66,6 +66,11 @@ public class StoreTests
 		Assert.True(AttributeScreen.i.ShowingAttributes);
 		Game.Tap("Playerboard/Teams/Info Button");
 		Assert.False(AttributeScreen.i.ShowingAttributes);
+		// Big heads waits for level 20 or a purchase.
+		Game.Tap("Playerboard/Header/Big Heads");
+		Assert.Equal("Not Available", Object.FindObjectOfType<Dialog>().titleText.Text);
+		Assert.False(PlayerManager.i.bigHeads);
+		Game.Tap("Managers/DialogManager/One Button Dialog(Clone)/Button 1");
 		Game.Tap("Back Button");
 		Game.WaitFor("3D Menus/Main");
 		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);

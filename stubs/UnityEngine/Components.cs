@@ -114,11 +114,17 @@ namespace UnityEngine
 
 	public enum TouchScreenKeyboardType { Default, ASCIICapable }
 
-	// The on-screen keyboard: the host types its text and closes it.
+	// The on-screen keyboard: the host types its text and closes it. Like a person pressing done after
+	// typing, it reads as open once more with the typed text before it closes.
 	public class TouchScreenKeyboard
 	{
 		public string text;
-		public bool active = true;
+		bool open = true;
+		internal bool closing;
+		public bool active {
+			get { if (closing) { closing = false; open = false; return true; } return open; }
+			set { open = value; }
+		}
 		internal static TouchScreenKeyboard current;
 		TouchScreenKeyboard(string text) { this.text = text; }
 		public static TouchScreenKeyboard Open(string text) { return current = new TouchScreenKeyboard(text); }

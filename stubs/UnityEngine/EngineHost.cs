@@ -66,7 +66,7 @@ public static class EngineHost
 	public static void Type(string text) {
 		if (TouchScreenKeyboard.current == null) return;
 		TouchScreenKeyboard.current.text = text;
-		TouchScreenKeyboard.current.active = false;
+		TouchScreenKeyboard.current.closing = true;
 	}
 
 	public static IList<Exception> Exceptions { get { return Engine.exceptions; } }
