@@ -1,9 +1,23 @@
 using UnityEngine;
 
 /// <summary>
-/// The lane shown toward the basket while a dunk is on.
+/// The lane shown toward the basket while a dunk is on; it goes when a dunk starts.
 /// </summary>
 public class DunkRunway : SingletonScript<DunkRunway> {
+
+	void OnEnable () {
+		CourtManager.shootEvent += shootEvent;
+	}
+
+	void OnDisable () {
+		CourtManager.shootEvent -= shootEvent;
+	}
+
+	void shootEvent (Player player, Ball ball, ShotType shotType) {
+		if (shotType == ShotType.Dunk) {
+			Hide();
+		}
+	}
 
 	public void Show () {
 		Utilityx.SetVisibility(transform, true);

@@ -62,10 +62,11 @@ public class LocalHighScoreManager : SingletonScript<LocalHighScoreManager> {
 	}
 
 	/// <summary>
-	/// True when nothing kept beats score, so a score just reported as the best still counts.
+	/// True when nothing kept beats score, so a score just reported as the best still counts; no
+	/// points are never a high score.
 	/// </summary>
 	public bool ScoreIsHighScore (int score, string leaderboard) {
-		return score >= GetScore(leaderboard);
+		return score > 0 && score >= GetScore(leaderboard);
 	}
 
 	public int GetScore (string leaderboard) {

@@ -9,6 +9,7 @@ public class ShootoutBall : MonoBehaviour {
 	private Ball ball;
 	private List<Hotspot> passed = new List<Hotspot>();
 	private int hotspotsHit;
+	private bool inFlight;
 
 	void Awake () {
 		ball = GetComponent<Ball>();
@@ -16,13 +17,16 @@ public class ShootoutBall : MonoBehaviour {
 
 	void Update () {
 		if (ball.state != Ball.State.Shooting) {
+			inFlight = false;
 			return;
 		}
+		// On the shot's first frame the spot the shooter stands on counts, wherever the ball is held.
 		foreach (Hotspot spot in FindObjectsOfType(typeof(Hotspot))) {
-			if (!passed.Contains(spot) && spot.Contains(transform.position)) {
+			if (!passed.Contains(spot) && (spot.Contains(transform.position) || (!inFlight && ball.Owner != null && spot.Contains(ball.Owner.transform.position)))) {
 				passed.Add(spot);
 			}
 		}
+		inFlight = true;
 	}
 
 	/// <summary>

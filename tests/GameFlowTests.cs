@@ -80,7 +80,7 @@ public class GameFlowTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Hotspots: a made shot from a hotspot hits it and scores; a cone stuns; the clock ends the game and the score
+	// Hotspots: a made shot from a hotspot (near its edge) hits it and scores; a cone stuns; the clock ends the game and the score
 	// goes into the local high scores, named on the scoreboard; the end screen's replay starts a new game.
 	[Fact]
 	public void HotspotsShotsHitHotspotsAndTheClockEndsTheGameIntoTheHighScores() {
@@ -92,7 +92,7 @@ public class GameFlowTests
 		Hotspot spot = Object.FindObjectOfType<Hotspot>();
 		Assert.NotNull(player.HoldingBall);
 
-		player.transform.position = new Vector3(spot.transform.position.x, 0, spot.transform.position.z);
+		player.transform.position = new Vector3(spot.transform.position.x + 1.2f, 0, spot.transform.position.z);
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
 		EngineHost.Seconds(2);
 		Assert.Equal(2, CourtManager.i.LeftScore);

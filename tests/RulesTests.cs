@@ -153,10 +153,12 @@ public class RulesTests
 	public void HighScoresRankBestFirstAndTakeTheEnteredName() {
 		Title();
 		LocalHighScoreManager scores = LocalHighScoreManager.i;
+		scores.ReportScore("Z", 0, "", "HOTSPOTS_SCORE");
+		Assert.False(scores.ScoreIsHighScore(0, "HOTSPOTS_SCORE"));
 		scores.ReportScore("A", 20, "", "HOTSPOTS_SCORE");
 		scores.ReportScore("B", 50, "", "HOTSPOTS_SCORE");
 		scores.ReportScore("C", 30, "", "HOTSPOTS_SCORE");
-		Assert.Equal(new[] { 50, 30, 20 }, scores.LocalScoresDict["HOTSPOTS_SCORE"].ConvertAll(s => s.score).ToArray());
+		Assert.Equal(new[] { 50, 30, 20, 0 }, scores.LocalScoresDict["HOTSPOTS_SCORE"].ConvertAll(s => s.score).ToArray());
 		Assert.True(scores.ScoreIsHighScore(50, "HOTSPOTS_SCORE"));
 		Assert.False(scores.ScoreIsHighScore(49, "HOTSPOTS_SCORE"));
 		scores.UpdateScoreName("ZED", 30, "HOTSPOTS_SCORE");
