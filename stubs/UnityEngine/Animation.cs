@@ -79,6 +79,8 @@ namespace UnityEngine
 
 		internal void Tick(float dt) {
 			if (playingBack) return;
+			// The base layer always plays a state, its default one until another is played.
+			if (!states.ContainsKey(0)) states[0] = new AnimatorStateInfo();
 			foreach (int layer in states.Keys.ToArray()) {
 				AnimatorStateInfo s = states[layer];
 				s.time += dt * speed;
