@@ -218,8 +218,11 @@ public class Player : LivingEntity {
 
 	// Movement
 
+	/// <summary>
+	/// Not while locked or in a one-shot action, except a block, which carries on toward the shooter.
+	/// </summary>
 	public bool CanMove () {
-		return !PlayerAgent.Locked && !playerAnimator.PlayingOneShotAnimation();
+		return !PlayerAgent.Locked && (!playerAnimator.PlayingOneShotAnimation() || State == PlayerAnimator.State.Blocking);
 	}
 
 	/// <summary>
