@@ -43,7 +43,7 @@ static class Hangar
 		Transform hard = Build.Obj("Hotspots (Hard)", locations).transform;
 		for (int i = 0; i < 3; i++) Build.Obj("Spot " + i, hard, 1.5f, 0, -10 + i * 10);
 		Transform atw = Build.Obj("Around The World Hotspots", locations).transform;
-		for (int i = 1; i <= 5; i++) Build.Obj(i.ToString(), atw).transform.localPosition = AroundTheWorldSpot(i);
+		for (int i = 1; i <= 6; i++) Build.Obj(i.ToString(), atw).transform.localPosition = AroundTheWorldSpot(i);
 		foreach (string mode in new[] { "Around The World", "Shootout" }) {
 			Transform t = Build.Obj(mode, locations).transform;
 			Build.Obj("1", t, 3, 0, -4);
@@ -140,7 +140,7 @@ static class Hangar
 		racks.hotspotRack = Prefabs.Rack("Hotspot Rack", racks.transform, start, 6);
 		racks.tutorialRack = Prefabs.Rack("Tutorial Rack", racks.transform, start, 3);
 		racks.practiceRacks.Add(Prefabs.Rack("Practice Rack", racks.transform, start, 3));
-		// Around the world uses the first five racks; the shootout gives the server the first three and the client the next three.
+		// Around the world uses the first five spots and racks; the shootout gives the server the first three and the client the next three.
 		for (int i = 1; i <= 6; i++) racks.aroundTheWorldRacks.Add(Prefabs.Rack("Around The World Rack " + i, racks.transform, AroundTheWorldSpot(i), 3));
 		return game;
 	}

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The lane shown toward the basket while a dunk is on; it goes when a dunk starts.
+/// The lane shown toward the basket while a dunk is on; it goes when this copy's player dunks.
 /// </summary>
 public class DunkRunway : SingletonScript<DunkRunway> {
 
@@ -14,7 +14,7 @@ public class DunkRunway : SingletonScript<DunkRunway> {
 	}
 
 	void shootEvent (Player player, Ball ball, ShotType shotType) {
-		if (shotType == ShotType.Dunk) {
+		if (shotType == ShotType.Dunk && player == SingletonScript<PlayerManager>.i.MainPlayer) {
 			Hide();
 		}
 	}

@@ -22,15 +22,16 @@ public class FlyingTextManager : SingletonScript<FlyingTextManager> {
 		CourtManager.missEvent -= missEvent;
 	}
 
+	// A basket from the other copy of a match comes without its ball.
 	void scoreEvent (Player player, Ball ball, int points, ShotType shotType) {
-		FlyingText ft = Spawn(scoreTextPrefab, ball.transform.position, "+" + points);
+		FlyingText ft = Spawn(scoreTextPrefab, ball != null ? ball.transform.position : player.transform.position, "+" + points);
 		ft.points = points;
 		ft.teamNum = player != null ? player.TeamNum : 0;
 		ft.Animate();
 	}
 
 	void missEvent (Player player, Ball ball, int points, ShotType shotType) {
-		if (ShowMissHints && shotType == ShotType.Jump && player != null && player == Controller.i.MainPlayer) {
+		if (ShowMissHints && shotType == ShotType.Jump && ball != null && player != null && player == Controller.i.MainPlayer) {
 			Spawn(scoreTextPrefab, ball.transform.position, Controller.i.LastShotSaying).Animate();
 		}
 	}

@@ -147,6 +147,10 @@ public class RulesTests
 		Assert.Null(rival.HoldingBall);
 		EngineHost.Seconds(1);
 		Assert.True(rival.CanMove());
+
+		// A basket the other copy of a match reports comes without its ball, and counts.
+		CourtManager.i.Score(rival, null, 3, ShotType.Jump);
+		Assert.Equal(3, CourtManager.i.RightScore);
 	}
 
 	[Fact]
