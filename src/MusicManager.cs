@@ -41,10 +41,11 @@ public class MusicManager : SingletonScript<MusicManager> {
 	}
 
 	/// <summary>
-	/// Switches to clip; RevertTrack goes back to the track before it, or to the music once it has.
+	/// Switches to clip; RevertTrack goes back to the track before it (never the level-up track), or
+	/// to the music once it has.
 	/// </summary>
 	public void PlayTrack (AudioClip clip) {
-		if (clip != source.clip) {
+		if (clip != source.clip && source.clip != intenseClip) {
 			previousClip = source.clip;
 		}
 		Play(clip);

@@ -59,6 +59,10 @@ public class MenuTests
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		EngineHost.Seconds(2);
 		Assert.True(RewardScreen.i.Visible);
+		// The end screen's track that follows the level-up track gives the music back when it goes.
+		MusicManager.i.PlayTrack(EndGameScreen.i.endScreenClip);
+		MusicManager.i.RevertTrack();
+		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);
 	}
 
 	// Pause slows time almost to a stop; resume brings it back and the game goes on.
