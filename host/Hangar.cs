@@ -39,7 +39,8 @@ static class Hangar
 		foreach (string name in new[] { "Title Character Transform", "Customize Transform", "Free Throw Transform" })
 			Build.Obj(name, locations, name == "Customize Transform" ? -5 : name == "Free Throw Transform" ? 6 : 0, 0, 0);
 		Transform hotspots = Build.Obj("Hotspots", locations).transform;
-		for (int i = 0; i < 8; i++) Build.Obj("Spot " + i, hotspots, 4 + (i % 4) * 2, 0, -6 + (i / 4) * 12 + (i % 2) * 2);
+		// Clear of the racks at (7.5, 0, -5) where the players start, so no cone drops on them.
+		for (int i = 0; i < 8; i++) Build.Obj("Spot " + i, hotspots, 4 + (i % 4) * 2, 0, -10 + (i / 4) * 16 + (i % 2) * 2);
 		Transform hard = Build.Obj("Hotspots (Hard)", locations).transform;
 		for (int i = 0; i < 3; i++) Build.Obj("Spot " + i, hard, 1.5f, 0, -10 + i * 10);
 		Transform atw = Build.Obj("Around The World Hotspots", locations).transform;

@@ -65,6 +65,19 @@ public class FlyingTextManager : SingletonScript<FlyingTextManager> {
 		return ft;
 	}
 
+	/// <summary>
+	/// Texts still up when a level loads go with the old level.
+	/// </summary>
+	public override void OnLevelWasLoaded () {
+		base.OnLevelWasLoaded();
+		foreach (FlyingText ft in pool) {
+			if (ft != null && ft.gameObject.activeSelf) {
+				ft.StopAllCoroutines();
+				Despawn(ft.transform);
+			}
+		}
+	}
+
 	public void Despawn (Transform t) {
 		t.gameObject.BroadcastMessage("OnDespawned", SendMessageOptions.DontRequireReceiver);
 		t.gameObject.SetActive(false);

@@ -31,12 +31,14 @@ public class UIManager : SingletonScript<UIManager> {
 	}
 
 	/// <summary>
-	/// Clears the HUD's score, balls and dunk bar; the first game of a session also starts hidden.
+	/// Clears the HUD's score, balls and dunk bar and takes the coin counter of the last end screen
+	/// away; the first game of a session also starts hidden.
 	/// </summary>
 	public void NewGame (bool firstGame) {
 		if (firstGame) {
 			HideAll();
 		}
+		CoinUI.i.Hide();
 		SingletonScript<HeaderUI>.i.Reset();
 		SingletonScript<ScoreUI>.i.NewGame();
 		BallsLeftUI.i.Reset();
