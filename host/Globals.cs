@@ -126,11 +126,11 @@ static class Globals
 		for (int r = 0; r < 5; r++) {
 			Transform row = Build.Obj("Row " + (r + 1), board.transform).transform;
 			GameObject name = Build.Pressable(row, "Name");
-			Build.Add<CCText>(name);
+			CCText nameText = Build.Add<CCText>(name);
 			UIEditableText edit = name.AddComponent<UIEditableText>();
 			edit.target = board.gameObject;
 			edit.messageName = "ScoreNameEdited";
-			board.scoreEntries[r] = new Score { score = Build.Text(row, "Score"), playerName = name.GetComponent<CCText>(), icon = Build.Visual(Build.Obj("Icon", row)),
+			board.scoreEntries[r] = new Score { score = Build.Text(row, "Score"), playerName = nameText, icon = Build.Visual(Build.Obj("Icon", row)),
 				iconOverlay = Build.Visual(Build.Obj("Icon Overlay", row)), editableText = edit };
 		}
 		board.tabTransforms = new Transform[3];

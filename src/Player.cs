@@ -328,10 +328,14 @@ public class Player : LivingEntity {
 	// Others on the court
 
 	public Player ClosestOpponent () {
+		return ClosestOpponent(p => true);
+	}
+
+	Player ClosestOpponent (System.Predicate<Player> match) {
 		Player closest = null;
 		float best = Mathf.Infinity;
 		foreach (Player p in PlayerManager.i.Players) {
-			if (p == null || p.TeamNum == TeamNum) {
+			if (p == null || p.TeamNum == TeamNum || !match(p)) {
 				continue;
 			}
 			float d = (p.transform.position - transform.position).sqrMagnitude;
@@ -600,14 +604,7 @@ public class Player : LivingEntity {
 	}
 
 	Player OpponentWithBall () {
-		Player closest = null;
-		foreach (Player p in PlayerManager.i.Players) {
-			if (p != null && p.TeamNum != TeamNum && p.HoldingBall != null
-				&& (closest == null || (p.transform.position - transform.position).sqrMagnitude < (closest.transform.position - transform.position).sqrMagnitude)) {
-				closest = p;
-			}
-		}
-		return closest;
+		return ClosestOpponent(p => p.HoldingBall != null);
 	}
 
 	/// <summary>

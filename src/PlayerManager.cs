@@ -104,7 +104,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 			charID = team.players[Random.Range(0, team.players.Length)];
 		}
 		Player p = cm.InstantiatePlayer(charID);
-		Shoes shoes = shoesID < 0 || cm.ShoesForID(shoesID) == null ? cm.ShoesOnCharacter(charID) : cm.ShoesForID(shoesID);
+		Shoes shoes = cm.ShoesForID(shoesID) ?? cm.ShoesOnCharacter(charID);
 		cm.GetShoesTexture(p, p.mainRenderer.material.mainTexture as Texture2D, shoes.id);
 		p.dunkAbility += shoes.dunkAbility;
 		p.stealAbility += shoes.stealAbility;
