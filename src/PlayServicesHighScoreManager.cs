@@ -12,16 +12,20 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 
 	private Dictionary<string, List<GPGScore>> scores = new Dictionary<string, List<GPGScore>>();
 	private Queue<string> pending = new Queue<string>();
+	private string[] asked = new string[0];
 
 	void OnEnable () {
 		GPGManager.loadScoresSucceededEvent += loadScoresSucceededEvent;
+		GPGManager.authenticationSucceededEvent += authenticationSucceededEvent;
 	}
 
 	void OnDisable () {
 		GPGManager.loadScoresSucceededEvent -= loadScoresSucceededEvent;
+		GPGManager.authenticationSucceededEvent -= authenticationSucceededEvent;
 	}
 
 	public void UpdateScores (string[] leaderboardIds) {
+		asked = leaderboardIds;
 		if (!PlayGameServices.isSignedIn()) {
 			return;
 		}
@@ -29,6 +33,11 @@ public class PlayServicesHighScoreManager : SingletonScript<PlayServicesHighScor
 			pending.Enqueue(id);
 			PlayGameServices.loadScoresForLeaderboard(id);
 		}
+	}
+
+	// Scores asked for while signed out load once sign-in succeeds.
+	void authenticationSucceededEvent (string userID) {
+		UpdateScores(asked);
 	}
 
 	/// <summary>

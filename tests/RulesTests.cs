@@ -270,18 +270,31 @@ public class RulesTests
 		Assert.True(bot.Player.BaseSpeed > easy);
 	}
 
-	// A signed-in player's reported score reaches the leaderboard and is read back best first.
+	// A signed-in player's reported score reaches the leaderboard. A player signed out when opening the scoreboard
+	// signs in on its Friends tab, which then lists the board best first.
 	[Fact]
-	public void LeaderboardKeepsReportedScores() {
+	public void LeaderboardKeepsReportedScoresAndTheScoreboardShowsThemAfterSignIn() {
+		Title();
 		Prime31.PlayGamesSettings.SignedIn = true;
 		try {
-			Title();
 			Prime31.PlayGameServices.authenticate();
 			EngineHost.Frames(2);
 			LeaderboardManager.i.ReportScore(40, 0, "HOTSPOTS_SCORE");
 			LeaderboardManager.i.ReportScore(25, 0, "HOTSPOTS_SCORE");
-			PlayServicesHighScoreManager.i.UpdateScores(new[] { "hotspots_score" });
+			Prime31.PlayGamesSettings.SignedIn = false;
+			Prime31.PlayGameServices.authenticate();
 			EngineHost.Frames(2);
+
+			const string board = "GlobalManagers/UI Camera/Scoreboard/";
+			Game.Tap("3D Menus/Main/Singleplayer Button");
+			Game.Tap("Menus/Arcade/Hotspots Button");
+			Game.WaitFor("GlobalManagers/UI Camera/Scoreboard");
+			Game.Tap(board + "Tab 2");
+			Assert.True(Game.Shown(board + "Sign In"));
+			Prime31.PlayGamesSettings.SignedIn = true;
+			Game.Tap(board + "Sign In");
+			Assert.False(Game.Shown(board + "Sign In"));
+			Assert.Equal("40", GameObject.Find(board + "Row 1/Score").GetComponent<CCText>().Text);
 			Assert.Equal(40, PlayServicesHighScoreManager.i.AllScorers("hotspots_score", -1)[0].value);
 		} finally { Prime31.PlayGamesSettings.SignedIn = false; }
 	}
