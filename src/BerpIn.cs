@@ -13,6 +13,14 @@ public class BerpIn : MonoBehaviour {
 	Vector3 restScale;
 
 	void OnEnable() {
+		// A tween that replaces one still running (its Destroy waits for the frame's end) keeps
+		// that one's rest scale rather than the scale it was caught at.
+		foreach (BerpIn other in GetComponents<BerpIn>()) {
+			if (other != this) {
+				restScale = other.restScale;
+				return;
+			}
+		}
 		restScale = transform.localScale;
 	}
 

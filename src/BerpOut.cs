@@ -11,6 +11,14 @@ public class BerpOut : MonoBehaviour {
 	Vector3 restScale;
 
 	void OnEnable() {
+		// A tween that replaces one still running (its Destroy waits for the frame's end) keeps
+		// that one's rest scale rather than the scale it was caught at.
+		foreach (BerpOut other in GetComponents<BerpOut>()) {
+			if (other != this) {
+				restScale = other.restScale;
+				return;
+			}
+		}
 		restScale = transform.localScale;
 	}
 
