@@ -141,7 +141,7 @@ public class AttributeScreen : UIScreen {
 			float shoesValue = attValue+((float)System.Math.Round((shoesAtts[i]*10d), System.MidpointRounding.AwayFromZero))*0.5f;
 			float ballValue = shoesValue+((float)System.Math.Round((ballAtts[i]*10d), System.MidpointRounding.AwayFromZero))*0.5f;
 			
-			float startValue = 0;
+			float startValue = 1;
 
 			foreach (Transform star in stars) {
 				

@@ -139,17 +139,18 @@ public class StoreTests
 		Assert.False(RewardScreen.i.Visible);
 	}
 
-	// The attribute stars add the previewed ball's shooting to the player's own: the gold ball's half star
-	// in 2pt and 3pt shooting shows blue on the first free star, and dunk, steal and speed stay as they were.
+	// The attribute stars add the previewed ball's shooting to the player's own: accuracy 60 is three stars,
+	// the gold ball's half star in 2pt and 3pt shooting shows blue on the first free star, and dunk, steal and
+	// speed stay as they were.
 	[Fact]
 	public void APreviewedBallAddsItsShootingStars() {
 		Game.Start();
 		Store(RosterState.Balls);
 		string[] before = Stars();
-		Assert.Equal("starMaterial starMaterial starMaterial starMaterial noStarMaterial", before[0]);
+		Assert.Equal("starMaterial starMaterial starMaterial noStarMaterial noStarMaterial", before[0]);
 		Game.Tap(Slots + "3");
 		string[] after = Stars();
-		Assert.Equal("starMaterial starMaterial starMaterial starMaterial blueHalfStarMat", after[0]);
+		Assert.Equal("starMaterial starMaterial starMaterial blueHalfStarMat noStarMaterial", after[0]);
 		Assert.Equal(after[0], after[1]);
 		Assert.Equal(before.Skip(2), after.Skip(2));
 	}
