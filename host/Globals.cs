@@ -90,11 +90,11 @@ static class Globals
 		Build.Screen<PowerupUI>("Powerup", header);
 		Build.Screen<ChainUI>("Chain", header);
 		Build.Screen<CountdownUI>("Countdown", ui);
-		// The dunk bar runs from its bottom to its top along x; the target mark sits near the top.
+		// The dunk bar runs from its bottom to its top along x; the target mark sits in the middle, as the tutorial says.
 		FloatingDunkBar floatingBar = Build.Screen<FloatingDunkBar>("Floating Dunk Bar", ui);
 		floatingBar.bottomTransform.localPosition = new Vector3(-1.5f, 0, 0);
 		floatingBar.topTransform.localPosition = new Vector3(1.5f, 0, 0);
-		floatingBar.targetBarTransform.localPosition = new Vector3(0.9f, 0, 0);
+		floatingBar.targetBarTransform.localPosition = Vector3.zero;
 		Build.Screen<ShootingUI>("Shooting", ui);
 		Build.Screen<ConnectingUI>("Connecting", ui);
 		Build.Screen<WaitingForOpponentUI>("Waiting For Opponent", ui);
