@@ -164,6 +164,9 @@ public class FloatingDunkBar : SingletonScript<FloatingDunkBar> {
 		// The result is written onto the held ball, so the ball must still be in hand.
 		if (shootingPlayer == null || shootingPlayer.HoldingBall == null) {
 			Debug.Log("FloatingDunkBar Release Error: we're not shooting!");
+			// The dunk ended first (the press was held): the bar still goes, so the next dunk gets one.
+			StopCoroutine("MoveHelper");
+			Hide(false);
 			return;
 		}
 		

@@ -25,7 +25,7 @@ public class GameFlowTests
 
 	// Practice: the player takes a ball from the rack, a release on the perfect time scores two on the
 	// score board, an early one misses with its hint, the Y key taunts, and with full dunk power the shoot button dunks,
-	// which scores when a tap stops the dunk bar on its target; pause and quit go back to the title.
+	// which misses with no tap and scores when a tap stops the dunk bar on its target; pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
 		Game.Start();
@@ -33,6 +33,7 @@ public class GameFlowTests
 		Player player = PlayerManager.i.MainPlayer;
 		Assert.Equal(GameType.Practice, GameManager.i.GameType);
 		Assert.NotNull(player.HoldingBall);
+		Vector3 rack = player.transform.position;
 
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
 		EngineHost.Seconds(3);
@@ -55,6 +56,18 @@ public class GameFlowTests
 		Assert.Equal(2, player.ShotsAttempted);
 
 		EngineHost.Seconds(2);
+		player.transform.position = new Vector3(10, 0, 0);
+		player.DunkPower = 1;
+		EngineHost.Frames(2);
+		// A dunk with the press held and no tap misses, and its bar goes away for the next dunk.
+		Game.Hold(Game.Shoot, 0.6f);
+		EngineHost.Seconds(5);
+		Assert.Equal(2, CourtManager.i.LeftScore);
+		Assert.False(FloatingDunkBar.i.GetComponent<Renderer>().enabled);
+		player.transform.position = rack;
+		EngineHost.Seconds(2);
+		// A touch elsewhere ends the press the dunk held (the shoot button was off when it was lifted).
+		Game.Move(new Vector2(1, 0), 0.1f);
 		player.transform.position = new Vector3(10, 0, 0);
 		player.DunkPower = 1;
 		EngineHost.Frames(2);
