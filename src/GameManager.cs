@@ -151,6 +151,8 @@ public class GameManager : SingletonScript<GameManager> {
 	/// </summary>
 	void NewGame (bool firstGame, bool fade = true) {
 		paused = false;
+		// A quit during the end sequence stops EndGameHelper before it clears this.
+		endingGame = false;
 		StopCoroutine("PauseHelper");
 		Time.timeScale = 1;
 

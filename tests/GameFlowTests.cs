@@ -138,6 +138,18 @@ public class GameFlowTests
 		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		Assert.True(CourtManager.i.GameOn);
 		Assert.Equal(0, CourtManager.i.LeftScore);
+
+		// Quitting while the game waits for a last shot to land leaves the next game able to end.
+		EngineHost.Seconds(3);
+		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		CourtManager.i.GameClock = 0.1f;
+		EngineHost.Seconds(0.3f);
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		CourtManager.i.GameClock = 1;
+		EngineHost.Seconds(6);
+		Assert.False(CourtManager.i.GameOn);
 	}
 
 	// Team match: four players, a jump ball, a pass to the teammate (who gives it back), the main player runs into the
