@@ -228,7 +228,7 @@ public class NormalBotAI : BotAI
 			{
 				float dSqrRatio = (player.transform.position - player.Teammate.transform.position).sqrMagnitude;
 				float dBlockSqr = (targetPlayer.transform.position - transform.position).sqrMagnitude;
-				List<Player> path = bot.PlayersInPath(player.transform.position - player.Teammate.transform.position, true);
+				List<Player> path = bot.PlayersInPath(player.Teammate.transform.position - player.transform.position, true);
 				bool playerInPath = path.Contains(targetPlayer);
 				
 				// The pass roll succeeds on 1 in 5 decisions (1 in 15 on Easy) and needs the
