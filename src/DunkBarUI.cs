@@ -175,6 +175,9 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 
 	public void Reset()
 	{
+		// As in Use, a full bar's pulse ends with it.
+		StopAllCoroutines();
+		audioSource.Stop();
 		currentSize = 0.0f;
 		SetVisibleBarSize(0.0f);
 

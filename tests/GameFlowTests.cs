@@ -25,7 +25,8 @@ public class GameFlowTests
 
 	// Practice: the player takes a ball from the rack, a release on the perfect time scores two on the
 	// score board, an early one misses with its hint, the Y key taunts, and with full dunk power the shoot button dunks,
-	// which misses with no tap and scores when a tap stops the dunk bar on its target; pause and quit go back to the title.
+	// which misses with no tap and scores when a tap stops the dunk bar on its target; Retry starts with an empty bar;
+	// pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
 		Game.Start();
@@ -81,6 +82,13 @@ public class GameFlowTests
 		EngineHost.Seconds(4);
 		Assert.Equal(1, player.Dunks);
 		Assert.Equal(4, CourtManager.i.LeftScore);
+		// A full bar pulses; Retry starts again with an empty white one.
+		player.DunkPower = 1;
+		EngineHost.Seconds(1.2f);
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
+		EngineHost.Seconds(3);
+		Assert.Equal(Color.white, DunkBarUI.i.controllerBar.GetComponent<Renderer>().material.GetColor("_MainColor"));
 
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
