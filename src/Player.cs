@@ -668,7 +668,8 @@ public class Player : LivingEntity {
 		if (State == PlayerAnimator.State.Stunned) {
 			return;
 		}
-		SingletonScript<CourtManager>.i.Stun(this, holdingBall);
+		// A shot already in the air is not his to lose.
+		SingletonScript<CourtManager>.i.Stun(this, holdingBall != null && holdingBall.state == Ball.State.Holding ? holdingBall : null);
 		StartState(PlayerAnimator.State.Stunned, 1f);
 		animator.SetBool("Is Stunned", true);
 		Vector3 away = new Vector3(-direction.x, 0f, -direction.z);

@@ -118,25 +118,35 @@ public class GameFlowTests
 		EngineHost.Seconds(2);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.True(spot == null);
-		// The next round's cones drop to the floor, and running into one stuns the player.
+		// The next round's cones drop to the floor, and running into one stuns the player; a shot already in the air
+		// still scores.
 		EngineHost.Seconds(5);
 		Cone cone = Object.FindObjectOfType<Cone>();
 		Assert.True(cone.transform.position.y < 1f);
+		player.transform.position = BallRacks.i.hotspotRack.transform.position;
+		EngineHost.Seconds(1);
+		spot = Object.FindObjectOfType<Hotspot>();
+		player.transform.position = new Vector3(spot.transform.position.x + 1.2f, 0, spot.transform.position.z);
+		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		EngineHost.Seconds(0.4f);
 		player.transform.position = new Vector3(cone.transform.position.x, 0, cone.transform.position.z);
 		EngineHost.Frames(3);
 		Assert.Equal(PlayerAnimator.State.Stunned, player.State);
+		EngineHost.Seconds(2);
+		int score = CourtManager.i.LeftScore;
+		Assert.True(score > 2);
 
 		EngineHost.Seconds(40);
 		Assert.False(CourtManager.i.GameOn);
-		Assert.Equal(2, LocalHighScoreManager.i.GetScore("HOTSPOTS_SCORE"));
+		Assert.Equal(score, LocalHighScoreManager.i.GetScore("HOTSPOTS_SCORE"));
 		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
-		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, 2]"));
+		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, " + score + "]"));
 		// The scoreboard lists it, and its name is typed in on the keyboard.
 		const string row = "GlobalManagers/UI Camera/Scoreboard/Row 1/";
-		Assert.Equal("2", GameObject.Find(row + "Score").GetComponent<CCText>().Text);
+		Assert.Equal(score.ToString(), GameObject.Find(row + "Score").GetComponent<CCText>().Text);
 		Game.Tap(row + "Name");
 		EngineHost.Type("ANN");
 		EngineHost.Seconds(0.5f);
