@@ -85,6 +85,8 @@ public class TeamMatchScreen : UIScreen
 		base.Hide();
 		
 		backButton.Hide();
+		// Also stops the map's zoom, so its popup does not show after the screen has gone.
+		teamMatchMap.Hide();
 	}
 
 	/// <summary>

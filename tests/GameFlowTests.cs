@@ -179,6 +179,8 @@ public class GameFlowTests
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
 		int firstOpponent = TeamMatchManager.i.NextOpponent();
 		Assert.False(Game.Shown("Team Match"));
+		// Play came before the map's zoom ended: its popup stays hidden with the screen.
+		Assert.False(GameObject.Find("Team Match/Map/popupTransform/Team Header").GetComponent<Renderer>().enabled);
 		Assert.Equal(GameType.Arcade, GameManager.i.GameType);
 		Assert.Equal(4, PlayerManager.i.Players.Count);
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
