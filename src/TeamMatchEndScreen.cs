@@ -90,8 +90,8 @@ public class TeamMatchEndScreen : SingletonScript<TeamMatchEndScreen>
         continueButton.Show();
 
         Dictionary<string, string> analyticsInfo = new Dictionary<string, string>();
-        analyticsInfo["Wins"] = "Wins" + SingletonScript<TeamMatchManager>.i.GetWins().ToString();
-        analyticsInfo["Losses"] = "Losses" + SingletonScript<TeamMatchManager>.i.GetLosses().ToString();
+        analyticsInfo["Wins"] = "Wins" + wins.ToString();
+        analyticsInfo["Losses"] = "Losses" + losses.ToString();
         ZenbeVia.TrackEvent("Team Match End", analyticsInfo);
     }
 

@@ -170,7 +170,8 @@ public class RulesTests
 		Assert.Contains("ZED", PlayerPrefs.GetString("LocalScores"));
 	}
 
-	// Five opponents a season, none the player's own team, harder as it goes; the record is kept.
+	// Five opponents a season, none the player's own team, harder as it goes; the record is kept and shown at the
+	// season's end.
 	[Fact]
 	public void TeamMatchSeasonRecordAndNextOpponent() {
 		Title();
@@ -189,7 +190,10 @@ public class RulesTests
 		Assert.True(tm.IsRecord());
 		tm.LogMatch(true); tm.LogMatch(true); tm.LogMatch(true);
 		Assert.Equal(-1, tm.NextOpponent());
-		tm.Reset();
+		// The season's end screen shows the record, reports it and starts a new season.
+		TeamMatchEndScreen.i.Show();
+		Assert.Equal("4 WINS, 1 LOSS", TeamMatchEndScreen.i.recordText.Text);
+		Assert.Contains(EngineHost.Log, l => l.Contains("Team Match End [Wins, Wins4], [Losses, Losses1]"));
 		Assert.Equal(0, tm.GetMatchesPlayed());
 	}
 
