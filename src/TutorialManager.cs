@@ -230,11 +230,12 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 	}
 
 	private void titleLaunchedEvent() {
-		// A title launch during the tutorial stops every step coroutine and leaves
-		// FinishedTutorial unchanged.
+		// A title launch during the tutorial stops every step coroutine, takes its dialog down and
+		// leaves FinishedTutorial unchanged.
 		if(isActive) {
 			StopAllCoroutines();
 			isActive = false;
+			Tutorial.i.Hide();
 		}
 	}
 }

@@ -3,7 +3,8 @@ using Xunit;
 
 public class MenuTests
 {
-	// Settings: music, miss hints and the floating joystick flip and are saved; Play Tutorial starts it.
+	// Settings: music, miss hints and the floating joystick flip and are saved; Play Tutorial starts it, and quitting
+	// it goes back to the title.
 	[Fact]
 	public void SettingsTogglesPersist() {
 		Game.Start();
@@ -33,6 +34,12 @@ public class MenuTests
 		EngineHost.Seconds(8);
 		Assert.Equal(GameType.Tutorial, GameManager.i.GameType);
 		Assert.NotNull(Controller.i.MainPlayer);
+		// Quitting it goes back to the title without its dialog.
+		Assert.True(Tutorial.i.Visible);
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
+		Game.WaitFor("3D Menus/Main");
+		Assert.False(Tutorial.i.Visible);
 	}
 
 	// More Games opens its store link, and the screen view is tracked.
