@@ -57,6 +57,7 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 	public void RunTutorial() {
 		hasDunked = false;
 		shotsMade = 0;
+		shotsTaken = 0;
 		isActive = true;
 		MusicManager.i.StopMusic();
 		GameCamera.i.NewGame(false);
