@@ -57,7 +57,7 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
         opponentSpot = -1;
 
         if (GameManager.i.ShootoutGame) {
-            StartCoroutine(NewGameHelper());
+            StartCoroutine("NewGameHelper");
         }
 
         foreach (Player player in PlayerManager.i.Players) {
@@ -221,7 +221,7 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
 
     void titleLaunchedEvent() {
 
-        StopCoroutine("TurnHelper");
+        StopCoroutine("NewGameHelper");
 
     }
 
