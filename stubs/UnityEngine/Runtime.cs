@@ -55,9 +55,10 @@ namespace UnityEngine
 	{
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
-		// The store's tamper check: this build is the one that was signed.
+		// The store's tamper check is not available headless: there is no signed package to check, and genuine
+		// reads true as the engine reports it then.
 		public static bool genuine { get { return true; } }
-		public static bool genuineCheckAvailable { get { return true; } }
+		public static bool genuineCheckAvailable { get { return false; } }
 		public static string loadedLevelName { get { return Engine.loadedScene; } }
 		public static int loadedLevel { get { return Engine.sceneOrder.IndexOf(Engine.loadedScene); } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, null, false); }
