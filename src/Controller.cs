@@ -305,6 +305,8 @@ public class Controller : SingletonScript<Controller> {
 		
 		// Set before the slide-in, so presses are accepted during the animation.
 		visible = true;
+		// A slide-out still running (one started at pause) would hide the buttons after this.
+		StopAllCoroutines();
 		
 		if (immediately) {
 			transform.position = new Vector3(startPos.x, startPos.y, startPos.z);

@@ -77,7 +77,7 @@ public class MenuTests
 		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);
 	}
 
-	// Pause slows time almost to a stop; resume brings it back and the game goes on.
+	// Pause slows time almost to a stop; resume brings it back and the game goes on with its controls.
 	[Fact]
 	public void PauseAndResume() {
 		Game.Start();
@@ -91,6 +91,7 @@ public class MenuTests
 		Assert.False(GameManager.i.Paused);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.True(CourtManager.i.GameOn);
+		Assert.True(GameObject.Find(Game.Shoot).GetComponent<UIControllerButton>().Visible);
 	}
 
 	// The scores menu shows the all-time stats the games have added up.
