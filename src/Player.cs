@@ -385,10 +385,10 @@ public class Player : LivingEntity {
 	}
 
 	/// <summary>
-	/// Touching a loose ball picks it up.
+	/// Touching a loose ball picks it up, unless it is on its way out (Die) or on a rack.
 	/// </summary>
 	public void CollideWithBall (Ball ball) {
-		if (ball.Owner == null && ball.state == Ball.State.Free && CanPickUpBall()) {
+		if (ball.Owner == null && ball.state == Ball.State.Free && ball.CanPickUp && CanPickUpBall()) {
 			ball.Follow(this);
 			Grab();
 		}

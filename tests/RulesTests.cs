@@ -151,6 +151,13 @@ public class RulesTests
 		// A basket the other copy of a match reports comes without its ball, and counts.
 		CourtManager.i.Score(rival, null, 3, ShotType.Jump);
 		Assert.Equal(3, CourtManager.i.RightScore);
+
+		// In practice a ball that scored goes away, and nobody can catch it first.
+		Ball made = BallManager.i.CreateBall(Vector3.up);
+		made.Score(CourtManager.i.RightBasket, 2, ShotType.Jump);
+		Assert.True(b.CanPickUpBall());
+		b.CollideWithBall(made);
+		Assert.Null(b.HoldingBall);
 	}
 
 	[Fact]
