@@ -117,10 +117,10 @@ public class NormalBotAI : BotAI
 		
 		if(timeUntilNextDecision < 0f)
 		{
-			MakeDecision();
 			// Decisions repeat about every 0.05 s. The countdown runs below zero before the next
-			// one.
+			// one. Set before deciding, so a decision's own longer pause (ForceShot) stands.
 			timeUntilNextDecision = 0.05f;
+			MakeDecision();
 		}
 		
 		if(targetPlayer)
