@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// An obstacle in hotspots: a player who runs into it is stunned and loses the ball.
+/// An obstacle in hotspots: a player who runs into it is stunned and loses the ball in his hands.
 /// </summary>
 public class Cone : MonoBehaviour {
 

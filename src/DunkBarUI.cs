@@ -175,9 +175,10 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 
 	public void Reset()
 	{
-		// As in Use, a full bar's pulse ends with it.
+		// As in Use, a full bar's pulse ends with it, and so does a fill still running.
 		StopAllCoroutines();
 		audioSource.Stop();
+		animating = false;
 		currentSize = 0.0f;
 		SetVisibleBarSize(0.0f);
 

@@ -385,7 +385,8 @@ public class Player : LivingEntity {
 	}
 
 	/// <summary>
-	/// Touching a loose ball picks it up, unless it is on its way out (Die) or on a rack.
+	/// Touching a loose ball picks it up, unless the ball may not be (one on its way out, or one
+	/// set out on a rack).
 	/// </summary>
 	public void CollideWithBall (Ball ball) {
 		if (ball.Owner == null && ball.state == Ball.State.Free && ball.CanPickUp && CanPickUpBall()) {
