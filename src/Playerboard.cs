@@ -154,6 +154,10 @@ public class Playerboard : UIScreen
             activeScreen = coinsScreen;
         }
 
+        // The previewed items go back first, so the page shows (and the player settings below
+        // reach) the selected ones.
+        StoreManager.i.RevertVisibleItems();
+
         if (activeScreen != null) {
             activeScreen.Show();
         }
@@ -185,8 +189,6 @@ public class Playerboard : UIScreen
         // Both customize players are hidden on the Dunks screen.
         StoreManager.i.CustomizePlayer.gameObject.SetActive(rosterState != RosterState.Dunks);
         StoreManager.i.CustomizePlayerTeammate.gameObject.SetActive(rosterState != RosterState.Dunks);
-
-        StoreManager.i.RevertVisibleItems();
     }
 
     public void UpdateUI() {

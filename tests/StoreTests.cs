@@ -77,7 +77,8 @@ public class StoreTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Shoes are bought on their page and worn at once, and add to the wearer's play; a dunk above the
+	// Shoes are bought on their page and worn at once (shown again after another team's preview), and add to the
+	// wearer's play; a dunk above the
 	// player's level shows the level it needs and no unlock button.
 	[Fact]
 	public void ShoesAreBoughtAndWornAndADunkWaitsForItsLevel() {
@@ -86,6 +87,12 @@ public class StoreTests
 		Buy("Playerboard/Shoes/shoesGroupTransform/Slot 2", "Get Shoes");
 		Assert.Equal(200, CurrencyManager.i.Amount);
 		Assert.Equal(1001, CharacterManager.i.ShoesOnCharacter(StoreManager.i.CustomizePlayer.id).id);
+		// After another team is previewed, the shoes page again turns the pair the player wears.
+		Game.Tap("Playerboard/Header/PreviousCategory Button");
+		Game.Tap("Playerboard/Teams/Team 2");
+		Game.Tap("Playerboard/Header/NextCategory Button");
+		EngineHost.Seconds(1);
+		Assert.NotNull(GameObject.Find("Playerboard/Shoes/shoesGroupTransform/Slot 2").GetComponent<FloatingShoe>().shoesTransform.GetComponent<Spinner>());
 
 		Game.Tap("Playerboard/Header/NextCategory Button");
 		EngineHost.Seconds(2);
