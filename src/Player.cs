@@ -711,8 +711,10 @@ public class Player : LivingEntity {
 		} else {
 			ShotsMade++;
 		}
+		// The rate follows the team's score before this basket (DunkPowerForScore's thresholds are
+		// game scores: 10 in hotspots, 3 elsewhere).
 		if (shotType != ShotType.Dunk && GameManager.Exists()) {
-			IncreaseDunkPower(GameManager.i.DunkPowerForScore(this, points));
+			IncreaseDunkPower(GameManager.i.DunkPowerForScore(this, SingletonScript<CourtManager>.i.ScoreForTeam(TeamNum)));
 		}
 	}
 

@@ -105,6 +105,15 @@ public class RulesTests
 		Player rival = PlayerManager.i.AddBot(new Vector3(9, 0, 2), 1, 2002).Player;
 		EngineHost.Frames(1);
 		a.TargetBasket = CourtManager.i.RightBasket;
+		// A basket fills the bar twice as fast once the team has 3 points.
+		a.Score(null, 3, ShotType.Jump);
+		float early = a.DunkPower;
+		a.DunkPower = 0;
+		CourtManager.i.LeftScore = 3;
+		a.Score(null, 2, ShotType.Jump);
+		Assert.Equal(2 * early, a.DunkPower, 3);
+		CourtManager.i.LeftScore = 0;
+		a.DunkPower = 0;
 		int full = 0;
 		System.Action<Player> onFull = p => full++;
 		Player.dunkPowerFullEvent += onFull;
