@@ -175,15 +175,10 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 
 	public void Reset()
 	{
-		// As in Use, a full bar's pulse ends with it, and so does a fill still running.
-		StopAllCoroutines();
-		audioSource.Stop();
+		// Empties the bar as Use does, which also ends a full bar's pulse; a fill still running
+		// ends too.
+		Use();
 		animating = false;
-		currentSize = 0.0f;
-		SetVisibleBarSize(0.0f);
-
-		headerBarMat.SetColor("_MainColor", Color.white);
-		controllerBarMat.SetColor("_MainColor", Color.white);
 	}
 
 	public void Show()
