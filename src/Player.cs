@@ -401,8 +401,15 @@ public class Player : LivingEntity {
 
 	// Shooting
 
+	/// <summary>
+	/// The ball while it is in his hands, not yet let go; otherwise null.
+	/// </summary>
+	Ball BallInHand {
+		get { return holdingBall != null && holdingBall.state == Ball.State.Holding ? holdingBall : null; }
+	}
+
 	public bool CanShoot () {
-		return holdingBall != null && holdingBall.state == Ball.State.Holding && TargetBasket != null && !playerAnimator.PlayingOneShotAnimation();
+		return BallInHand != null && TargetBasket != null && !playerAnimator.PlayingOneShotAnimation();
 	}
 
 	public bool IsShooting () {
@@ -413,7 +420,7 @@ public class Player : LivingEntity {
 	/// In the air with the ball still in hand, waiting for the release.
 	/// </summary>
 	public bool IsJumpShooting () {
-		return IsShooting() && holdingBall != null && holdingBall.state == Ball.State.Holding;
+		return IsShooting() && BallInHand != null;
 	}
 
 	public void ShootJump (Vector3 jumpVel) {
@@ -670,7 +677,7 @@ public class Player : LivingEntity {
 			return;
 		}
 		// A shot already in the air is not his to lose.
-		SingletonScript<CourtManager>.i.Stun(this, holdingBall != null && holdingBall.state == Ball.State.Holding ? holdingBall : null);
+		SingletonScript<CourtManager>.i.Stun(this, BallInHand);
 		StartState(PlayerAnimator.State.Stunned, 1f);
 		animator.SetBool("Is Stunned", true);
 		Vector3 away = new Vector3(-direction.x, 0f, -direction.z);
