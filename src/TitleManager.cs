@@ -469,9 +469,9 @@ public class TitleManager : SingletonScript<TitleManager> {
 					Playerboard.i.Show();
 					CoinUI.i.Show();
 				} else if(currentScreen == "Menus/Store"){
+					StoreManager.i.RevertVisibleItems();
 					StoreManager.i.SetCharacterVisibility(false);
 					StoreManager.i.SetBasketballVisibility(false);
-					StoreManager.i.RevertVisibleItems();
 				}
 				
 				if(screenPath == "Menus/Settings") {

@@ -71,8 +71,12 @@ public class StoreTests
 		Assert.Equal("Not Available", Object.FindObjectOfType<Dialog>().titleText.Text);
 		Assert.False(PlayerManager.i.bigHeads);
 		Game.Tap("Managers/DialogManager/One Button Dialog(Clone)/Button 1");
+		// A locked team is only previewed: leaving puts the selected one back, hidden with the store.
+		Game.Tap("Playerboard/Teams/Team 3");
 		Game.Tap("Back Button");
 		Game.WaitFor("3D Menus/Main");
+		Assert.Equal(2002, StoreManager.i.CustomizePlayer.id);
+		Assert.False(StoreManager.i.CustomizePlayer.gameObject.activeSelf);
 		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);
 		Assert.Empty(EngineHost.Exceptions);
 	}
