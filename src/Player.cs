@@ -529,10 +529,10 @@ public class Player : LivingEntity {
 
 	/// <summary>
 	/// Like a shot, a dunk needs the ball in hand and no other action under way. A bot may dunk
-	/// whenever it is near enough; a person needs a full dunk bar too.
+	/// whenever it is near enough; a person needs a full dunk bar too, and in the tutorial its dunk step.
 	/// </summary>
 	public bool CanDunk (bool bot) {
-		if (!CanShoot()) {
+		if (!CanShoot() || (!bot && GameManager.i.TutorialGame && !TutorialManager.i.CanDunk)) {
 			return false;
 		}
 		Vector3 flat = TargetBasket.transform.position - transform.position;

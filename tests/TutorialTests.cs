@@ -9,8 +9,8 @@ public class TutorialTests
 	}
 
 	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
-	// shot until the dunk bar fills, a dunk goes in, a reward is scratched (every card holds shoes);
-	// then the tutorial is saved as finished and the game goes to the title.
+	// shot until the dunk bar fills, a dunk goes in once its step allows it, a reward is scratched
+	// (every card holds shoes); then the tutorial is saved as finished and the game goes to the title.
 	[Fact]
 	public void TutorialStepsRunToTheirEnd() {
 		Game.Start("{}");
@@ -27,6 +27,7 @@ public class TutorialTests
 				Game.Hold(ui + "Reward Screen/Scratch 1", 1f);
 			}
 			else if (player.CanDunk(false)) {
+				Assert.True(TutorialManager.i.CanDunk, "a dunk is offered before the dunk step");
 				Game.Hold(Game.Shoot, 0.1f);
 				EngineHost.Seconds(0.5f);
 				EngineHost.Touch(0, new Vector2(1000, 500));
