@@ -146,8 +146,8 @@ public class PlayerAgent : MonoBehaviour
 		timeOnTarget = 0f;
 		arrivedAtTargetCallback = callback;
 		agentMoving = true;
-		// targetPos still holds the previous target here. MoveToTarget copies the ball position
-		// into it.
+		targetPos = b.transform.position;
+		targetPos.y = 0f;
 		agent.SetDestination(targetPos);
 	}
 

@@ -167,6 +167,15 @@ public class RulesTests
 		Assert.True(b.CanPickUpBall());
 		b.CollideWithBall(made);
 		Assert.Null(b.HoldingBall);
+
+		// A player sent after a loose ball runs to it, not first to where he was last sent.
+		rival.SetTarget(null, new Vector3(-12, 0, -20));
+		EngineHost.Frames(1);
+		Ball loose = BallManager.i.CreateBall(new Vector3(9, 0.5f, 15));
+		rival.SetTarget(loose, null);
+		float before = Vector3.Distance(rival.transform.position, loose.transform.position);
+		EngineHost.Seconds(0.5f);
+		Assert.True(Vector3.Distance(rival.transform.position, loose.transform.position) < before);
 	}
 
 	[Fact]
