@@ -24,7 +24,7 @@ public class UIEditableText : MonoBehaviour {
 				GetComponent<Collider>().enabled = true;
 			}
 			else {
-				StopAllCoroutines();
+				StopCoroutine("HandleInput");
 				GetComponent<Collider>().enabled = false;
 			}
 		}	

@@ -144,10 +144,12 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, " + score + "]"));
-		// The scoreboard lists it, and its name is typed in on the keyboard.
+		// The scoreboard lists it, and its name is typed in on the keyboard, also when a tab is
+		// pressed while the keyboard is open.
 		const string row = "GlobalManagers/UI Camera/Scoreboard/Row 1/";
 		Assert.Equal(score.ToString(), GameObject.Find(row + "Score").GetComponent<CCText>().Text);
 		Game.Tap(row + "Name");
+		Game.Tap("GlobalManagers/UI Camera/Scoreboard/Tab 1");
 		EngineHost.Type("ANN");
 		EngineHost.Seconds(0.5f);
 		Assert.Equal("ANN", LocalHighScoreManager.i.LocalScoresDict["HOTSPOTS_SCORE"][0].name);
