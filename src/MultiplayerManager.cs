@@ -734,11 +734,11 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			if (player != null)
 			{
 				player.DunkPower = 1f;
+				player.transform.position = position;
 			}
 			
 			if (player != null && player.CanDunk(false) )
 			{
-				player.transform.position = position;
 				player.Dunk(dunkoption);
 
 			}
