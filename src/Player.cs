@@ -380,8 +380,12 @@ public class Player : LivingEntity {
 		StartState(PlayerAnimator.State.Grabbing, 0.3f);
 	}
 
+	/// <summary>
+	/// In multiplayer only the copy in charge of a player picks balls up; the other copy hears of it
+	/// as a grab packet.
+	/// </summary>
 	public bool CanPickUpBall () {
-		return holdingBall == null && State != PlayerAnimator.State.Stunned && !IsDunking() && !IsBlocking();
+		return ManageNetworkPlayer() && holdingBall == null && State != PlayerAnimator.State.Stunned && !IsDunking() && !IsBlocking();
 	}
 
 	/// <summary>
