@@ -6,6 +6,10 @@ using UnityEngine;
 public class ConnectingUI : SingletonScript<ConnectingUI> {
 	public CCText text;
 
+	void Awake () {
+		Hide();
+	}
+
 	void OnEnable () {
 		MultiplayerManager.leaveEvent += Hide;
 		GameManager.newGameEvent += newGameEvent;

@@ -12,6 +12,8 @@ public class GameFlowTests
 		Game.WaitFor("3D Menus/Main");
 		Assert.Equal("Hangar", Application.loadedLevelName);
 		Assert.Contains("Flurry: Screen View [Screen, Title]", EngineHost.Log);
+		// The multiplayer connecting notice waits for a match.
+		Assert.False(GameObject.Find("GlobalManagers/UI Camera/Connecting").GetComponent<Renderer>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
