@@ -166,8 +166,8 @@ public class CharacterManager : SingletonScript<CharacterManager> {
 	// Players
 
 	/// <summary>
-	/// A player of the character: its name, its body texture, and abilities from its speed,
-	/// accuracy and aggression (0 to 100).
+	/// A player of the character: its name, its body texture, its head (big with big heads on), and
+	/// abilities from its speed, accuracy and aggression (0 to 100).
 	/// </summary>
 	public Player InstantiatePlayer (int charID) {
 		Player p = Instantiate(playerPrefab);
@@ -181,6 +181,7 @@ public class CharacterManager : SingletonScript<CharacterManager> {
 			p.stealAbility = p.dunkAbility = c.agression / 100f;
 			p.mainRenderer.material.mainTexture = c.bodyTexture;
 		}
+		SingletonScript<PlayerManager>.i.ScaleHead(p);
 		return p;
 	}
 

@@ -32,9 +32,14 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 				ScaleHead(p);
 			}
 		}
+		// The store's two players, which may be hidden on the Dunks page, are not in Players.
+		if (StoreManager.Exists() && StoreManager.i.CustomizePlayer != null) {
+			ScaleHead(StoreManager.i.CustomizePlayer);
+			ScaleHead(StoreManager.i.CustomizePlayerTeammate);
+		}
 	}
 
-	void ScaleHead (Player p) {
+	public void ScaleHead (Player p) {
 		Transform head = p.animator.GetBoneTransform(HumanBodyBones.Head);
 		if (head != p.transform) {
 			head.localScale = Vector3.one * (bigHeads ? 1.6f : 1f);
@@ -118,7 +123,6 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 		p.computerControlled = computer;
 		p.TargetBasket = teamNum == 0 ? SingletonScript<CourtManager>.i.RightBasket : SingletonScript<CourtManager>.i.LeftBasket;
 		p.transform.position = Court.current != null ? p.GetDefaultCourtPos() : Vector3.zero;
-		ScaleHead(p);
 		Players.Add(p);
 		return p;
 	}

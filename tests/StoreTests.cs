@@ -128,6 +128,18 @@ public class StoreTests
 		Game.Tap("Playerboard/Coins/Purchase5k");
 		Assert.Equal(5500, CurrencyManager.i.Amount);
 		Assert.True(PackManager.HasBoughtSomething());
+
+		// A purchase opens big heads, on the players the store shows and on those it builds later.
+		Game.Tap("Playerboard/Header/Big Heads");
+		Assert.Equal(1.6f, Head(StoreManager.i.CustomizePlayer));
+		Game.Tap("Back Button");
+		Store(RosterState.Teams);
+		Game.Tap("Playerboard/Teams/Team 2");
+		Assert.Equal(1.6f, Head(StoreManager.i.CustomizePlayer));
+	}
+
+	static float Head(Player p) {
+		return p.animator.GetBoneTransform(HumanBodyBones.Head).localScale.x;
 	}
 
 	// Scratching a card on the reward screen chooses it; continuing gives its prize.
