@@ -52,7 +52,11 @@ public class MusicManager : SingletonScript<MusicManager> {
 	}
 
 	public void RevertTrack () {
-		Play(previousClip != null ? previousClip : musicClip);
+		AudioClip clip = previousClip != null ? previousClip : musicClip;
+		// Going back to the track that is playing, as a screen that was not up does, leaves it playing on.
+		if (clip != source.clip || !source.isPlaying) {
+			Play(clip);
+		}
 		previousClip = null;
 	}
 
