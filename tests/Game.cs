@@ -54,12 +54,12 @@ static class Game
 		EngineHost.Seconds(6);
 	}
 
-	// Drags the on-screen joystick from its centre toward dir (screen axes) for the given time.
-	public static void Move(Vector2 dir, float seconds) {
+	// Drags the on-screen joystick from its centre toward dir (screen axes) for the given time, or until done says so.
+	public static void Move(Vector2 dir, float seconds, System.Func<bool> done = null) {
 		Transform stick = GameObject.Find("Controller Camera/Controller/Joystick").transform;
 		Vector3 centre = GameObject.Find("Controller Camera").GetComponent<Camera>().WorldToScreenPoint(stick.position);
 		EngineHost.Touch(0, new Vector2(centre.x, centre.y) + dir * 60f);
-		EngineHost.Seconds(seconds);
+		for (float t = 0; t < seconds && (done == null || !done()); t += Time.frameTime) EngineHost.Frames(1);
 		EngineHost.Release(0);
 		EngineHost.Seconds(0.3f);
 	}

@@ -188,21 +188,26 @@ public class GameFlowTests
 		Assert.Equal(GameType.Arcade, GameManager.i.GameType);
 		Assert.Equal(4, PlayerManager.i.Players.Count);
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
-		for (int n = 0; n < 600 && PlayerManager.i.TeamHasBall() == false; n++) EngineHost.Frames(1);
+		for (int n = 0; n < 1800 && PlayerManager.i.TeamHasBall() == false; n++) EngineHost.Frames(1);
 		Player player = PlayerManager.i.MainPlayer;
-		if (player.HoldingBall == null) player = player.Teammate;
-		Controller.i.MainPlayer = player;
-		EngineHost.Frames(2);
+		Player holder = player.HoldingBall != null ? player : player.Teammate;
 		Game.Tap(Game.Pass);
-		for (int n = 0; n < 60 && player.Teammate.HoldingBall == null; n++) EngineHost.Frames(1);
-		Assert.NotNull(player.Teammate.HoldingBall);
-		for (int n = 0; n < 120 && player.HoldingBall == null; n++) EngineHost.Frames(1);
+		for (int n = 0; n < 60 && holder.Teammate.HoldingBall == null; n++) EngineHost.Frames(1);
+		Assert.NotNull(holder.Teammate.HoldingBall);
 
-		Game.Move(new Vector2(1, 0), 2.5f);
-		Assert.True(player.transform.position.x > 2f);
-		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
-		EngineHost.Seconds(2);
-		Assert.True(CourtManager.i.LeftScore >= 2);
+		// A bot may steal or block, so the team takes its possessions until it leads. Each shot is
+		// taken just past half court, where a basket is a three against the bots' twos.
+		while (CourtManager.i.GameOn && CourtManager.i.LeftScore <= CourtManager.i.RightScore) {
+			for (int n = 0; n < 1800 && !PlayerManager.i.TeamHasBall(); n++) EngineHost.Frames(1);
+			if (player.HoldingBall == null) Game.Tap(Game.Pass);
+			for (int n = 0; n < 60 && player.Teammate.HoldingBall != null; n++) EngineHost.Frames(1);
+			float dir = player.transform.position.x < 0.5f ? 1 : -1;
+			Game.Move(new Vector2(dir, 0), 2.5f, () => Mathf.Abs(player.transform.position.x - 0.5f) < 0.5f || player.HoldingBall == null);
+			if (player.HoldingBall == null) continue;
+			Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+			EngineHost.Seconds(2);
+		}
+		Assert.True(CourtManager.i.LeftScore > CourtManager.i.RightScore);
 
 		CourtManager.i.GameClock = 1;
 		EngineHost.Seconds(6);

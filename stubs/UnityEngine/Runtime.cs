@@ -13,16 +13,18 @@ namespace UnityEngine
 		static float scale = 1;
 		public static float deltaTime { get; private set; }
 		public static float unscaledDeltaTime { get { return frameTime; } }
-		public static float time { get; private set; }
-		public static float unscaledTime { get; private set; }
+		// Kept in double, as the engine keeps its clock, so a 0.001 time scale still moves it late in a session.
+		static double now, unscaledNow;
+		public static float time { get { return (float)now; } }
+		public static float unscaledTime { get { return (float)unscaledNow; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float fixedDeltaTime { get { return deltaTime; } set { } }
 		public static int frameCount { get; private set; }
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 		public static float timeScale { get { return scale; } set { scale = Math.Max(0, value); } }
-		internal static void Advance() { frameCount++; deltaTime = frameTime * scale; time += deltaTime; unscaledTime += frameTime; }
-		internal static void ResetClock() { scale = 1; deltaTime = 0; time = 0; unscaledTime = 0; frameCount = 0; levelLoadTime = 0; }
+		internal static void Advance() { frameCount++; deltaTime = frameTime * scale; now += deltaTime; unscaledNow += frameTime; }
+		internal static void ResetClock() { scale = 1; deltaTime = 0; now = 0; unscaledNow = 0; frameCount = 0; levelLoadTime = 0; }
 	}
 
 	public static class Debug
