@@ -10,12 +10,13 @@ public class UIToggleButton : UIButton {
 	}
 	
 	/// <summary>
-	/// Toggles only on a completed tap; a drag-off release leaves the state alone.
+	/// Toggles only on a completed tap; a drag-off release leaves the state alone, and flipping it
+	/// back here puts back the texture the base class reset.
 	/// </summary>
 	public override void InputUp (bool finished) {
 		base.InputUp(finished);
 		if (!finished) {
-			return;
+			toggled = !toggled;
 		}
 		Toggle();
 		

@@ -132,6 +132,16 @@ public class StoreTests
 		// A purchase opens big heads, on the players the store shows and on those it builds later.
 		Game.Tap("Playerboard/Header/Big Heads");
 		Assert.Equal(1.6f, Head(StoreManager.i.CustomizePlayer));
+		// A press dragged off the button leaves it showing on.
+		UIToggleButton bigHeads = GameObject.Find("Playerboard/Header/Big Heads").GetComponent<UIToggleButton>();
+		EngineHost.Touch(0, EngineHost.ScreenPointOf(bigHeads.gameObject));
+		EngineHost.Frames(2);
+		EngineHost.Touch(0, new Vector2(5, 5));
+		EngineHost.Frames(2);
+		EngineHost.Release(0);
+		EngineHost.Frames(2);
+		Assert.Same(bigHeads.textureAlt, bigHeads.GetComponent<Renderer>().material.mainTexture);
+		Assert.True(PlayerManager.i.bigHeads);
 		Game.Tap("Back Button");
 		Store(RosterState.Teams);
 		Game.Tap("Playerboard/Teams/Team 2");
