@@ -438,7 +438,7 @@ public class CourtManager : SingletonScript<CourtManager>
 
 		// Only the fetcher can touch the ball until collisions are restored after it is caught.
 		SingletonScript<PlayerManager>.i.IgnoreBallCollisions(ball, true, playerToFetchBall);
-		ball.Free();
+		if(ball.Owner != playerToFetchBall) { ball.Free(); }
 		
 		//Set Active Team
 		SetActiveTeam(teamnum);

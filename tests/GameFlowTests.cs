@@ -189,6 +189,13 @@ public class GameFlowTests
 		Assert.Equal(4, PlayerManager.i.Players.Count);
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		for (int n = 0; n < 1800 && PlayerManager.i.TeamHasBall() == false; n++) EngineHost.Frames(1);
+		// A teammate sent for the ball who already holds it keeps it through the inbound.
+		Player fetcher = CourtManager.i.SecondPlayerForTeam(0);
+		BallManager.i.MainBall.Follow(fetcher);
+		CourtManager.i.GiveTeamBall(0, false);
+		EngineHost.Frames(2);
+		Assert.Equal(fetcher, BallManager.i.MainBall.Owner);
+		for (int n = 0; n < 1800 && PlayerManager.i.TeamHasBall() == false; n++) EngineHost.Frames(1);
 		Player player = PlayerManager.i.MainPlayer;
 		Player holder = player.HoldingBall != null ? player : player.Teammate;
 		Game.Tap(Game.Pass);
