@@ -153,11 +153,14 @@ public class UIControllerButton : MonoBehaviour
 	
 	public void OnUp()
 	{
-		if (!acceptsInput || !clicking)
+		// A press let go while the button is disabled still ends, so the next press counts.
+		if (!clicking)
+			return;
+		clicking = false;
+		if (!acceptsInput)
 			return;
 		
 		mat.color = upEvent.color;
-		clicking = false;
 
 		if(upEvent.target)
 		{

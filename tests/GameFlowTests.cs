@@ -197,10 +197,17 @@ public class GameFlowTests
 		Assert.Equal(fetcher, BallManager.i.MainBall.Owner);
 		for (int n = 0; n < 1800 && PlayerManager.i.TeamHasBall() == false; n++) EngineHost.Frames(1);
 		Player player = PlayerManager.i.MainPlayer;
-		Player holder = player.HoldingBall != null ? player : player.Teammate;
-		Game.Tap(Game.Pass);
-		for (int n = 0; n < 60 && holder.Teammate.HoldingBall == null; n++) EngineHost.Frames(1);
-		Assert.NotNull(holder.Teammate.HoldingBall);
+		// With the bots holding still, each tap passes, also the one after a tap let go while its pass
+		// made the button unusable.
+		Bot[] bots = Object.FindObjectsOfType<Bot>();
+		foreach (Bot bot in bots) bot.StopThinking();
+		Player from = player.HoldingBall != null ? player : player.Teammate;
+		for (int pass = 0; pass < 3; pass++, from = from.Teammate) {
+			Game.Tap(Game.Pass);
+			for (int n = 0; n < 60 && from.Teammate.HoldingBall == null; n++) EngineHost.Frames(1);
+			Assert.NotNull(from.Teammate.HoldingBall);
+		}
+		foreach (Bot bot in bots) bot.StartThinking();
 
 		// A bot may steal or block, so the team takes its possessions until it leads. Each shot is
 		// taken just past half court, where a basket is a three against the bots' twos.
