@@ -533,7 +533,7 @@ public class Ball : MonoBehaviour
 
 	public bool CanSteal()
 	{
-		if(owner != null && owner.State == PlayerAnimator.State.Shooting)
+		if(owner != null && (owner.State == PlayerAnimator.State.Shooting || owner.IsDunking()))
 			return false;
 
 		if(state != State.Holding)

@@ -157,6 +157,16 @@ public class RulesTests
 		EngineHost.Seconds(1);
 		Assert.True(rival.CanMove());
 
+		// Nobody takes the ball from a player in a dunk.
+		Ball dunked = BallManager.i.CreateBall(Vector3.up);
+		dunked.Follow(a);
+		a.DunkPower = 1;
+		a.Dunk(-1);
+		EngineHost.Frames(2);
+		rival.Steal(true);
+		Assert.Equal(dunked, a.HoldingBall);
+		EngineHost.Seconds(3);
+
 		// A basket the other copy of a match reports comes without its ball, and counts.
 		CourtManager.i.Score(rival, null, 3, ShotType.Jump);
 		Assert.Equal(3, CourtManager.i.RightScore);
