@@ -253,6 +253,10 @@ public class TitleManager : SingletonScript<TitleManager> {
 			if(state == MenuState.Main) {
 				Application.Quit();
             } else {
+                // As the Back button does, a match being sought is left first.
+                if(MultiplayerManager.i.connected) {
+                    MultiplayerManager.i.LeaveMatch();
+                }
                 SetState(MenuState.Main);
 			}
 		}
