@@ -11,6 +11,14 @@ public class RotateIn : MonoBehaviour {
 	Quaternion startRotation; 
 
 	void OnEnable () {
+		// A tween that replaces one still running (its Destroy waits for the frame's end) keeps
+		// that one's rest rotation rather than the angle it was caught at.
+		foreach (RotateIn other in GetComponents<RotateIn>()) {
+			if (other != this) {
+				startRotation = other.startRotation;
+				return;
+			}
+		}
 		startRotation = transform.localRotation; 
 	}
 

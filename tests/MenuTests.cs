@@ -21,11 +21,14 @@ public class MenuTests
 		Assert.Equal(0, PlayerPrefs.GetInt("ShowMissHints", 1));
 		Assert.Equal(1, PlayerPrefs.GetInt("FloatJoystick", 0));
 		Assert.NotNull(GameObject.Find("Controller Camera"));
-		// Back at the menu twice within its buttons' pop-in: they still end at their own size.
+		// Back at the menu twice within its buttons' pop-in: they still end at their own size, upright.
 		Game.Tap("3D Menus/Main/Settings Button");
 		Game.Tap("Menus/Settings/Done Button");
 		EngineHost.Seconds(2);
-		foreach (Transform button in GameObject.Find("3D Menus/Main").transform) Assert.Equal(Vector3.one, button.localScale);
+		foreach (Transform button in GameObject.Find("3D Menus/Main").transform) {
+			Assert.Equal(Vector3.one, button.localScale);
+			Assert.True(Quaternion.Angle(Quaternion.identity, button.localRotation) < 0.01f);
+		}
 		Game.WaitFor("3D Menus/Main");
 		// The tutorial from Settings starts on its own court with a controller of its own.
 		Game.Tap("3D Menus/Main/Settings Button");
