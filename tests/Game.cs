@@ -59,7 +59,7 @@ static class Game
 		Transform stick = GameObject.Find("Controller Camera/Controller/Joystick").transform;
 		Vector3 centre = GameObject.Find("Controller Camera").GetComponent<Camera>().WorldToScreenPoint(stick.position);
 		EngineHost.Touch(0, new Vector2(centre.x, centre.y) + dir * 60f);
-		for (float t = 0; t < seconds && (done == null || !done()); t += Time.frameTime) EngineHost.Frames(1);
+		for (int n = Mathf.CeilToInt(seconds / Time.frameTime); n > 0 && (done == null || !done()); n--) EngineHost.Frames(1);
 		EngineHost.Release(0);
 		EngineHost.Seconds(0.3f);
 	}
