@@ -562,11 +562,6 @@ public class GameManager : SingletonScript<GameManager> {
 		PlayerPrefsx.SetInt("Blocks", PlayerPrefsx.GetInt("Blocks", 0) + PlayerManager.i.MainPlayer.Blocks);
 		PlayerPrefsx.SetInt("Steals", PlayerPrefsx.GetInt("Steals", 0) + PlayerManager.i.MainPlayer.Steals);
 
-		/* End multiplayer games */
-		if (MultiplayerManager.i.MatchActive) {
-			MultiplayerManager.i.EndMatch(endType, winner);
-		}
-
 		/* Game clean-up */
 		if (endGameEvent != null) endGameEvent(endType);
 		CourtManager.i.EndGame();
@@ -578,6 +573,11 @@ public class GameManager : SingletonScript<GameManager> {
 
 		/* Wait for game to settle */
 		yield return new WaitForSeconds(2f);
+
+		/* End multiplayer games */
+		if (MultiplayerManager.i.MatchActive) {
+			MultiplayerManager.i.EndMatch(endType, winner);
+		}
 
 		BallRacks.i.ClearAll();
 		BallManager.i.DespawnBalls();
