@@ -114,14 +114,14 @@ public class StatsScreen : UIScreen {
 		if (shotsAttempted2PT == 0) {
 			twoPercentage = 100;
 		} else {
-			twoPercentage = (int)(shotsMade2PT / (float)shotsAttempted2PT * 100);
+			twoPercentage = (int)(shotsMade2PT * 100 / (float)shotsAttempted2PT);
 		}
 
 		int threePercentage;
 		if (shotsAttempted3PT == 0){
 			threePercentage = 100;
 		} else {
-			threePercentage = (int)(shotsMade3PT / (float)shotsAttempted3PT * 100);
+			threePercentage = (int)(shotsMade3PT * 100 / (float)shotsAttempted3PT);
 		}
 		
 		shotsText.Text = shotsMade2PT.ToString() + " / " + shotsAttempted2PT.ToString() + " 2pt Shots (" + twoPercentage.ToString() + "%)";

@@ -100,11 +100,11 @@ public class MenuTests
 	// The scores menu shows the all-time stats the games have added up.
 	[Fact]
 	public void StatsShowTheAllTimeTotals() {
-		Game.Start("{\"FinishedTutorial\":1,\"2pt Shots Made\":3,\"2pt Shots Attempted\":4,\"Steals\":2}");
+		Game.Start("{\"FinishedTutorial\":1,\"2pt Shots Made\":53,\"2pt Shots Attempted\":100,\"Steals\":2}");
 		Game.WaitFor("3D Menus/Main");
 		Game.Tap("3D Menus/Main/Scores Button");
 		Assert.True(StatsScreen.i.Visible);
-		Assert.Equal("3 / 4 2pt Shots (75%)", StatsScreen.i.shotsText.Text);
+		Assert.Equal("53 / 100 2pt Shots (53%)", StatsScreen.i.shotsText.Text);
 		Assert.Equal("0 / 0 3pt Shots (100%)", StatsScreen.i.shots2Text.Text);
 		Assert.Equal("2 Steals", StatsScreen.i.stealsText.Text);
 	}
