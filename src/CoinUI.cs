@@ -33,7 +33,8 @@ public class CoinUI : UIScreen {
 
 	private Material glowMat;
 
-	private void Awake(){
+	public override void Awake(){
+		base.Awake();
 		// Renderer.material returns this renderer's own material instance, so the fades below
 		// change only this glow.
 		glowMat = glowTransform.GetComponent<Renderer> ().material;

@@ -9,6 +9,8 @@ public class GameFlowTests
 		Game.Start();
 		Game.Until(5);
 		Assert.NotNull(Object.FindObjectOfType<BAGLogoManager>());
+		// The coin counter starts hidden, as every screen does, until a menu or game shows it.
+		Assert.DoesNotContain(GameObject.Find("GlobalManagers/UI Camera/Coins").GetComponentsInChildren<Renderer>(), r => r.enabled);
 		Game.WaitFor("3D Menus/Main");
 		Assert.Equal("Hangar", Application.loadedLevelName);
 		Assert.Contains("Flurry: Screen View [Screen, Title]", EngineHost.Log);
