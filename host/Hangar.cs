@@ -105,8 +105,13 @@ static class Hangar
 		cam.fieldOfView = 28;
 		cam.gameObject.AddComponent<CameraShake>();
 		Build.Add<CameraSway>(cam.gameObject);
-		Build.Add<CameraUtilities>(cam.gameObject).cameraTransform = cam.transform;
-		GameCamera gc = Build.Add<GameCamera>(cam.gameObject);
+		// GameCamera moves and turns the rig; the shake and sway turn the camera within it.
+		GameObject rig = Build.Obj("Camera Rig");
+		rig.transform.position = cam.transform.position;
+		rig.transform.rotation = cam.transform.rotation;
+		cam.transform.SetParent(rig.transform, true);
+		Build.Add<CameraUtilities>(cam.gameObject).cameraTransform = rig.transform;
+		GameCamera gc = Build.Add<GameCamera>(rig);
 		gc.blurCamera = Build.Obj("Blur Camera", cam.transform);
 		GameObject blocker = Build.Obj("Input Blocker", cam.transform);
 		BoxCollider box = blocker.AddComponent<BoxCollider>();

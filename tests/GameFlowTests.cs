@@ -83,7 +83,15 @@ public class GameFlowTests
 		EngineHost.Touch(0, new Vector2(640, 360));
 		EngineHost.Frames(2);
 		EngineHost.Release(0);
-		EngineHost.Seconds(4);
+		// The camera tilts down toward the dunker, and the dunk shakes it for more than a frame.
+		float pitch = 0, shaken = 0;
+		for (int n = Mathf.CeilToInt(4 / Time.frameTime); n > 0; n--) {
+			EngineHost.Frames(1);
+			pitch = Mathf.Max(pitch, Camera.main.transform.eulerAngles.x);
+			if (Quaternion.Angle(Camera.main.transform.localRotation, Quaternion.identity) > 2) shaken++;
+		}
+		Assert.True(pitch > 16, "pitch " + pitch);
+		Assert.True(shaken > 5, "shaken for " + shaken + " frames");
 		Assert.Equal(1, player.Dunks);
 		Assert.Equal(4, CourtManager.i.LeftScore);
 		// A full bar pulses; Retry starts again with an empty white one.
