@@ -215,6 +215,9 @@ namespace UnityEngine
 			GameObject g = obj as GameObject;
 			if (g != null) {
 				GameObject[] tree = g.transform.Subtree().ToArray();
+				// As in the engine, every script of the tree is disabled before any of its components goes.
+				foreach (GameObject o in tree)
+					foreach (MonoBehaviour b in o.components.OfType<MonoBehaviour>().ToArray()) Disable(b);
 				foreach (GameObject o in tree)
 					foreach (Component c in o.components.ToArray()) Retire(c);
 				foreach (GameObject o in tree) { o.destroyed = true; objects.Remove(o); }
