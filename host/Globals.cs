@@ -203,7 +203,8 @@ static class Globals
 		Joystick joystick = Build.Add<Joystick>("Joystick", controller.transform, -5, -2.5f, 0);
 		joystick.stick.gameObject.AddComponent<BoxCollider>();
 		controller.joystick = joystick;
-		controller.leftButton = ControlButton(controller, "Left Button", -6, "OnPlayerPass", null);
+		// Both buttons sit on the right: a touch in the lower-left quarter drives the joystick.
+		controller.leftButton = ControlButton(controller, "Left Button", 3.5f, "OnPlayerPass", null);
 		controller.rightButton = ControlButton(controller, "Right Button", 6, "OnPlayerShootJump", "OnPlayerShootRelease");
 		return cam.gameObject;
 	}

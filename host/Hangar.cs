@@ -93,11 +93,13 @@ static class Hangar
 		GameObject board = Build.Obj("Backboard", g.transform, side * 1.6f, 11.5f, 0);
 		board.layer = Prefabs.Stadium;
 		board.AddComponent<BoxCollider>().size = new Vector3(0.2f, 3.5f, 6);
-		Basket basket = Build.Add<Basket>(g);
+		// Its colliders are set before the placeholders, so none is added on the basket itself.
+		Basket basket = g.AddComponent<Basket>();
 		basket.scoreCollider = trigger;
 		basket.backboardCollider = board.GetComponent<Collider>();
 		basket.rimColliders = new Collider[0];
 		basket.bendRigidbody = bend;
+		Build.Fill(basket);
 	}
 
 	static void Cameras() {
@@ -213,6 +215,8 @@ static class Hangar
 		Playerboard board = Build.Screen<Playerboard>("Playerboard");
 		board.header = Build.Screen<UIScreen>("Header", board.transform);
 		board.subheader = Build.Screen<UIScreen>("Subheader", board.transform);
+		// The page count shows and hides with the subheader.
+		board.subheaderText.transform.SetParent(board.subheader.transform, false);
 		UnlockScreen unlock = Build.Screen<UnlockScreen>("Unlock", board.transform);
 		unlock.unlockButton = Build.Button(unlock.transform, "Unlock Button", board.gameObject, "BuyPressed");
 		// The cost and the level needed show and hide with their transforms.

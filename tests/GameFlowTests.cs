@@ -39,9 +39,15 @@ public class GameFlowTests
 		Assert.Equal(GameType.Practice, GameManager.i.GameType);
 		Assert.NotNull(player.HoldingBall);
 		Vector3 rack = player.transform.position;
+		// The pass button is not part of the joystick: holding it leaves the player where he stands.
+		Game.Hold(Game.Pass, 1);
+		Assert.Equal(rack, player.transform.position);
 
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		Ball made = BallManager.i.Balls.Last(b => b.IsShooting());
 		EngineHost.Seconds(3);
+		// The made ball drops through the net and bounces on the floor below it.
+		Assert.True(Mathf.Abs(made.transform.position.z) < 2, "ball at " + made.transform.position);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.Equal(1, player.ShotsMade);
 		Assert.Equal("2", ScoreUI.i.textMesh.Text);

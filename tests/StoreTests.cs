@@ -120,6 +120,8 @@ public class StoreTests
 	public void ACoinPackIsGrantedOnlyWhenPaid() {
 		Game.Start();
 		Store(RosterState.Coins);
+		// A one-page category shows no page count.
+		Assert.False(Object.FindObjectOfType<Playerboard>().subheaderText.GetComponent<Renderer>().enabled);
 		Game.Tap("Playerboard/Coins/Purchase5k");
 		Assert.Equal(500, CurrencyManager.i.Amount);
 		Assert.False(PackManager.HasBoughtSomething());
