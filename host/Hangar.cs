@@ -113,13 +113,15 @@ static class Hangar
 		rig.transform.rotation = cam.transform.rotation;
 		cam.transform.SetParent(rig.transform, true);
 		Build.Add<CameraUtilities>(cam.gameObject).cameraTransform = rig.transform;
-		GameCamera gc = Build.Add<GameCamera>(rig);
+		// Its input blocker is set before the placeholders, as a basket's colliders are.
+		GameCamera gc = rig.AddComponent<GameCamera>();
 		gc.blurCamera = Build.Obj("Blur Camera", cam.transform);
 		GameObject blocker = Build.Obj("Input Blocker", cam.transform);
 		BoxCollider box = blocker.AddComponent<BoxCollider>();
 		box.enabled = false;
 		gc.inputBlocker = box;
 		gc.acceleratedTilt = Build.Add<CameraAcceleratedTilt>("Tilt", cam.transform);
+		Build.Fill(gc);
 		Camera vignetteCam = Build.Camera("Vignette Camera", "VignetteCamera", Vector3.zero, Quaternion.identity, true);
 		GameObject vignette = Build.Obj("Vignette", vignetteCam.transform, 0, 0, 5);
 		Build.Visual(vignette);
