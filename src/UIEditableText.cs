@@ -101,22 +101,27 @@ public class UIEditableText : MonoBehaviour {
 		TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(textMesh.Text, TouchScreenKeyboardType.ASCIICapable);
 		inputtingText = true;
 		// Polls every 0.05 seconds while open, mirroring the typed text into the label.
+		string typed = textMesh.Text;
 		while (keyboard.active) {
 			// Capped at 15 characters: 20 typed shows the first 15.
 			if (keyboard.text.Length <= 15) {
 				// If so just use what the user typed.
-				textMesh.Text = keyboard.text;
+				typed = keyboard.text;
 			}
 			else {
 				// If not we will cut off the excess characters.
-				textMesh.Text = keyboard.text.Substring(0,15);	
+				typed = keyboard.text.Substring(0,15);	
+			}
+			// A row another tab has taken over keeps its own text.
+			if (editable) {
+				textMesh.Text = typed;
 			}
 			yield return new WaitForSeconds(0.05f);
 		}
 		if (target != null) {
 			// Sends the final text only after the keyboard closes; RequireReceiver logs an error
 			// if the target lacks the method.
-			target.SendMessage(messageName,textMesh.Text, SendMessageOptions.RequireReceiver);
+			target.SendMessage(messageName,typed, SendMessageOptions.RequireReceiver);
 		}
 		inputtingText = false;
 	}

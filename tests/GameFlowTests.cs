@@ -162,14 +162,23 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, " + score + "]"));
-		// The scoreboard lists it, and its name is typed in on the keyboard, also when a tab is
-		// pressed while the keyboard is open.
+		// The scoreboard lists it, and its name is typed in on the keyboard, also when the Friends tab
+		// takes the row over while the keyboard is open.
 		const string row = "GlobalManagers/UI Camera/Scoreboard/Row 1/";
 		Assert.Equal(score.ToString(), GameObject.Find(row + "Score").GetComponent<CCText>().Text);
 		Game.Tap(row + "Name");
-		Game.Tap("GlobalManagers/UI Camera/Scoreboard/Tab 1");
-		EngineHost.Type("ANN");
-		EngineHost.Seconds(0.5f);
+		Prime31.PlayGamesSettings.SignedIn = true;
+		try {
+			Prime31.PlayGameServices.authenticate();
+			LeaderboardManager.i.ReportScore(40, 0, "HOTSPOTS_SCORE");
+			EngineHost.Frames(2);
+			Game.Tap("GlobalManagers/UI Camera/Scoreboard/Tab 2");
+			EngineHost.Type("ANN");
+			EngineHost.Seconds(0.5f);
+			GameObject friend = GameObject.Find(row + "Name");
+			Assert.True(friend.GetComponent<Renderer>().enabled);
+			Assert.NotEqual("ANN", friend.GetComponent<CCText>().Text);
+		} finally { Prime31.PlayGamesSettings.SignedIn = false; }
 		Assert.Equal("ANN", LocalHighScoreManager.i.LocalScoresDict["HOTSPOTS_SCORE"][0].name);
 
 		Game.Tap("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button");
