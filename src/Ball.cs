@@ -447,7 +447,7 @@ public class Ball : MonoBehaviour
 
 	public bool CanPass()
 	{
-		if(owner != null && owner.IsShooting())
+		if(owner != null && (owner.IsShooting() || owner.IsDunking()))
 			return false;
 
 		if(owner == null || state != State.Holding)

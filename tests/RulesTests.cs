@@ -157,13 +157,14 @@ public class RulesTests
 		EngineHost.Seconds(1);
 		Assert.True(rival.CanMove());
 
-		// Nobody takes the ball from a player in a dunk.
+		// Nobody takes the ball from a player in a dunk, and he does not pass it away.
 		Ball dunked = BallManager.i.CreateBall(Vector3.up);
 		dunked.Follow(a);
 		a.DunkPower = 1;
 		a.Dunk(-1);
 		EngineHost.Frames(2);
 		rival.Steal(true);
+		a.Pass();
 		Assert.Equal(dunked, a.HoldingBall);
 		EngineHost.Seconds(3);
 
