@@ -327,6 +327,8 @@ public class PlayerAnimator : MonoBehaviour
         animator.SetBool("Is Shooting", true);
         animator.SetBool("Is Dunking", true);
         DropBall();
+        // As in Shooting, a catch or grab fade-in still running would push layer 1 back up.
+        StopAllCoroutines();
         animator.SetLayerWeight(1, 0f);
         break;
 

@@ -157,15 +157,22 @@ public class RulesTests
 		EngineHost.Seconds(1);
 		Assert.True(rival.CanMove());
 
-		// Nobody takes the ball from a player in a dunk, and he does not pass it away.
+		// Nobody takes the ball from a player in a dunk, and he does not pass it away. A dunk right after a
+		// catch is not played with the catch's arms.
 		Ball dunked = BallManager.i.CreateBall(Vector3.up);
-		dunked.Follow(a);
+		dunked.Follow(b);
+		b.Teammate = a;
+		b.Pass();
+		for (int n = 0; n < 120 && a.HoldingBall != dunked; n++) EngineHost.Frames(1);
 		a.DunkPower = 1;
 		a.Dunk(-1);
 		EngineHost.Frames(2);
 		rival.Steal(true);
 		a.Pass();
 		Assert.Equal(dunked, a.HoldingBall);
+		EngineHost.Seconds(0.3f);
+		Assert.True(a.IsDunking());
+		Assert.Equal(0f, a.playerAnimator.animator.GetLayerWeight(1));
 		EngineHost.Seconds(3);
 
 		// A basket the other copy of a match reports comes without its ball, and counts.
