@@ -609,5 +609,7 @@ public class NormalBotAI : BotAI
 		
 		// This is just used if your like... ugh, just to make sure...
 		player.playerAnimator.SetIdle(0);
+		// The new possession is decided on at once; the pause after a shot ends with its possession.
+		timeUntilNextDecision = 0f;
 	}
 }
