@@ -460,6 +460,8 @@ public class CourtManager : SingletonScript<CourtManager>
 		
 		// let's just make the ball shake a little bit at the end to make it feel better
 		playerToFetchBall.Idle();
+		// Idle drops the arrival callback, which a grab (a one-shot animation) kept from running.
+		playerAtPointWithBallCallback(playerToFetchBall);
 		playerToFetchBall.playerAnimator.SetIdle(3);
 		SingletonScript<PlayerManager>.i.IgnoreBallCollisions(ball, false);
 		yield return new WaitForSeconds(.1F+.5F); // .5s is the time for the idle animation to take effect above

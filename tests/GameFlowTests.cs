@@ -247,6 +247,11 @@ public class GameFlowTests
 			EngineHost.Seconds(2);
 		}
 		Assert.True(CourtManager.i.LeftScore > CourtManager.i.RightScore);
+		// The other team's inbounder, once he has the ball, turns to the court to pass it in.
+		Player inbounder = CourtManager.i.SecondPlayerForTeam(1);
+		for (int n = 0; n < 600 && inbounder.HoldingBall == null; n++) EngineHost.Frames(1);
+		EngineHost.Frames(2);
+		Assert.True(Vector3.Angle(inbounder.transform.forward, -inbounder.transform.position) < 20);
 
 		CourtManager.i.GameClock = 1;
 		EngineHost.Seconds(6);
