@@ -199,6 +199,8 @@ public class Player : LivingEntity {
 		networkPos = pos;
 		networkRot = rot;
 		hasNetworkState = true;
+		// The other copy's speed drives the run, as Move's fraction of BaseSpeed does here.
+		animator.SetFloat("Speed", horsepower / BaseSpeed);
 	}
 
 	/// <summary>
