@@ -101,6 +101,8 @@ static class Globals
 		Build.Screen<DunkRunway>("Dunk Runway", ui);
 		PauseButton pause = Build.Button<PauseButton>(ui, "Pause Button", null, "Pause");
 		pause.target = pause.gameObject;
+		// Top right, out of the lower-left quarter where a touch drives the joystick.
+		pause.transform.position = new Vector3(8.4f, 4.5f, 10f);
 
 		PauseScreen pauseScreen = Build.Screen<PauseScreen>("Pause Screen", ui);
 		Build.Buttons(pauseScreen.transform, pauseScreen.gameObject, "ResumeButtonPressed", "RetryButtonPressed", "QuitButtonPressed");

@@ -39,9 +39,14 @@ public class GameFlowTests
 		Assert.Equal(GameType.Practice, GameManager.i.GameType);
 		Assert.NotNull(player.HoldingBall);
 		Vector3 rack = player.transform.position;
-		// The pass button is not part of the joystick: holding it leaves the player where he stands.
+		// The pass and pause buttons are not part of the joystick: holding one leaves the player where he stands.
 		Game.Hold(Game.Pass, 1);
 		Assert.Equal(rack, player.transform.position);
+		Game.Hold("GlobalManagers/UI Camera/Pause Button", 0.2f);
+		Assert.Equal(rack, player.transform.position);
+		EngineHost.Seconds(0.5f);
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Resume Button");
+		Assert.False(GameManager.i.Paused);
 
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
 		Ball made = BallManager.i.Balls.Last(b => b.IsShooting());
