@@ -36,8 +36,11 @@ static class Hangar
 		court.surfaceRenderer = Build.Visual(floor);
 
 		Transform locations = Build.Obj("Locations", court.transform).transform;
-		foreach (string name in new[] { "Title Character Transform", "Customize Transform", "Free Throw Transform" })
-			Build.Obj(name, locations, name == "Customize Transform" ? -5 : name == "Free Throw Transform" ? 6 : 0, 0, 0);
+		foreach (string name in new[] { "Title Character Transform", "Customize Transform", "Free Throw Transform" }) {
+			GameObject spot = Build.Obj(name, locations, name == "Customize Transform" ? -5 : name == "Free Throw Transform" ? 6 : 0, 0, 0);
+			// The title and store characters face the camera, as the store turns the teammate to.
+			if (name != "Free Throw Transform") spot.transform.rotation = Quaternion.Euler(0, 180, 0);
+		}
 		Transform hotspots = Build.Obj("Hotspots", locations).transform;
 		// Clear of the racks at (7.5, 0, -5) where the players start, so no cone drops on them.
 		for (int i = 0; i < 8; i++) Build.Obj("Spot " + i, hotspots, 4 + (i % 4) * 2, 0, -10 + (i / 4) * 16 + (i % 2) * 2);

@@ -14,6 +14,11 @@ public class GameFlowTests
 		Game.WaitFor("3D Menus/Main");
 		Assert.Equal("Hangar", Application.loadedLevelName);
 		Assert.Contains("Flurry: Screen View [Screen, Title]", EngineHost.Log);
+		// The title character faces the camera.
+		Transform title = PlayerManager.i.MainPlayer.transform;
+		Vector3 toCamera = Camera.main.transform.position - title.position;
+		toCamera.y = 0;
+		Assert.True(Vector3.Angle(title.forward, toCamera) < 30);
 		// The multiplayer connecting notice waits for a match.
 		Assert.False(GameObject.Find("GlobalManagers/UI Camera/Connecting").GetComponent<Renderer>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
