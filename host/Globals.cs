@@ -169,6 +169,8 @@ static class Globals
 			item.AddComponent<AudioSource>();
 			reward.scratchOffItems[n] = Build.Add<ScratchOffItem>(item);
 			reward.rewardTransforms[n] = Build.Obj("Reward " + (n + 1), reward.transform).transform;
+			// Each prize lies just behind its card, so scratching the card shows it.
+			reward.rewardTransforms[n].position = item.transform.position + new Vector3(0, 0, 0.1f);
 		}
 		reward.coinReward = reward.coinRewardHigh = Prefabs.Reward(ScratchRewardType.Coins);
 		reward.teamReward = Prefabs.Reward(ScratchRewardType.Team);

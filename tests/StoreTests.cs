@@ -162,6 +162,11 @@ public class StoreTests
 		int coins = CurrencyManager.i.Amount;
 		RewardScreen.i.Show();
 		EngineHost.Seconds(2);
+		// The prize lies under its card.
+		Vector3 card = GameObject.Find("GlobalManagers/UI Camera/Reward Screen/Scratch 2").transform.position;
+		Vector3 prize = RewardScreen.i.rewardTransforms[1].GetChild(0).position;
+		Assert.Equal(card.x, prize.x, 3);
+		Assert.Equal(card.y, prize.y, 3);
 		Game.Hold("GlobalManagers/UI Camera/Reward Screen/Scratch 2", 1f);
 		EngineHost.Seconds(1);
 		Game.Tap("GlobalManagers/UI Camera/Reward Screen/Continue Button");
