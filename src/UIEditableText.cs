@@ -100,8 +100,8 @@ public class UIEditableText : MonoBehaviour {
 		// The keyboard starts with the current text.
 		TouchScreenKeyboard keyboard = TouchScreenKeyboard.Open(textMesh.Text, TouchScreenKeyboardType.ASCIICapable);
 		inputtingText = true;
-		// Polls every 0.05 seconds while open, mirroring the typed text into the label.
 		string typed = textMesh.Text;
+		// Polls every 0.05 seconds while open, mirroring the typed text into the label.
 		while (keyboard.active) {
 			// Capped at 15 characters: 20 typed shows the first 15.
 			if (keyboard.text.Length <= 15) {
