@@ -4,7 +4,8 @@ using System;
 /// <summary>
 /// The court a scene holds: its size, its named locations and camera views (children of
 /// "Locations" and "Camera Views"), and the shot rules that follow from where a player stands.
-/// Team 0 shoots at the right basket (x > 0) and team 1 at the left.
+/// Team 0 shoots at the right basket (x > 0) and team 1 at the left; in a multiplayer match both
+/// shoot at the right, so a player's shot worth and placement follow his own target basket.
 /// </summary>
 public class Court : MonoBehaviour {
 

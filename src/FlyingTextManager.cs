@@ -22,8 +22,8 @@ public class FlyingTextManager : SingletonScript<FlyingTextManager> {
 		CourtManager.missEvent -= missEvent;
 	}
 
-	// A basket from the other copy of a match comes without its ball. That copy's own replay of the
-	// shot scores nothing here (Ball.Score), so it shows no pop-up.
+	// A basket from the other copy of a match comes without its ball. This copy's replay of that
+	// shot scores nothing (Ball.Score), so it shows no pop-up.
 	void scoreEvent (Player player, Ball ball, int points, ShotType shotType) {
 		if (points <= 0) return;
 		FlyingText ft = Spawn(scoreTextPrefab, ball != null ? ball.transform.position : player.transform.position, "+" + points);

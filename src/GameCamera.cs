@@ -502,7 +502,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
     }
 
     /// <summary>
-    /// Standard shots use the shoulder view at 46 FOV for the first-person main player; third
+    /// Jump shots use the shoulder view at 46 FOV for the first-person main player; third
     /// person follows the ball unless the alt view is on. Dunks are followed only in third person.
     /// </summary>
     void shootEvent(Player player, Ball ball, ShotType shotType) {

@@ -299,7 +299,7 @@ public class Player : LivingEntity {
 	}
 
 	/// <summary>
-	/// At the center line facing the target basket: the first of a team stands nearer the line.
+	/// At the center line facing the target basket: the second of a team (odd PlayerNum, who jumps for the ball) stands nearer the line.
 	/// </summary>
 	public Vector3 GetCenterCourtPos () {
 		return new Vector3(-CourtSide * (PlayerNum % 2 == 0 ? 4f : 1.5f), 0f, PlayerNum % 2 == 0 ? -3f : 0f);
