@@ -5,12 +5,12 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 
-public class GoogleSkuInfo { public string productId, price, title; }
+public class GoogleSkuInfo { public string productId, title; }
 
 public class GooglePurchase
 {
 	public enum GooglePurchaseState { Purchased, Canceled, Refunded }
-	public string packageName, orderId, productId, developerPayload, originalJson, signature, purchaseToken;
+	public string packageName, orderId, productId, developerPayload, originalJson, signature;
 	public GooglePurchaseState purchaseState;
 }
 

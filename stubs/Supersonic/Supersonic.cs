@@ -8,7 +8,6 @@ public class SupersonicError
 	readonly int code;
 	readonly string description;
 	public SupersonicError(int code, string description) { this.code = code; this.description = description; }
-	public int getCode() { return code; }
 	public string getDescription() { return description; }
 }
 
@@ -16,7 +15,6 @@ public class SupersonicPlacement
 {
 	readonly string placement;
 	public SupersonicPlacement(string placement) { this.placement = placement; }
-	public string getPlacementName() { return placement; }
 }
 
 // The component the SDK's events come through.

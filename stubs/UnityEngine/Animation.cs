@@ -15,10 +15,7 @@ namespace UnityEngine
 		internal int hash;
 		internal float time;
 		public int nameHash { get { return hash; } }
-		public int fullPathHash { get { return hash; } }
 		public float normalizedTime { get { return time; } }
-		public float length { get { return 1; } }
-		public bool IsName(string name) { return Animator.StringToHash(name) == hash; }
 	}
 
 	public class Animator : Behaviour
@@ -41,7 +38,6 @@ namespace UnityEngine
 		}
 		public int layerCount { get { return Math.Max(5, layerWeights.Count == 0 ? 0 : layerWeights.Keys.Max() + 1); } }
 		public void SetBool(string name, bool v) { parameters[name] = v; }
-		public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
 		public void SetFloat(string name, float v) { parameters[name] = v; }
 		public float GetFloat(string name) { object v; return parameters.TryGetValue(name, out v) ? (float)v : 0; }
 		public void SetInteger(string name, int v) { parameters[name] = v; }
@@ -52,7 +48,6 @@ namespace UnityEngine
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) { AnimatorStateInfo s; states.TryGetValue(layer, out s); return s; }
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) { return new AnimatorStateInfo(); }
 		public bool IsInTransition(int layer) { return false; }
-		public void Play(string state, int layer) { states[Math.Max(layer, 0)] = new AnimatorStateInfo { hash = StringToHash(state) }; }
 		public void CrossFade(string state, float duration, int layer, float normalizedTime) {
 			states[Math.Max(layer, 0)] = new AnimatorStateInfo { hash = StringToHash(state), time = normalizedTime };
 		}

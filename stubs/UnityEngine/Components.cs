@@ -25,7 +25,6 @@ namespace UnityEngine
 		public void SetColor(string prop, Color c) { props[prop] = c; }
 		public Color GetColor(string prop) { object c; return props.TryGetValue(prop, out c) ? (Color)c : Color.white; }
 		public void SetFloat(string prop, float v) { props[prop] = v; }
-		public float GetFloat(string prop) { object v; return props.TryGetValue(prop, out v) ? (float)v : 0; }
 		public void SetTextureOffset(string prop, Vector2 offset) { props[prop + "_ST"] = offset; }
 	}
 
@@ -58,7 +57,7 @@ namespace UnityEngine
 
 	public class TextMesh : Component { public string text = ""; }
 
-	public class Light : Behaviour { public Color color = Color.white; public float intensity = 1; }
+	public class Light : Behaviour { }
 
 	public enum FogMode { Linear = 1, Exponential, ExponentialSquared }
 
@@ -83,7 +82,6 @@ namespace UnityEngine
 	public class ParticleEmitter : Component
 	{
 		public int emitted;
-		public void Emit() { emitted++; }
 		public void Emit(Vector3 position, Vector3 velocity, float size, float energy, Color color, float rotation, float angularVelocity) { emitted++; }
 	}
 
@@ -129,12 +127,6 @@ namespace UnityEngine
 		TouchScreenKeyboard(string text) { this.text = text; }
 		public static TouchScreenKeyboard Open(string text) { return current = new TouchScreenKeyboard(text); }
 		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t) { return Open(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t, bool a) { return Open(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t, bool a, bool b) { return Open(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t, bool a, bool b, bool c) { return Open(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t, bool a, bool b, bool c, bool d) { return Open(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t, bool a, bool b, bool c, bool d, string placeholder) { return Open(text); }
-		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType t, bool a, bool b, bool c, bool d, string placeholder, int limit) { return Open(text); }
 	}
 }
 
@@ -148,7 +140,6 @@ namespace UnityEngine.Analytics
 			Debug.Log("Analytics: " + name + (data == null ? "" : " " + string.Join(", ", data)));
 			return AnalyticsResult.Ok;
 		}
-		public static AnalyticsResult Transaction(string productId, decimal amount, string currency) { return Transaction(productId, amount, currency, null, null); }
 		public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receipt, string signature) { return Transaction(productId, amount, currency, receipt, signature, false); }
 		public static AnalyticsResult Transaction(string productId, decimal amount, string currency, string receipt, string signature, bool usingStore) {
 			Debug.Log("Analytics: transaction " + productId + " " + amount + " " + currency);

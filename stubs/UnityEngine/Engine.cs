@@ -15,8 +15,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -27,15 +25,12 @@ namespace UnityEngine
 		internal float resumeAt;
 		internal int lastFrame = -1;
 		internal bool done;
-		internal bool Runs(IEnumerator e) { return stack.Contains(e); }
 	}
 
 	public class AsyncOperation : YieldInstruction
 	{
 		internal bool done;
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1 : 0; } }
-		public bool allowSceneActivation = true;
 	}
 
 	static class Engine
@@ -66,7 +61,7 @@ namespace UnityEngine
 			}
 		}
 
-		class Invocation { public MonoBehaviour owner; public string method; public float at, rate; }
+		class Invocation { public MonoBehaviour owner; public string method; public float at; }
 
 		internal static IEnumerable<GameObject> Live() { return objects.Where(g => !g.destroyed).ToArray(); }
 
@@ -198,14 +193,8 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void Invoke(MonoBehaviour owner, string method, float time, float rate) {
-			invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time, rate = rate });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) {
-			invocations.RemoveAll(i => i.owner == (object)owner && (method == null || i.method == method));
-		}
-		internal static bool IsInvoking(MonoBehaviour owner, string method) {
-			return invocations.Any(i => i.owner == (object)owner && i.method == method);
+		internal static void Invoke(MonoBehaviour owner, string method, float time) {
+			invocations.Add(new Invocation { owner = owner, method = method, at = Time.time + time });
 		}
 
 		// Destruction
@@ -233,7 +222,7 @@ namespace UnityEngine
 			if (b != null) {
 				Disable(b);
 				StopCoroutines(b, x => true);
-				CancelInvoke(b, null);
+				invocations.RemoveAll(i => i.owner == (object)b);
 				if (b.awoken) Message(b, "OnDestroy", null, false);
 				behaviours.Remove(b);
 			}
@@ -379,7 +368,7 @@ namespace UnityEngine
 			}
 			foreach (Invocation i in invocations.ToArray()) {
 				if (i.at > Time.time || !invocations.Contains(i)) continue;
-				if (i.rate >= 0) i.at += Math.Max(i.rate, 1e-4f); else invocations.Remove(i);
+				invocations.Remove(i);
 				if (!i.owner.destroyed) Message(i.owner, i.method, null, false);
 			}
 			Each("LateUpdate");

@@ -13,7 +13,7 @@ public static class EngineHost
 		Prime31.PlayGameServices.Reset();
 		GoogleIAB.Reset();
 		Supersonic.Reset();
-		Input.fingers.Clear(); Input.heldKeys.Clear(); Input.axes.Clear();
+		Input.fingers.Clear(); Input.heldKeys.Clear();
 		EngineOutput.Lines.Clear();
 		PlayerPrefs.Open(playerPrefsFile);
 		UnityEngine.Random.InitState(seed);
@@ -33,19 +33,12 @@ public static class EngineHost
 		try { return build(); } finally { Engine.assetMode = was; }
 	}
 
-	// Objects made inside build get Awake and OnEnable together once it returns, as when a scene loads.
-	public static T Build<T>(Func<T> build) {
-		Engine.BeginDefer();
-		try { return build(); } finally { Engine.EndDefer(); }
-	}
-
 	public static void Frames(int count) { for (int n = 0; n < count; n++) Engine.Frame(); }
 	public static void Seconds(float seconds) { Frames(Mathf.CeilToInt(seconds / Time.frameTime)); }
 
 	public static void Touch(int finger, Vector2 position) { Input.fingers[finger] = position; }
 	public static void Release(int finger) { Input.fingers.Remove(finger); }
 	public static void Key(string name, bool down) { if (down) Input.heldKeys.Add(name); else Input.heldKeys.Remove(name); }
-	public static void Axis(string name, float value) { Input.axes[name] = value; }
 
 	// The phone going to the background (true) or coming back (false).
 	public static void ApplicationPause(bool paused) {

@@ -1,4 +1,5 @@
-// Stand-in for the engine's (UnityEngine) Input: the touch screen, mouse, keys, axes and accelerometer, fed by the host.
+// Stand-in for the engine's (UnityEngine) Input: the touch screen, mouse, keys and accelerometer, fed by the host. No game
+// controller is attached, so every axis reads 0.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,7 +21,6 @@ namespace UnityEngine
 		// What the host sets for the coming frames.
 		internal static readonly Dictionary<int, Vector2> fingers = new Dictionary<int, Vector2>();
 		internal static readonly HashSet<string> heldKeys = new HashSet<string>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		internal static Vector3 accel = new Vector3(0, 0, -1);
 
 		static Dictionary<int, Vector2> lastFingers = new Dictionary<int, Vector2>();
@@ -44,11 +44,9 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Touch GetTouch(int index) { return current[index]; }
 		public static Vector3 mousePosition { get { return current.Length > 0 ? (Vector3)current[0].position : Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase != TouchPhase.Ended); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Began); }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Ended); }
 		public static Vector3 acceleration { get { return accel; } }
 
 		static string Name(KeyCode k) { return k.ToString().ToLowerInvariant(); }
@@ -57,8 +55,7 @@ namespace UnityEngine
 		public static bool GetKeyUp(string name) { return !keys.Contains(name) && lastKeys.Contains(name); }
 		public static bool GetKey(KeyCode k) { return GetKey(Name(k)); }
 		public static bool GetKeyDown(KeyCode k) { return GetKeyDown(Name(k)); }
-		public static bool GetKeyUp(KeyCode k) { return GetKeyUp(Name(k)); }
 		public static bool anyKeyDown { get { return keys.Any(k => !lastKeys.Contains(k)) || current.Any(t => t.phase == TouchPhase.Began); } }
-		public static float GetAxis(string name) { float v; return axes.TryGetValue(name, out v) ? v : 0; }
+		public static float GetAxis(string name) { return 0; }
 	}
 }

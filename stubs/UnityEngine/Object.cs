@@ -31,7 +31,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { Destroy(obj, 0); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object obj) {
 			GameObject go = obj as GameObject ?? (obj is Component ? ((Component)obj).gameObject : null);
 			if (go != null) go.transform.root.gameObject.keptOnLoad = true;
@@ -39,14 +38,7 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null, null, false); }
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)Engine.Clone(original, position, rotation, null, false); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Engine.Clone(original, position, rotation, parent, false); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Engine.Clone(original, null, null, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Engine.Clone(original, null, null, parent, worldPositionStays); }
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null, null, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation, null, false); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return Engine.Clone(original, position, rotation, parent, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Engine.Clone(original, null, null, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) { return Engine.Clone(original, null, null, parent, worldPositionStays); }
 
 		// Copies an asset (a material, a clip); GameObjects and components are cloned by the engine.
 		internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
@@ -81,10 +73,8 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return trans; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return selfActive; } }
 		public bool activeInHierarchy { get { return !destroyed && !isAsset && selfActive && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); } }
-		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value) {
 			if (selfActive == value) return;
@@ -133,8 +123,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + method + " has no receiver!");
 		}
-		public void BroadcastMessage(string method) { BroadcastMessage(method, null, SendMessageOptions.RequireReceiver); }
-		public void BroadcastMessage(string method, object value) { BroadcastMessage(method, value, SendMessageOptions.RequireReceiver); }
 		public void BroadcastMessage(string method, SendMessageOptions options) { BroadcastMessage(method, null, options); }
 		public void BroadcastMessage(string method, object value, SendMessageOptions options) {
 			bool received = false;
@@ -148,8 +136,6 @@ namespace UnityEngine
 
 		public static GameObject Find(string path) { return Engine.Find(path); }
 		public static GameObject FindWithTag(string tag) { return Engine.Live().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.Live().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 	}
 
 	public class Component : Object
@@ -158,26 +144,16 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform; } }
 		public override string name { get { return go.name; } set { go.name = value; } }
-		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
 		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
 		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-		public bool CompareTag(string t) { return go.tag == t; }
 		public void SendMessage(string method) { go.SendMessage(method); }
 		public void SendMessage(string method, object value) { go.SendMessage(method, value); }
-		public void SendMessage(string method, SendMessageOptions options) { go.SendMessage(method, options); }
-		public void SendMessage(string method, object value, SendMessageOptions options) { go.SendMessage(method, value, options); }
-		public void BroadcastMessage(string method) { go.BroadcastMessage(method); }
 		public void BroadcastMessage(string method, SendMessageOptions options) { go.BroadcastMessage(method, options); }
-		public void BroadcastMessage(string method, object value) { go.BroadcastMessage(method, value); }
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) { go.BroadcastMessage(method, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -194,7 +170,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		public bool isActiveAndEnabled { get { return enabledField && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -211,21 +186,13 @@ namespace UnityEngine
 			return Engine.StartCoroutine(this, e, method);
 		}
 		public void StopCoroutine(string method) { Engine.StopCoroutines(this, c => c.methodName == method); }
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.Runs(routine)); }
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
 		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
-		public void Invoke(string method, float time) { Engine.Invoke(this, method, time, -1); }
-		public void InvokeRepeating(string method, float time, float rate) { Engine.Invoke(this, method, time, rate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string method) { Engine.CancelInvoke(this, method); }
-		public bool IsInvoking(string method) { return Engine.IsInvoking(this, method); }
-		public static void print(object message) { Debug.Log(message); }
+		public void Invoke(string method, float time) { Engine.Invoke(this, method, time); }
 	}
 
 	public class ScriptableObject : Object
 	{
 		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
-		public static ScriptableObject CreateInstance(Type type) { return (ScriptableObject)Activator.CreateInstance(type, true); }
 	}
 }

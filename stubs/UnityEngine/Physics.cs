@@ -72,10 +72,6 @@ namespace UnityEngine
 	{
 		public bool isGrounded { get { return transform.position.y <= 0.05f; } }
 		public Vector3 velocity { get; private set; }
-		public void Move(Vector3 motion) {
-			transform.position += motion;
-			velocity = Time.deltaTime > 0 ? motion / Time.deltaTime : Vector3.zero;
-		}
 	}
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -83,10 +79,9 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f;
+		public float mass = 1, drag;
 		public bool isKinematic, useGravity = true, detectCollisions = true;
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) {
 			if (isKinematic) return;
@@ -106,8 +101,6 @@ namespace UnityEngine
 	{
 		public Collider collider { get; internal set; }
 		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
-		public Rigidbody rigidbody { get { return collider.attachedRigidbody; } }
 		public Vector3 relativeVelocity { get; internal set; }
 	}
 
@@ -118,14 +111,12 @@ namespace UnityEngine
 		public float distance { get; internal set; }
 		public Collider collider { get; internal set; }
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
-		public Rigidbody rigidbody { get { return collider == null ? null : collider.attachedRigidbody; } }
 	}
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 		public static int solverIterationCount = 6;
-		public const int DefaultRaycastLayers = ~(1 << 2);
 		public const float Bounciness = 0.6f;
 		static readonly HashSet<long> ignored = new HashSet<long>();
 		static HashSet<long> touching = new HashSet<long>();
@@ -269,15 +260,11 @@ namespace UnityEngine
 			float into = Vector3.Dot(rb.velocity, n);
 			if (into < 0) rb.velocity -= n * into * (1 + Bounciness);
 		}
-
-		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, Mathf.Infinity, DefaultRaycastLayers); }
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { return Raycast(ray, out hit, maxDistance, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask) {
 			RaycastHit[] all = RaycastAll(ray, maxDistance, layerMask);
 			hit = all.Length > 0 ? all[0] : new RaycastHit();
 			return all.Length > 0;
 		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance, int layerMask) { return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask); }
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) {
 			List<RaycastHit> hits = new List<RaycastHit>();
 			foreach (Collider c in Engine.FindObjects(typeof(Collider)).Cast<Collider>()) {

@@ -12,13 +12,11 @@ namespace UnityEngine
 		public const float frameTime = 1f / 60f;
 		static float scale = 1;
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get { return frameTime; } }
 		// Kept in double, as the engine keeps its clock, so a 0.001 time scale still moves it late in a session.
 		static double now, unscaledNow;
 		public static float time { get { return (float)now; } }
 		public static float unscaledTime { get { return (float)unscaledNow; } }
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float fixedDeltaTime { get { return deltaTime; } set { } }
 		public static int frameCount { get; private set; }
 		internal static float levelLoadTime;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
@@ -30,16 +28,10 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { EngineOutput.Write(message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
-		public static void LogWarning(object message) { Log(message); }
 		public static void LogError(object message) { EngineOutput.Write("Error: " + message); }
-		public static void LogException(Exception ex) { Engine.Report(ex); }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
 		public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration) { }
-		public static void DrawLine(Vector3 a, Vector3 b, Color c, float duration, bool depthTest) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	// Where the engine's log goes: standard output, and a list the host reads.
@@ -62,7 +54,6 @@ namespace UnityEngine
 		public static bool genuine { get { return true; } }
 		public static bool genuineCheckAvailable { get { return false; } }
 		public static string loadedLevelName { get { return Engine.loadedScene; } }
-		public static int loadedLevel { get { return Engine.sceneOrder.IndexOf(Engine.loadedScene); } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name, null, false); }
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); quitRequested = true; }
@@ -75,7 +66,6 @@ namespace UnityEngine
 		public static int width = 1280;
 		public static int height = 720;
 		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
-		public static float dpi { get { return 320; } }
 	}
 
 	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
@@ -85,7 +75,6 @@ namespace UnityEngine
 		public static int graphicsShaderLevel = 30;
 		public static string deviceModel = "Headless";
 		public static string deviceUniqueIdentifier = "headless-device";
-		public static string operatingSystem = "Android OS 6.0 / API-23";
 	}
 
 	public static class QualitySettings
@@ -114,15 +103,11 @@ namespace UnityEngine
 		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { object v; return values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static void SetInt(string key, int value) { values[key] = value; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue) { object v; return values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
-		public static void SetFloat(string key, float value) { values[key] = value; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { object v; return values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
 		public static void SetString(string key, string value) { values[key] = value; }
 		public static bool HasKey(string key) { return values.ContainsKey(key); }
 		public static void DeleteKey(string key) { values.Remove(key); }
-		public static void DeleteAll() { values.Clear(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
@@ -139,7 +124,6 @@ namespace UnityEngine.SceneManagement
 	{
 		public static void LoadScene(string name) { LoadScene(name, LoadSceneMode.Single); }
 		public static void LoadScene(string name, LoadSceneMode mode) { Engine.RequestLoad(name, null, mode == LoadSceneMode.Additive); }
-		public static AsyncOperation LoadSceneAsync(string name) { return LoadSceneAsync(name, LoadSceneMode.Single); }
 		public static AsyncOperation LoadSceneAsync(string name, LoadSceneMode mode) {
 			AsyncOperation op = new AsyncOperation();
 			Engine.RequestLoad(name, op, mode == LoadSceneMode.Additive);
