@@ -41,7 +41,8 @@ public class StartGameUI : UIScreen
 		
 		Team enemyTeam = SingletonScript<CharacterManager>.i.TeamForID(SingletonScript<TeamMatchManager>.i.NextOpponent());
 		
-		textMesh.Text = enemyTeam.locationName;
+		// None once the season is over (a last match left by Quit); a multiplayer game starts here too.
+		if (enemyTeam != null) textMesh.Text = enemyTeam.locationName;
 		
 		// The screen closes itself after 3.2s with no input.
 		StartCoroutine(AutoHideHelper());

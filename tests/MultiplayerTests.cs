@@ -7,12 +7,13 @@ public class MultiplayerTests
 {
 	// Two copies of the program, each started as the README says, meet through the relay: the handshake
 	// (ready, ack, clock sync) completes, the match starts on the shared clock and both reach its end;
-	// both ask for a rematch on the end screen and a second match begins.
+	// both ask for a rematch on the end screen and a second match begins. Their team-match seasons are
+	// over (the last match left by Quit), so no next opponent is shown.
 	[Fact]
 	public void TwoCopiesPlayAShootoutToItsEndAndARematchThroughTheRelay() {
 		string dir = Path.Combine(Path.GetTempPath(), "mp-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"FinishedTutorial\":1}");
+		File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"FinishedTutorial\":1,\"TeamMatchWins\":3,\"TeamMatchLosses\":2}");
 		File.WriteAllText(Path.Combine(dir, "script.txt"), "20 tap 3D Menus/Main/Multiplayer Button\n21 tap Menus/Multiplayer/Shootout Button\n23 tap Menus/Multiplayer/Shootout Button\n"
 			+ "106 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n110 tap GlobalManagers/UI Camera/End Game Screen/hotspotsOnlineTransform/Hotspots Online/Rematch Button\n");
 		string port = (28000 + new Random().Next(1000)).ToString();
