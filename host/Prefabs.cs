@@ -122,6 +122,11 @@ static class Prefabs
 			Dialog d = Build.Screen<Dialog>(twoButtons ? "Two Button Dialog" : "One Button Dialog");
 			Build.Text(Build.Button(d.transform, "Button 1", null, null).transform, "Label");
 			if (twoButtons) Build.Text(Build.Button(d.transform, "Cancel Button", null, null).transform, "Label");
+			// A dialog covers the screen: its backing, in front of every other button, takes their touches.
+			foreach (UIButton b in d.GetComponentsInChildren<UIButton>(true)) b.transform.position -= Vector3.forward;
+			GameObject backing = Build.Obj("Backing", d.transform, 0, 0, 9.5f);
+			backing.layer = Build.UILayer;
+			backing.AddComponent<BoxCollider>().size = new Vector3(40, 24, 0.1f);
 			return d;
 		});
 	}

@@ -19,12 +19,15 @@ public class StoreTests
 		EngineHost.Seconds(2);
 	}
 
-	// Taps an item and its unlock button, checks the dialog's title and confirms the purchase.
+	// Taps an item and its unlock button, checks the dialog's title and confirms the purchase. The
+	// dialog covers the store, so a second tap on the unlock button opens no second dialog.
 	static void Buy(string item, string title) {
 		Game.Tap(item);
 		Game.Tap(Unlock);
 		Assert.Equal(title, Object.FindObjectOfType<Dialog>().titleText.Text);
+		Game.Tap(Unlock);
 		Game.Tap(Confirm);
+		Assert.Null(Object.FindObjectOfType<Dialog>());
 		EngineHost.Seconds(2);
 	}
 
