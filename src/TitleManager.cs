@@ -193,6 +193,8 @@ public class TitleManager : SingletonScript<TitleManager> {
 				}
 			} 
 			
+			// A Back pressed during the waits above set the main menu as current before HideAll.
+			currentScreen = string.Empty;
 			SetState(MenuState.Main);		
 		}
 

@@ -121,6 +121,11 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
+		// Back pressed while the title comes back still ends on its main menu.
+		EngineHost.Seconds(1);
+		EngineHost.Key("escape", true);
+		EngineHost.Frames(1);
+		EngineHost.Key("escape", false);
 		Game.WaitFor("3D Menus/Main");
 		// Back at the title, the game's manager is off: the stats screen's Done returns to the menu.
 		Game.Tap("3D Menus/Main/Scores Button");
