@@ -723,6 +723,7 @@ public class GameManager : SingletonScript<GameManager> {
 	void RetryButtonPressed () {
 		UIManager.i.PlaySound(UISound.MainButton);
 		if (gameType == GameType.Arcade) {
+			PauseScreen.i.Hide();
 			Application.LoadLevel(Application.loadedLevelName);
 		} else {
 			if (endGameEvent != null) endGameEvent(EndGameType.Reset);

@@ -278,5 +278,16 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade"));
 		Assert.Equal(1, PlayerPrefs.GetInt("WIN_TEAM_MATCH"));
+
+		// Retry from a match's pause goes back to the title with the pause screen gone.
+		Game.Tap("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade/Quit Button");
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
+		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+		EngineHost.Seconds(1);
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Assert.True(GameManager.i.Paused);
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
+		Game.WaitFor("3D Menus/Main");
+		Assert.False(GameObject.Find("GlobalManagers/UI Camera/Pause Screen").GetComponent<Renderer>().enabled);
 	}
 }
