@@ -250,8 +250,9 @@ public class TitleManager : SingletonScript<TitleManager> {
 	
 	// Update is called once per frame
 	void Update () {
-		// Back quits from the main menu; from any other state it returns to the main menu.
-		if(Input.GetKeyDown(KeyCode.Escape)) {
+		// Back quits from the main menu; from any other state it returns to the main menu. An open
+		// dialog covers the screen's own Back button, and waits for its answer.
+		if(Input.GetKeyDown(KeyCode.Escape) && FindObjectOfType(typeof(Dialog)) == null) {
 			if(state == MenuState.Main) {
 				Application.Quit();
             } else {

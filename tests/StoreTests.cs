@@ -46,6 +46,12 @@ public class StoreTests
 		Game.Tap(Slots + "3");
 		Game.Tap(Unlock);
 		Assert.Equal("Not Enough Coins", Object.FindObjectOfType<Dialog>().titleText.Text);
+		// Back waits for the dialog's answer.
+		EngineHost.Key("escape", true);
+		EngineHost.Frames(1);
+		EngineHost.Key("escape", false);
+		EngineHost.Seconds(1);
+		Assert.False(Game.Shown("3D Menus/Main"));
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
 		Assert.Equal(100, CurrencyManager.i.Amount);
 
