@@ -225,7 +225,7 @@ public class Controller : SingletonScript<Controller> {
 	
 	public void OnPlayerPass() {			
 		
-		if (!visible) {
+		if (!visible || !acceptsInput) {
 			return;
 		}
 			
@@ -256,7 +256,7 @@ public class Controller : SingletonScript<Controller> {
 	/// </summary>
 	public void OnPlayerShootJump() {
 		
-		if (!visible) {
+		if (!visible || !acceptsInput) {
 			return;
 		}
 
@@ -292,7 +292,7 @@ public class Controller : SingletonScript<Controller> {
 	
 	public void OnPlayerDunk() {
 		
-		if (!visible) {
+		if (!visible || !acceptsInput) {
 			return;
 		}
 		

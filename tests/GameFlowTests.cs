@@ -169,8 +169,12 @@ public class GameFlowTests
 		int score = CourtManager.i.LeftScore;
 		Assert.True(score > 2);
 
-		EngineHost.Seconds(40);
+		// After the buzzer the controls, still up while the game settles, take no more shots.
+		Object.FindObjectOfType<Ball>().Follow(player);
+		for (int n = 0; n < 2400 && CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		Assert.False(CourtManager.i.GameOn);
+		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		Assert.Equal(PlayerAnimator.State.Idle, player.State);
 		Assert.Equal(score, LocalHighScoreManager.i.GetScore("HOTSPOTS_SCORE"));
 		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
