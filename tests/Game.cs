@@ -26,6 +26,13 @@ static class Game
 		EngineHost.Seconds(0.5f);
 	}
 
+	// A key down for one frame, then up.
+	public static void Key(string name) {
+		EngineHost.Key(name, true);
+		EngineHost.Frames(1);
+		EngineHost.Key(name, false);
+	}
+
 	public static void Hold(string path, float seconds) {
 		EngineHost.Touch(0, EngineHost.ScreenPointOf(GameObject.Find(path)));
 		EngineHost.Seconds(seconds);

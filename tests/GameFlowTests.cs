@@ -66,9 +66,7 @@ public class GameFlowTests
 		Assert.NotNull(player.HoldingBall);
 		Game.Hold(Game.Shoot, 0.3f);
 		Assert.Equal(0, player.playerAnimator.animator.GetInteger("Taunt"));
-		EngineHost.Key("y", true);
-		EngineHost.Frames(1);
-		EngineHost.Key("y", false);
+		Game.Key("y");
 		Assert.Equal(1, player.playerAnimator.animator.GetInteger("Taunt"));
 		EngineHost.Seconds(1.8f);
 		Assert.Contains(Object.FindObjectsOfType<FlyingText>(), t => t.text.Text == "Early Release");
@@ -123,9 +121,7 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
 		// Back pressed while the title comes back still ends on its main menu.
 		EngineHost.Seconds(1);
-		EngineHost.Key("escape", true);
-		EngineHost.Frames(1);
-		EngineHost.Key("escape", false);
+		Game.Key("escape");
 		Game.WaitFor("3D Menus/Main");
 		// Back at the title, the game's manager is off: the stats screen's Done returns to the menu.
 		Game.Tap("3D Menus/Main/Scores Button");

@@ -47,9 +47,7 @@ public class StoreTests
 		Game.Tap(Unlock);
 		Assert.Equal("Not Enough Coins", Object.FindObjectOfType<Dialog>().titleText.Text);
 		// Back waits for the dialog's answer.
-		EngineHost.Key("escape", true);
-		EngineHost.Frames(1);
-		EngineHost.Key("escape", false);
+		Game.Key("escape");
 		EngineHost.Seconds(1);
 		Assert.False(Game.Shown("3D Menus/Main"));
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
