@@ -5,17 +5,12 @@ using UnityEngine;
 
 public class SupersonicError
 {
-	readonly int code;
 	readonly string description;
-	public SupersonicError(int code, string description) { this.code = code; this.description = description; }
+	public SupersonicError(string description) { this.description = description; }
 	public string getDescription() { return description; }
 }
 
-public class SupersonicPlacement
-{
-	readonly string placement;
-	public SupersonicPlacement(string placement) { this.placement = placement; }
-}
+public class SupersonicPlacement { }
 
 // The component the SDK's events come through.
 public class SupersonicEvents : MonoBehaviour
@@ -57,7 +52,7 @@ public class Supersonic
 	public void initInterstitial(string appKey, string userId) { SupersonicEvents.InterstitialInit(); }
 	public void initRewardedVideo(string appKey, string userId) { }
 	public bool isInterstitialReady() { return interstitialReady; }
-	public void loadInterstitial() { if (!interstitialReady) SupersonicEvents.InterstitialLoadFailed(new SupersonicError(509, "No ads to show")); }
+	public void loadInterstitial() { if (!interstitialReady) SupersonicEvents.InterstitialLoadFailed(new SupersonicError("No ads to show")); }
 	public void showInterstitial() {
 		if (!interstitialReady) return;
 		interstitialReady = false;
@@ -66,7 +61,7 @@ public class Supersonic
 	public void showRewardedVideo(string placement) {
 		if (!videoReady) return;
 		videoReady = false;
-		SupersonicEvents.VideoShown(new SupersonicPlacement(placement));
+		SupersonicEvents.VideoShown(new SupersonicPlacement());
 	}
 	public void onPause() { }
 	public void onResume() { }

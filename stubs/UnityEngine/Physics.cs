@@ -67,11 +67,10 @@ namespace UnityEngine
 		}
 	}
 
-	// A capsule that moves by Move, not by a body.
+	// A capsule moved by its transform, not by a body; grounded at the floor.
 	public class CharacterController : CapsuleCollider
 	{
 		public bool isGrounded { get { return transform.position.y <= 0.05f; } }
-		public Vector3 velocity { get; private set; }
 	}
 
 	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
@@ -189,9 +188,7 @@ namespace UnityEngine
 		static bool Dynamic(Collider c) { Rigidbody rb = c.attachedRigidbody; return rb != null && !rb.isKinematic && rb.detectCollisions; }
 		static Vector3 Velocity(Collider c) {
 			Rigidbody rb = c.attachedRigidbody;
-			if (rb != null) return rb.velocity;
-			CharacterController cc = c as CharacterController;
-			return cc != null ? cc.velocity : Vector3.zero;
+			return rb != null ? rb.velocity : Vector3.zero;
 		}
 
 		static void Send(Collider to, string message, object arg) {

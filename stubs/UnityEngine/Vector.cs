@@ -1,4 +1,4 @@
-// Stand-in for the engine's (UnityEngine) vector types: Vector2, Vector3, Vector4.
+// Stand-in for the engine's (UnityEngine) vector types: Vector2, Vector3.
 using System;
 
 namespace UnityEngine
