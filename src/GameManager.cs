@@ -733,6 +733,7 @@ public class GameManager : SingletonScript<GameManager> {
 
 	void ReplayButtonPressed () {
 		UIManager.i.PlaySound(UISound.MainButton);
+		StopCoroutine("ReplayHelper");
 		StartCoroutine("ReplayHelper");
 	}
 

@@ -196,10 +196,18 @@ public class GameFlowTests
 		} finally { Prime31.PlayGamesSettings.SignedIn = false; }
 		Assert.Equal("ANN", LocalHighScoreManager.i.LocalScoresDict["HOTSPOTS_SCORE"][0].name);
 
-		Game.Tap("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button");
+		// A double tap on Replay starts one game: its first round has one hotspot.
+		const string replay = "GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button";
+		EngineHost.Touch(0, EngineHost.ScreenPointOf(GameObject.Find(replay)));
+		EngineHost.Frames(2);
+		EngineHost.Release(0);
+		EngineHost.Frames(2);
+		Game.Tap(replay);
 		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		Assert.True(CourtManager.i.GameOn);
 		Assert.Equal(0, CourtManager.i.LeftScore);
+		EngineHost.Seconds(1);
+		Assert.Single(Object.FindObjectsOfType<Hotspot>());
 
 		// Quitting while the game waits for a last shot to land leaves the next game able to end.
 		EngineHost.Seconds(3);
