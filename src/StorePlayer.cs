@@ -5,7 +5,7 @@ public class StorePlayer : MonoBehaviour {
 
 	Player player;
 
-	void Start () {
+	void OnEnable () {
 		player = gameObject.GetComponent<Player>();
 		StartCoroutine(TauntHelper());
 	}

@@ -110,6 +110,10 @@ public class StoreTests
 		Game.Tap("Playerboard/Dunks/dunkGroupTransform/Slot 3");
 		Assert.Equal("Level 3", UnlockDunkScreen.i.requiresText.Text);
 		Assert.False(Game.Shown("Playerboard/Unlock Dunk/Unlock Button"));
+		// The dunks page hid the players; back on the shoes page they taunt again now and then.
+		Game.Tap("Playerboard/Header/PreviousCategory Button");
+		for (int n = 0; n < 1260 && !StoreManager.i.CustomizePlayer.IsTaunting(); n++) EngineHost.Frames(1);
+		Assert.True(StoreManager.i.CustomizePlayer.IsTaunting());
 
 		// In a game the shoes add their dunk ability and speed to the player wearing them.
 		Game.Tap("Back Button");
