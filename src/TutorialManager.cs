@@ -36,16 +36,19 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 	}
 
 	/// <summary>
-	/// Score and miss events drive the step conditions. A title launch cancels a running tutorial.
+	/// Score and miss events drive the step conditions. A quit or a title launch cancels a running
+	/// tutorial.
 	/// </summary>
 	void OnEnable() {
 		TitleManager.titleLaunchedEvent += titleLaunchedEvent;
+		GameManager.endGameEvent += endGameEvent;
 		CourtManager.scoreEvent += scoreEvent;
 		CourtManager.missEvent += missEvent;
 	}
 
 	void OnDisable() {
 		TitleManager.titleLaunchedEvent -= titleLaunchedEvent;
+		GameManager.endGameEvent -= endGameEvent;
 		CourtManager.scoreEvent -= scoreEvent;
 		CourtManager.missEvent -= missEvent;
 	}
@@ -228,6 +231,14 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 	private void missEvent(Player player, Ball ball, int points, ShotType shotType) {
 		straightMisses++;
 		shotsTaken++;
+	}
+
+	private void endGameEvent(EndGameType endGameType) {
+		// The title launches only after the quit's swipe and scene load, too late for a step due
+		// before then.
+		if(endGameType == EndGameType.Quit) {
+			titleLaunchedEvent();
+		}
 	}
 
 	private void titleLaunchedEvent() {

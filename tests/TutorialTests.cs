@@ -8,15 +8,41 @@ public class TutorialTests
 		return g != null && g.GetComponent<UIButton>().Visible;
 	}
 
+	const string ui = "GlobalManagers/UI Camera/";
+
 	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
 	// shot until the dunk bar fills, a dunk goes in once its step allows it, a reward is scratched
 	// (every card holds shoes); then the tutorial is saved as finished and the game goes to the title.
+	// Played again from Settings, a quit just before its last step ends it unfinished.
 	[Fact]
 	public void TutorialStepsRunToTheirEnd() {
 		Game.Start("{}");
-		const string ui = "GlobalManagers/UI Camera/";
+		ScratchReward[] prizes = PlaySteps(() => EngineHost.Log.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]"));
+		Assert.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]", EngineHost.Log);
+		Assert.Equal(1, PlayerPrefs.GetInt("FinishedTutorial"));
+		Assert.NotEmpty(prizes);
+		Assert.All(prizes, prize => Assert.Equal(ScratchRewardType.Shoes, prize.type));
+		Assert.Contains(CharacterManager.i.shoes, s => s.cost > 0 && CharacterManager.i.ShoesUnlocked(s.id));
+		Game.WaitFor("3D Menus/Main");
+		Assert.Equal("Hangar", Application.loadedLevelName);
+
+		Game.Tap("3D Menus/Main/Settings Button");
+		Game.WaitFor("Menus/Settings");
+		Game.Tap("Menus/Settings/PlayTutorial Button");
+		EngineHost.Seconds(2);
+		PlaySteps(() => PlayerManager.i.MainPlayer.Dunks > 0);
+		EngineHost.Seconds(4.5f);
+		Game.Tap(ui + "Pause Button");
+		Game.Tap(ui + "Pause Screen/Quit Button");
+		Game.WaitFor("3D Menus/Main");
+		Assert.DoesNotContain("Flurry: Finish Tutorial [HasFinished, HasFinishedTrue]", EngineHost.Log);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Answers each step until done says so; returns the last scratch cards shown.
+	static ScratchReward[] PlaySteps(System.Func<bool> done) {
 		ScratchReward[] prizes = new ScratchReward[0];
-		for (int step = 0; step < 1200 && !EngineHost.Log.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]"); step++) {
+		for (int step = 0; step < 1200 && !done(); step++) {
 			EngineHost.Seconds(0.25f);
 			if (!GameManager.Exists() || PlayerManager.i.MainPlayer == null) continue;
 			Player player = PlayerManager.i.MainPlayer;
@@ -38,12 +64,6 @@ public class TutorialTests
 			else if (player.HoldingBall == null && BallRacks.i.tutorialRack.VisibleBalls > 0)
 				player.transform.position = BallRacks.i.tutorialRack.transform.position;
 		}
-		Assert.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]", EngineHost.Log);
-		Assert.Equal(1, PlayerPrefs.GetInt("FinishedTutorial"));
-		Assert.NotEmpty(prizes);
-		Assert.All(prizes, prize => Assert.Equal(ScratchRewardType.Shoes, prize.type));
-		Assert.Contains(CharacterManager.i.shoes, s => s.cost > 0 && CharacterManager.i.ShoesUnlocked(s.id));
-		Game.WaitFor("3D Menus/Main");
-		Assert.Equal("Hangar", Application.loadedLevelName);
+		return prizes;
 	}
 }
