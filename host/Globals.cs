@@ -116,7 +116,8 @@ static class Globals
 		foreach (string path in new[] { "Header/Left Score/Score Text", "Header/Right Score/Score Text", "Header/Left Score/Name", "Header/Right Score/Name" }) Text(end.hotspotsOnlineTransform, path);
 		Build.Button(end.arcadeScreen.transform, "Continue Button", end.gameObject, "ContinueButtonPressed");
 		foreach (UIScreen s in new[] { end.arcadeScreen, end.challengesScreen, end.hotspotsMultiplayerScreen }) {
-			Build.Button(s.transform, "Replay Button", end.gameObject, "ReplayButtonPressed");
+			// Online, the rematch button is the replay: the screen turns it off once the opponent has left.
+			if (s != end.hotspotsMultiplayerScreen) Build.Button(s.transform, "Replay Button", end.gameObject, "ReplayButtonPressed");
 			Build.Button(s.transform, "Quit Button", end.gameObject, "QuitButtonPressed");
 		}
 		end.rematchButton = Build.Button(end.hotspotsMultiplayerScreen.transform, "Rematch Button", end.gameObject, "ReplayButtonPressed");
