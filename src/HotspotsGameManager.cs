@@ -141,7 +141,8 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 		SingletonScript<CourtManager>.i.ResetGameClock();
 
 		if (!dunkRound) {
-			SingletonScript<BallRacks>.i.hotspotRack.Fill(BallsPerRound());
+			// A ball taken from the last round's rack is one of this round's balls.
+			SingletonScript<BallRacks>.i.hotspotRack.Fill(BallsPerRound() - (CurrentActivePlayer().HoldingBall != null ? 1 : 0));
 			ballsLeft = BallsPerRound();
 		}
 		else {

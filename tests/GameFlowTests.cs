@@ -144,12 +144,17 @@ public class GameFlowTests
 
 		player.transform.position = new Vector3(spot.transform.position.x + 1.2f, 0, spot.transform.position.z);
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
-		EngineHost.Seconds(2);
+		// While the shot flies the player takes the next ball, which the next round's rack leaves out.
+		EngineHost.Seconds(0.4f);
+		player.transform.position = BallRacks.i.hotspotRack.transform.position;
+		EngineHost.Seconds(1.6f);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.True(spot == null);
 		// The next round's cones drop to the floor, and running into one stuns the player; a shot already in the air
 		// still scores.
 		EngineHost.Seconds(5);
+		Assert.NotNull(player.HoldingBall);
+		Assert.Equal(5, BallRacks.i.hotspotRack.VisibleBalls);
 		Cone cone = Object.FindObjectOfType<Cone>();
 		Assert.True(cone.transform.position.y < 1f);
 		player.transform.position = BallRacks.i.hotspotRack.transform.position;
