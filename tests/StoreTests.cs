@@ -64,7 +64,12 @@ public class StoreTests
 	[Fact]
 	public void ABoughtTeamsFirstPlayerIsSelected() {
 		Game.Start("{\"FinishedTutorial\":1,\"Currency\":1500}");
-		Store(RosterState.Teams);
+		// The court's Play button goes with the main menu: tapped while the camera pans to the store, it does nothing.
+		Game.WaitFor("3D Menus/Main");
+		Game.Tap("3D Menus/Main/Roster Button");
+		Game.Tap("Court/Right Basket/Play Button");
+		EngineHost.Seconds(4);
+		Assert.Equal(MenuState.Store, TitleManager.i.state);
 		Buy("Playerboard/Teams/Team 2", "Get Team");
 		Assert.Equal(500, CurrencyManager.i.Amount);
 		Assert.True(CharacterManager.i.TeamUnlocked(1001));
