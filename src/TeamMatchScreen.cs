@@ -115,6 +115,8 @@ public class TeamMatchScreen : UIScreen
 		if (FindObjectOfType (typeof(TitleManager)) != null) {
 			SingletonScript<TitleManager>.i.PlayTeamMatchPressed ();
 		} else {
+			// Hidden at once, as the title's HideAllScreens does, so a second tap replays nothing.
+			Hide ();
 			SingletonScript<GameManager>.i.Replay ();	
 		}		
 	}

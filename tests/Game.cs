@@ -26,6 +26,15 @@ static class Game
 		EngineHost.Seconds(0.5f);
 	}
 
+	// Two taps a few frames apart, the second while the first one's work is still under way.
+	public static void DoubleTap(string path) {
+		EngineHost.Touch(0, EngineHost.ScreenPointOf(GameObject.Find(path)));
+		EngineHost.Frames(2);
+		EngineHost.Release(0);
+		EngineHost.Frames(2);
+		Tap(path);
+	}
+
 	// A key down for one frame, then up.
 	public static void Key(string name) {
 		EngineHost.Key(name, true);

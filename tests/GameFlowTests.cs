@@ -202,12 +202,7 @@ public class GameFlowTests
 		Assert.Equal("ANN", LocalHighScoreManager.i.LocalScoresDict["HOTSPOTS_SCORE"][0].name);
 
 		// A double tap on Replay starts one game: its first round has one hotspot.
-		const string replay = "GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button";
-		EngineHost.Touch(0, EngineHost.ScreenPointOf(GameObject.Find(replay)));
-		EngineHost.Frames(2);
-		EngineHost.Release(0);
-		EngineHost.Frames(2);
-		Game.Tap(replay);
+		Game.DoubleTap("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button");
 		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		Assert.True(CourtManager.i.GameOn);
 		Assert.Equal(0, CourtManager.i.LeftScore);
@@ -292,8 +287,13 @@ public class GameFlowTests
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade"));
 		Assert.Equal(1, PlayerPrefs.GetInt("WIN_TEAM_MATCH"));
 
+		// The map follows the end screen; a double tap on its Play replays the match once.
+		Game.Tap("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade/Continue Button");
+		Game.WaitFor("Team Match");
+		Game.DoubleTap("Team Match/Play Button");
+		Assert.Single(EngineHost.Log, l => l.StartsWith("Flurry: Replay Game"));
+
 		// Retry from a match's pause goes back to the title with the pause screen gone.
-		Game.Tap("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade/Quit Button");
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		EngineHost.Seconds(1);
