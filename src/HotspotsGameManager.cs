@@ -141,8 +141,9 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 		SingletonScript<CourtManager>.i.ResetGameClock();
 
 		if (!dunkRound) {
-			// A ball taken from the last round's rack is one of this round's balls.
-			SingletonScript<BallRacks>.i.hotspotRack.Fill(BallsPerRound() - (CurrentActivePlayer().HoldingBall != null ? 1 : 0));
+			// A ball taken from the last round's rack is one of this round's balls; a dunk round's
+			// ball is still held while its dunk scores.
+			SingletonScript<BallRacks>.i.hotspotRack.Fill(BallsPerRound() - (CurrentActivePlayer().HoldingBall != null && !CurrentActivePlayer().IsDunking() ? 1 : 0));
 			ballsLeft = BallsPerRound();
 		}
 		else {

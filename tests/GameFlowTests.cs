@@ -87,16 +87,7 @@ public class GameFlowTests
 		EngineHost.Seconds(2);
 		// A touch elsewhere ends the press the dunk held (the shoot button was off when it was lifted).
 		Game.Move(new Vector2(1, 0), 0.1f);
-		player.transform.position = new Vector3(10, 0, 0);
-		player.DunkPower = 1;
-		EngineHost.Frames(2);
-		Game.Tap(Game.Shoot);
-		Assert.True(player.IsDunking());
-		Transform bar = FloatingDunkBar.i.barTransform, target = FloatingDunkBar.i.targetBarTransform;
-		for (int n = 0; n < 120 && Mathf.Abs(bar.position.x - target.position.x) > 0.3f; n++) EngineHost.Frames(1);
-		EngineHost.Touch(0, new Vector2(640, 360));
-		EngineHost.Frames(2);
-		EngineHost.Release(0);
+		Game.Dunk(player);
 		// The camera tilts down toward the dunker, and the dunk shakes it for more than a frame.
 		float pitch = 0, shaken = 0;
 		for (int n = Mathf.CeilToInt(4 / Time.frameTime); n > 0; n--) {
@@ -217,6 +208,13 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		// There a full dunk bar makes a dunk round; after its dunk the next round racks all its balls.
+		player = PlayerManager.i.MainPlayer;
+		Game.Dunk(player);
+		for (int n = 0; n < 600 && player.Dunks == 0; n++) EngineHost.Frames(1);
+		EngineHost.Seconds(3);
+		Assert.Null(player.HoldingBall);
+		Assert.Equal(6, BallRacks.i.hotspotRack.VisibleBalls);
 		CourtManager.i.GameClock = 1;
 		EngineHost.Seconds(6);
 		Assert.False(CourtManager.i.GameOn);
@@ -297,10 +295,15 @@ public class GameFlowTests
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		EngineHost.Seconds(1);
+		BallManager.i.MainBall.Follow(PlayerManager.i.MainPlayer);
+		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+		EngineHost.Seconds(float.Parse(System.Environment.GetEnvironmentVariable("T") ?? "0.5"));
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
 		Game.WaitFor("3D Menus/Main");
 		Assert.False(GameObject.Find("GlobalManagers/UI Camera/Pause Screen").GetComponent<Renderer>().enabled);
+		System.Console.WriteLine("PROBE exceptions " + EngineHost.Exceptions.Count + " pos " + PlayerManager.i);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }
