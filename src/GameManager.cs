@@ -25,6 +25,7 @@ public class GameManager : SingletonScript<GameManager> {
 	public int coinsEarned;
 
 	bool endingGame;
+	bool replaying;
 
 	public GameDifficulty difficulty = GameDifficulty.Medium;
 	public float arcadeGameLength = 150;
@@ -153,6 +154,7 @@ public class GameManager : SingletonScript<GameManager> {
 		paused = false;
 		// A quit during the end sequence stops EndGameHelper before it clears this.
 		endingGame = false;
+		replaying = false;
 		StopCoroutine("PauseHelper");
 		Time.timeScale = 1;
 
@@ -733,7 +735,9 @@ public class GameManager : SingletonScript<GameManager> {
 
 	void ReplayButtonPressed () {
 		UIManager.i.PlaySound(UISound.MainButton);
-		StopCoroutine("ReplayHelper");
+		// A second tap while the end screen swipes away is ignored; the next game clears the flag.
+		if (replaying) return;
+		replaying = true;
 		StartCoroutine("ReplayHelper");
 	}
 
