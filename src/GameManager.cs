@@ -726,6 +726,7 @@ public class GameManager : SingletonScript<GameManager> {
 		UIManager.i.PlaySound(UISound.MainButton);
 		if (gameType == GameType.Arcade) {
 			PauseScreen.i.Hide();
+			BallManager.i.DespawnBalls();
 			Application.LoadLevel(Application.loadedLevelName);
 		} else {
 			if (endGameEvent != null) endGameEvent(EndGameType.Reset);

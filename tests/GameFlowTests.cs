@@ -291,19 +291,25 @@ public class GameFlowTests
 		Game.DoubleTap("Team Match/Play Button");
 		Assert.Single(EngineHost.Log, l => l.StartsWith("Flurry: Replay Game"));
 
-		// Retry from a match's pause goes back to the title with the pause screen gone.
+		// Retry from a match's pause goes back to the title with the pause screen gone, and a shot in the air at the
+		// pause does not go on into the reloaded scene.
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		EngineHost.Seconds(1);
-		BallManager.i.MainBall.Follow(PlayerManager.i.MainPlayer);
+		for (int n = 0; n < 1800 && !PlayerManager.i.TeamHasBall(); n++) EngineHost.Frames(1);
+		player = PlayerManager.i.MainPlayer;
+		if (player.HoldingBall == null) Game.Tap(Game.Pass);
+		for (int n = 0; n < 120 && player.HoldingBall == null; n++) EngineHost.Frames(1);
+		foreach (Bot bot in Object.FindObjectsOfType<Bot>()) { bot.StopThinking(); bot.transform.position = new Vector3(-10, 0, 0); }
+		player.transform.position = new Vector3(6, 0, 0);
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
-		EngineHost.Seconds(float.Parse(System.Environment.GetEnvironmentVariable("T") ?? "0.5"));
+		EngineHost.Seconds(0.2f);
+		Assert.Contains(BallManager.i.Balls, b => b.IsShooting());
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
 		Game.WaitFor("3D Menus/Main");
 		Assert.False(GameObject.Find("GlobalManagers/UI Camera/Pause Screen").GetComponent<Renderer>().enabled);
-		System.Console.WriteLine("PROBE exceptions " + EngineHost.Exceptions.Count + " pos " + PlayerManager.i);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
