@@ -194,6 +194,7 @@ public class GameFlowTests
 
 		// A double tap on Replay starts one game: its first round has one hotspot.
 		Game.DoubleTap("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Replay Button");
+		Assert.Single(EngineHost.Log, l => l.StartsWith("Flurry: Replay Game"));
 		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		Assert.True(CourtManager.i.GameOn);
 		Assert.Equal(0, CourtManager.i.LeftScore);
