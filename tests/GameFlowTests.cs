@@ -141,11 +141,11 @@ public class GameFlowTests
 		EngineHost.Seconds(1.6f);
 		Assert.Equal(2, CourtManager.i.LeftScore);
 		Assert.True(spot == null);
+		Assert.NotNull(player.HoldingBall);
+		Assert.Equal(5, BallRacks.i.hotspotRack.VisibleBalls);
 		// The next round's cones drop to the floor, and running into one stuns the player; a shot already in the air
 		// still scores.
 		EngineHost.Seconds(5);
-		Assert.NotNull(player.HoldingBall);
-		Assert.Equal(5, BallRacks.i.hotspotRack.VisibleBalls);
 		Cone cone = Object.FindObjectOfType<Cone>();
 		Assert.True(cone.transform.position.y < 1f);
 		player.transform.position = BallRacks.i.hotspotRack.transform.position;
