@@ -30,6 +30,8 @@ public class CountdownUI : SingletonScript<CountdownUI> {
 		Utilityx.SetVisibility(transform, true);
 		// Starts 0.08 above its resting position and slides back down over 0.3 s.
 		StartCoroutine (SlideInTransform (transform, 0.3f, ((Vector3.up) * 0.08f)));
+		// A countdown still holding from the last game would hide this one.
+		StopCoroutine ("ShowHelper");
 		StartCoroutine ("ShowHelper");
 	}
 

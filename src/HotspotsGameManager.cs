@@ -93,7 +93,8 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 	
 	
 	public void NewGame(GameType gameType) {
-		ClearCourt();
+		// A retry comes without EndGame, so the last game's round is stopped here.
+		Reset();
 		SingletonScript<CourtManager>.i.ResetGameClock();
 		
 		if (SingletonScript<GameManager>.i.HotspotsGame) {

@@ -209,6 +209,13 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		// Retry right after the start shows the new game's countdown until its game is on, and one first round.
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
+		for (int n = 0; n < 600 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+		Assert.True(CountdownUI.i.text.GetComponent<Renderer>().enabled);
+		EngineHost.Seconds(1);
+		Assert.Single(Object.FindObjectsOfType<Hotspot>());
 		// There a full dunk bar makes a dunk round; after its dunk the next round racks all its balls.
 		player = PlayerManager.i.MainPlayer;
 		Game.Dunk(player);
