@@ -36,8 +36,8 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 	}
 
 	/// <summary>
-	/// Score and miss events drive the step conditions. A quit or a title launch cancels a running
-	/// tutorial.
+	/// Score and miss events drive the step conditions. A quit, a retry or a title launch cancels a
+	/// running tutorial.
 	/// </summary>
 	void OnEnable() {
 		TitleManager.titleLaunchedEvent += titleLaunchedEvent;
@@ -235,8 +235,8 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 
 	private void endGameEvent(EndGameType endGameType) {
 		// The title launches only after the quit's swipe and scene load, too late for a step due
-		// before then.
-		if(endGameType == EndGameType.Quit) {
+		// before then. A retry starts the tutorial again.
+		if(endGameType == EndGameType.Quit || endGameType == EndGameType.Reset) {
 			titleLaunchedEvent();
 		}
 	}

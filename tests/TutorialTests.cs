@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +14,8 @@ public class TutorialTests
 	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
 	// shot until the dunk bar fills, a dunk goes in once its step allows it, a reward is scratched
 	// (every card holds shoes); then the tutorial is saved as finished and the game goes to the title.
-	// Played again from Settings, a quit just before its last step ends it unfinished.
+	// Played again from Settings, a retry runs one tutorial (its two steps log once each), and a quit just
+	// before its last step ends it unfinished.
 	[Fact]
 	public void TutorialStepsRunToTheirEnd() {
 		Game.Start("{}");
@@ -29,9 +31,13 @@ public class TutorialTests
 		Game.Tap("3D Menus/Main/Settings Button");
 		Game.WaitFor("Menus/Settings");
 		Game.Tap("Menus/Settings/PlayTutorial Button");
+		Game.WaitFor(ui + "Pause Button");
+		Game.Tap(ui + "Pause Button");
+		Game.Tap(ui + "Pause Screen/Retry Button");
 		EngineHost.Seconds(2);
 		PlaySteps(() => PlayerManager.i.MainPlayer.Dunks > 0);
 		EngineHost.Seconds(4.5f);
+		Assert.Equal(2, EngineHost.Log.Count(l => l.StartsWith("Flurry: Tutorial Dunking") && l.Contains("HasFinishedTrue")));
 		Game.Tap(ui + "Pause Button");
 		Game.Tap(ui + "Pause Screen/Quit Button");
 		Game.WaitFor("3D Menus/Main");
