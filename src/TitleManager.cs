@@ -530,6 +530,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 		Playerboard.i.Hide();
 		TeamMatchScreen.i.Hide();
 		MissionsScreen.i.Hide();
+		StatsScreen.i.Hide();
 		// The right basket's button belongs to the main menu.
 		Utilityx.GetComponentsInChildrenFrom<UIButton>(CourtManager.i.RightBasket.gameObject)[0].Hide();
 	}

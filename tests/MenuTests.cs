@@ -97,7 +97,7 @@ public class MenuTests
 		Assert.True(GameObject.Find(Game.Shoot).GetComponent<UIControllerButton>().Visible);
 	}
 
-	// The scores menu shows the all-time stats the games have added up.
+	// The scores menu shows the all-time stats the games have added up; Back leaves it.
 	[Fact]
 	public void StatsShowTheAllTimeTotals() {
 		Game.Start("{\"FinishedTutorial\":1,\"2pt Shots Made\":53,\"2pt Shots Attempted\":100,\"Steals\":2}");
@@ -107,6 +107,10 @@ public class MenuTests
 		Assert.Equal("53 / 100 2pt Shots (53%)", StatsScreen.i.shotsText.Text);
 		Assert.Equal("0 / 0 3pt Shots (100%)", StatsScreen.i.shots2Text.Text);
 		Assert.Equal("2 Steals", StatsScreen.i.stealsText.Text);
+		// The Back key goes to the main menu and takes the stats away, as Done does.
+		Game.Key("escape");
+		Game.WaitFor("3D Menus/Main");
+		Assert.False(StatsScreen.i.Visible);
 	}
 
 	// The challenge screen keeps the game type it is shown for, and its local game starts that game.
