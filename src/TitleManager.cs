@@ -251,8 +251,9 @@ public class TitleManager : SingletonScript<TitleManager> {
 	// Update is called once per frame
 	void Update () {
 		// Back quits from the main menu; from any other state it returns to the main menu. An open
-		// dialog covers the screen's own Back button, and waits for its answer.
-		if(Input.GetKeyDown(KeyCode.Escape) && FindObjectOfType(typeof(Dialog)) == null) {
+		// dialog covers the screen's own Back button, and waits for its answer. Like that button, it
+		// also waits while a screen is still to show.
+		if(Input.GetKeyDown(KeyCode.Escape) && FindObjectOfType(typeof(Dialog)) == null && !panningBetweenScreens) {
 			if(state == MenuState.Main) {
 				Application.Quit();
             } else {

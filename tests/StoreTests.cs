@@ -64,9 +64,11 @@ public class StoreTests
 	[Fact]
 	public void ABoughtTeamsFirstPlayerIsSelected() {
 		Game.Start("{\"FinishedTutorial\":1,\"Currency\":1500}");
-		// The court's Play button goes with the main menu: tapped while the camera pans to the store, it does nothing.
+		// The court's Play button goes with the main menu, and the Back key waits for the pan, as the back button does:
+		// used while the camera pans to the store, they do nothing.
 		Game.WaitFor("3D Menus/Main");
 		Game.Tap("3D Menus/Main/Roster Button");
+		Game.Key("escape");
 		Game.Tap("Court/Right Basket/Play Button");
 		EngineHost.Seconds(4);
 		Assert.Equal(MenuState.Store, TitleManager.i.state);
