@@ -827,6 +827,8 @@ public class GameManager : SingletonScript<GameManager> {
 		EndGameScreen.i.Hide();
 		Scoreboard.i.Hide();
 		BallManager.i.DespawnBalls();
+		// The clock stops with the game, so a quit in the last second ends no game under the swipe.
+		CourtManager.i.GameOn = false;
 
 		if (MultiplayerGame) {
 			Debug.Log("quit pressed");

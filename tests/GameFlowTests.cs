@@ -208,7 +208,14 @@ public class GameFlowTests
 		EngineHost.Seconds(0.3f);
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
+		// A quit in the game's last second ends no game.
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		int ended = EngineHost.Log.Count(l => l.StartsWith("Game Over"));
+		CourtManager.i.GameClock = 0.9f;
+		Game.Tap("GlobalManagers/UI Camera/Pause Button");
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Quit Button");
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		Assert.Equal(ended, EngineHost.Log.Count(l => l.StartsWith("Game Over")));
 		// Retry right after the start shows the new game's countdown until its game is on, and one first round.
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
