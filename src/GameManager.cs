@@ -100,6 +100,8 @@ public class GameManager : SingletonScript<GameManager> {
 	/// </summary>
 	IEnumerator Start () {
 		if (autoLaunch) {
+			// As the team-match screen does, a finished season (no next opponent) starts the next.
+			if (TeamMatchManager.i.NextOpponent() == -1) TeamMatchManager.i.Reset();
 			int nextTeam = TeamMatchManager.i.NextOpponent();
 			AsyncOperation sceneLoad = SceneManager.LoadSceneAsync("Court-" + nextTeam, LoadSceneMode.Additive);
 			while (!sceneLoad.isDone) { yield return null; }

@@ -14,8 +14,8 @@ public class TutorialTests
 	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
 	// shot until the dunk bar fills, a dunk goes in once its step allows it, a reward is scratched
 	// (every card holds shoes); then the tutorial is saved as finished and the game goes to the title.
-	// Played again from Settings, a retry runs one tutorial (its two steps log once each), and a quit just
-	// before its last step ends it unfinished.
+	// Played again from Settings after a finished season (in the next season's court), a retry runs one
+	// tutorial (its two steps log once each), and a quit just before its last step ends it unfinished.
 	[Fact]
 	public void TutorialStepsRunToTheirEnd() {
 		Game.Start("{}");
@@ -28,6 +28,7 @@ public class TutorialTests
 		Game.WaitFor("3D Menus/Main");
 		Assert.Equal("Hangar", Application.loadedLevelName);
 
+		PlayerPrefs.SetInt("TeamMatchWins", 5);
 		Game.Tap("3D Menus/Main/Settings Button");
 		Game.WaitFor("Menus/Settings");
 		Game.Tap("Menus/Settings/PlayTutorial Button");
