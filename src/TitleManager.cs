@@ -252,8 +252,8 @@ public class TitleManager : SingletonScript<TitleManager> {
 	void Update () {
 		// Back quits from the main menu; from any other state it returns to the main menu. An open
 		// dialog covers the screen's own Back button, and waits for its answer. Like that button, it
-		// also waits while a screen is still to show.
-		if(Input.GetKeyDown(KeyCode.Escape) && FindObjectOfType(typeof(Dialog)) == null && !panningBetweenScreens) {
+		// also waits while a screen is still to show or a reward is up.
+		if(Input.GetKeyDown(KeyCode.Escape) && FindObjectOfType(typeof(Dialog)) == null && !panningBetweenScreens && !RewardScreen.i.Visible) {
 			if(state == MenuState.Main) {
 				Application.Quit();
             } else {
@@ -625,9 +625,9 @@ public class TitleManager : SingletonScript<TitleManager> {
 
 	public bool ShouldShowBackButton() {
 
-		// The back button is hidden on Main, Scores, Settings and TeamMatch, and during a delayed
-		// screen show.
-		return (state == MenuState.Store || state == MenuState.Arcade || state == MenuState.Multiplayer || state == MenuState.MoreGames || state == MenuState.Hotspots) && !panningBetweenScreens;
+		// The back button is hidden on Main, Scores, Settings and TeamMatch, during a delayed
+		// screen show, and while a reward covers the title.
+		return (state == MenuState.Store || state == MenuState.Arcade || state == MenuState.Multiplayer || state == MenuState.MoreGames || state == MenuState.Hotspots) && !panningBetweenScreens && !RewardScreen.i.Visible;
 
 	}
 

@@ -358,6 +358,15 @@ public class RulesTests
 		PushRewardManager.i.CheckForLocalNotifications();
 		Assert.True(RewardScreen.i.Visible);
 		Assert.False(PlayerPrefs.HasKey("PushRewardId"));
+
+		// Due at a start, it comes before the main menu, and Back waits for it instead of quitting the game.
+		Game.Start("{\"FinishedTutorial\":1,\"PushRewardId\":\"GIVE_REWARD\",\"PushRewardTime\":\"0\"}");
+		for (int n = 0; n < 600 && !RewardScreen.i.Visible; n++) EngineHost.Frames(1);
+		Assert.False(Game.Shown("3D Menus/Main"));
+		Game.Key("escape");
+		EngineHost.Frames(2);
+		Assert.DoesNotContain("Application.Quit", EngineHost.Log);
+		Assert.True(RewardScreen.i.Visible);
 	}
 
 	// Three made shots in a game meet the first mission, once however often the end saves; the next game
