@@ -15,7 +15,7 @@ public class MultiplayerTests
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"FinishedTutorial\":1,\"TeamMatchWins\":3,\"TeamMatchLosses\":2}");
 		File.WriteAllText(Path.Combine(dir, "script.txt"), "20 tap 3D Menus/Main/Multiplayer Button\n21 tap Menus/Multiplayer/Shootout Button\n23 tap Menus/Multiplayer/Shootout Button\n"
-			+ "106 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n110 tap GlobalManagers/UI Camera/End Game Screen/hotspotsOnlineTransform/Hotspots Online/Rematch Button\n");
+			+ "110 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n114 tap GlobalManagers/UI Camera/End Game Screen/hotspotsOnlineTransform/Hotspots Online/Rematch Button\n");
 		string port = (28000 + new Random().Next(1000)).ToString();
 		System.Text.StringBuilder first = new System.Text.StringBuilder(), second = new System.Text.StringBuilder();
 		Process a = Copy(dir, "Ann", "1", port, first);
@@ -41,7 +41,7 @@ public class MultiplayerTests
 	static Process Copy(string dir, string player, string seed, string port, System.Text.StringBuilder output) {
 		ProcessStartInfo start = new ProcessStartInfo("dotnet", string.Join(" ", new[] {
 			Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--prefs", Path.Combine(dir, player + ".json"), "--script", Path.Combine(dir, "script.txt"),
-			"--seconds", "128", "--seed", seed, "--signed-in", "--player", player, "--relay-port", port }));
+			"--seconds", "136", "--seed", seed, "--signed-in", "--player", player, "--relay-port", port }));
 		File.Copy(Path.Combine(dir, "prefs.json"), Path.Combine(dir, player + ".json"));
 		start.RedirectStandardOutput = true;
 		start.UseShellExecute = false;
