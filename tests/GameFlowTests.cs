@@ -169,8 +169,11 @@ public class GameFlowTests
 		Assert.Equal(PlayerAnimator.State.Idle, player.State);
 		Assert.Equal(score, LocalHighScoreManager.i.GetScore("HOTSPOTS_SCORE"));
 		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		// The made shots go into the all-time stats; past this screen a reward is promised for the next day.
+		Assert.Equal(player.ShotsMade, PlayerPrefs.GetInt("2pt Shots Made"));
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		EngineHost.Seconds(3);
+		Assert.True(PlayerPrefs.HasKey("PushRewardId"));
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, " + score + "]"));
 		// The scoreboard lists it, and its name is typed in on the keyboard, also when the Friends tab
@@ -235,9 +238,9 @@ public class GameFlowTests
 		Assert.False(CourtManager.i.GameOn);
 	}
 
-	// Team match: four players, a jump ball, a pass to the teammate (who gives it back), the main player runs into the
-	// front court and scores;
-	// when the clock runs out the win is logged, its achievement is kept and the next opponent follows.
+	// Team match: four players, a jump ball, a pass to the teammate (who gives it back), a block and a steal, the main
+	// player runs into the front court and scores;
+	// when the clock runs out the win is logged, its achievement and coins are kept and the next opponent follows.
 	[Fact]
 	public void TeamMatchRunsToItsEndAndLogsTheResult() {
 		Game.Start();
@@ -268,6 +271,22 @@ public class GameFlowTests
 			for (int n = 0; n < 60 && from.Teammate.HoldingBall == null; n++) EngineHost.Frames(1);
 			Assert.NotNull(from.Teammate.HoldingBall);
 		}
+		// On defence the shoot button blocks an opponent's shot rising beside the player, and the pass button
+		// reaches for the ball he holds.
+		Player rival = player.ClosestOpponent();
+		rival.transform.position = player.transform.position + new Vector3(1, 0, 0);
+		BallManager.i.MainBall.Follow(rival);
+		EngineHost.Frames(2);
+		rival.ShootJump(Vector3.zero);
+		Game.Tap(Game.Shoot);
+		Assert.Equal(1, player.Blocks);
+		EngineHost.Seconds(1);
+		rival.transform.position = player.transform.position + new Vector3(1, 0, 0);
+		BallManager.i.MainBall.Follow(rival);
+		EngineHost.Touch(0, EngineHost.ScreenPointOf(GameObject.Find(Game.Pass)));
+		EngineHost.Frames(2);
+		Assert.Equal(PlayerAnimator.State.Stealing, player.State);
+		EngineHost.Release(0);
 		foreach (Bot bot in bots) bot.StartThinking();
 
 		// A bot may steal or block, so the team takes its possessions until it leads. Each shot is
@@ -299,6 +318,8 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade"));
 		Assert.Equal(1, PlayerPrefs.GetInt("WIN_TEAM_MATCH"));
+		// The win's coins are given.
+		Assert.Equal(700, CurrencyManager.i.Amount);
 
 		// The map follows the end screen; a double tap on its Play replays the match once.
 		Game.Tap("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade/Continue Button");

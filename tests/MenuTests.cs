@@ -3,8 +3,8 @@ using Xunit;
 
 public class MenuTests
 {
-	// Settings: music, miss hints and the floating joystick flip and are saved; Play Tutorial starts it, and quitting
-	// it goes back to the title.
+	// Settings: music (which stops), miss hints and the floating joystick (which the rebuilt controller takes) flip
+	// and are saved; Play Tutorial starts it, and quitting it goes back to the title.
 	[Fact]
 	public void SettingsTogglesPersist() {
 		Game.Start();
@@ -17,10 +17,11 @@ public class MenuTests
 		Game.Tap("Menus/Settings/FloatJoystick Button");
 		Game.Tap("Menus/Settings/Done Button");
 		Assert.False(MusicManager.i.MusicOn);
+		Assert.False(MusicManager.i.GetComponent<AudioSource>().isPlaying);
 		Assert.Equal(0, PlayerPrefs.GetInt("MusicOn", 1));
 		Assert.Equal(0, PlayerPrefs.GetInt("ShowMissHints", 1));
 		Assert.Equal(1, PlayerPrefs.GetInt("FloatJoystick", 0));
-		Assert.NotNull(GameObject.Find("Controller Camera"));
+		Assert.True(Object.FindObjectOfType<Joystick>().floatJoystick);
 		// Back at the menu twice within its buttons' pop-in: they still end at their own size, upright.
 		Game.Tap("3D Menus/Main/Settings Button");
 		Game.Tap("Menus/Settings/Done Button");
@@ -57,7 +58,7 @@ public class MenuTests
 		Assert.Contains("Flurry: Screen View [Screen, More Games]", EngineHost.Log);
 	}
 
-	// Filling the level bar past full raises the level, saves it and opens the reward screen.
+	// The level bar's fill is saved; filling it past full raises the level, saves it and opens the reward screen.
 	[Fact]
 	public void LevelBarPastFullLevelsUp() {
 		Game.Start();
@@ -66,6 +67,7 @@ public class MenuTests
 		LevelingScreen.i.Show(0.5f);
 		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		Assert.Equal(1, LevelingScreen.i.CurrentLevel);
+		Assert.Equal(50, PlayerPrefs.GetInt("LevelProgress"));
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		LevelingScreen.i.Show(0.6f);
 		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");

@@ -233,9 +233,10 @@ public class RulesTests
 		Assert.True(tm.IsRecord());
 		tm.LogMatch(true); tm.LogMatch(true); tm.LogMatch(true);
 		Assert.Equal(-1, tm.NextOpponent());
-		// The season's end screen shows the record, reports it and starts a new season.
+		// The season's end screen shows the record, keeps it as the best, reports it and starts a new season.
 		TeamMatchEndScreen.i.Show();
 		Assert.Equal("4 WINS, 1 LOSS", TeamMatchEndScreen.i.recordText.Text);
+		Assert.Equal(4, PlayerPrefs.GetInt("TeamMatchBestRecord"));
 		Assert.Contains(EngineHost.Log, l => l.Contains("Team Match End [Wins, Wins4], [Losses, Losses1]"));
 		Assert.Equal(0, tm.GetMatchesPlayed());
 	}
@@ -312,9 +313,13 @@ public class RulesTests
 		GameManager.i.difficulty = GameDifficulty.Easy;
 		bot.StartThinking();
 		float easy = bot.Player.BaseSpeed;
+		GameManager.i.difficulty = GameDifficulty.Medium;
+		bot.StartThinking();
+		float medium = bot.Player.BaseSpeed;
 		GameManager.i.difficulty = GameDifficulty.Hard;
 		bot.StartThinking();
-		Assert.True(bot.Player.BaseSpeed > easy);
+		Assert.True(medium > easy);
+		Assert.True(bot.Player.BaseSpeed > medium);
 	}
 
 	// A signed-in player's reported score reaches the leaderboard. A player signed out when opening the scoreboard

@@ -21,18 +21,18 @@ public class StoreTests
 
 	// Taps an item and its unlock button, checks the dialog's title and confirms the purchase. The
 	// dialog covers the store, so a second tap on the unlock button opens no second dialog.
-	static void Buy(string item, string title) {
+	static void Buy(string item, string title, string unlock = Unlock) {
 		Game.Tap(item);
-		Game.Tap(Unlock);
+		Game.Tap(unlock);
 		Assert.Equal(title, Object.FindObjectOfType<Dialog>().titleText.Text);
-		Game.Tap(Unlock);
+		Game.Tap(unlock);
 		Game.Tap(Confirm);
 		Assert.Null(Object.FindObjectOfType<Dialog>());
 		EngineHost.Seconds(2);
 	}
 
-	// In the store a ball is bought for coins after the dialog is confirmed; a dearer one is refused
-	// for too few coins; the unlock is still there when the game starts again from its saved prefs.
+	// In the store a ball is bought for coins after the dialog is confirmed, and chosen; a dearer one is refused
+	// for too few coins; the unlock and the coins left are still there when the game starts again from its saved prefs.
 	[Fact]
 	public void BuyingABallSpendsCoinsRefusesTooFewAndTheUnlockPersists() {
 		string prefs = Game.Start();
@@ -42,6 +42,7 @@ public class StoreTests
 		Buy(Slots + "2", "Get Ball");
 		Assert.Equal(100, CurrencyManager.i.Amount);
 		Assert.True(CharacterManager.i.BallUnlocked(1001));
+		Assert.Equal(1001, CharacterManager.i.SelectedBallID);
 
 		Game.Tap(Slots + "3");
 		Game.Tap(Unlock);
@@ -58,12 +59,14 @@ public class StoreTests
 		EngineHost.Frames(2);
 		Assert.True(CharacterManager.i.BallUnlocked(1001));
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
+		Assert.Equal(100, CurrencyManager.i.Amount);
 	}
 
-	// A team is bought on the teams page, and its first player becomes the selected character.
+	// A team is bought on the teams page, and its first player becomes the selected character; a dunk of the
+	// player's level is bought on the dunks page.
 	[Fact]
-	public void ABoughtTeamsFirstPlayerIsSelected() {
-		Game.Start("{\"FinishedTutorial\":1,\"Currency\":1500}");
+	public void ABoughtTeamsFirstPlayerIsSelectedAndADunkIsBought() {
+		Game.Start("{\"FinishedTutorial\":1,\"Currency\":1500,\"CurrentLevel\":3}");
 		// The court's Play button goes with the main menu, and the Back key waits for the pan, as the back button does:
 		// used while the camera pans to the store, they do nothing.
 		Game.WaitFor("3D Menus/Main");
@@ -92,6 +95,10 @@ public class StoreTests
 		Assert.Equal(2002, StoreManager.i.CustomizePlayer.id);
 		Assert.False(StoreManager.i.CustomizePlayer.gameObject.activeSelf);
 		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);
+		Store(RosterState.Dunks);
+		Buy("Playerboard/Dunks/dunkGroupTransform/Slot 3", "Get Dunk", "Playerboard/Unlock Dunk/Unlock Button");
+		Assert.Equal(0, CurrencyManager.i.Amount);
+		Assert.True(CharacterManager.i.DunkUnlocked(1002));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -185,15 +192,19 @@ public class StoreTests
 		Vector3 prize = RewardScreen.i.rewardTransforms[1].GetChild(0).position;
 		Assert.Equal(card.x, prize.x, 3);
 		Assert.Equal(card.y, prize.y, 3);
+		ScratchReward reward = RewardScreen.i.rewardTransforms[1].GetComponentInChildren<ScratchReward>();
+		int paid = reward.type == ScratchRewardType.Coins ? int.Parse(reward.text.Text, System.Globalization.NumberStyles.AllowThousands) : 0;
 		Game.Hold("GlobalManagers/UI Camera/Reward Screen/Scratch 2", 1f);
 		EngineHost.Seconds(1);
 		Game.Tap("GlobalManagers/UI Camera/Reward Screen/Continue Button");
 		EngineHost.Seconds(6);
+		// That card's coins, and no other card's.
+		Assert.Equal(coins + paid, CurrencyManager.i.Amount);
 		bool itemUnlocked = CharacterManager.i.teams.Any(t => t.cost > 0 && CharacterManager.i.TeamUnlocked(t.id))
 			|| CharacterManager.i.balls.Any(b => b.cost > 0 && CharacterManager.i.BallUnlocked(b.id))
 			|| CharacterManager.i.shoes.Any(s => s.cost > 0 && CharacterManager.i.ShoesUnlocked(s.id))
 			|| CharacterManager.i.dunks.Any(d => d.cost > 0 && CharacterManager.i.DunkUnlocked(d.id));
-		Assert.True(CurrencyManager.i.Amount > coins || itemUnlocked);
+		Assert.True(paid > 0 || itemUnlocked);
 		Assert.False(RewardScreen.i.Visible);
 	}
 

@@ -12,14 +12,14 @@ public class TutorialTests
 	const string ui = "GlobalManagers/UI Camera/";
 
 	// A first launch plays the tutorial: each prompt is continued, balls are taken from the rack and
-	// shot until the dunk bar fills, a dunk goes in once its step allows it, a reward is scratched
-	// (every card holds shoes); then the tutorial is saved as finished and the game goes to the title.
+	// shot until the dunk bar fills, a missed dunk fills it again, a dunk goes in once its step allows it, a reward is
+	// scratched (every card holds shoes); then the tutorial is saved as finished and the game goes to the title.
 	// Played again from Settings after a finished season (in the next season's court), a retry runs one
 	// tutorial (its two steps log once each), and a quit just before its last step ends it unfinished.
 	[Fact]
 	public void TutorialStepsRunToTheirEnd() {
 		Game.Start("{}");
-		ScratchReward[] prizes = PlaySteps(() => EngineHost.Log.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]"));
+		ScratchReward[] prizes = PlaySteps(() => EngineHost.Log.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]"), true);
 		Assert.Contains("Flurry: Finish Tutorial [HasFinished, HasFinishedFalse]", EngineHost.Log);
 		Assert.Equal(1, PlayerPrefs.GetInt("FinishedTutorial"));
 		Assert.NotEmpty(prizes);
@@ -46,8 +46,8 @@ public class TutorialTests
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Answers each step until done says so; returns the last scratch cards shown.
-	static ScratchReward[] PlaySteps(System.Func<bool> done) {
+	// Answers each step until done says so, the first dunk missed when miss says so; returns the last scratch cards shown.
+	static ScratchReward[] PlaySteps(System.Func<bool> done, bool miss = false) {
 		ScratchReward[] prizes = new ScratchReward[0];
 		for (int step = 0; step < 1200 && !done(); step++) {
 			EngineHost.Seconds(0.25f);
@@ -61,6 +61,14 @@ public class TutorialTests
 			}
 			else if (player.CanDunk(false)) {
 				Assert.True(TutorialManager.i.CanDunk, "a dunk is offered before the dunk step");
+				if (miss) {
+					// With no tap the dunk misses, and the bar is filled again for another try.
+					miss = false;
+					Game.Hold(Game.Shoot, 0.6f);
+					EngineHost.Seconds(8);
+					Assert.Equal(1f, player.DunkPower);
+					continue;
+				}
 				Game.Hold(Game.Shoot, 0.1f);
 				EngineHost.Seconds(0.5f);
 				EngineHost.Touch(0, new Vector2(1000, 500));
