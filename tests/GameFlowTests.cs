@@ -143,6 +143,8 @@ public class GameFlowTests
 		Assert.True(spot == null);
 		Assert.NotNull(player.HoldingBall);
 		Assert.Equal(5, BallRacks.i.hotspotRack.VisibleBalls);
+		// The next round's clock starts again.
+		Assert.True(CourtManager.i.GameClock > HotspotsGameManager.i.hotspotsGameTime - 1);
 		// The next round's cones drop to the floor, and running into one stuns the player; a shot already in the air
 		// still scores.
 		EngineHost.Seconds(5);
@@ -330,6 +332,8 @@ public class GameFlowTests
 		// Retry from a match's pause goes back to the title with the pause screen gone, and a shot in the air at the
 		// pause does not go on into the reloaded scene.
 		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
+		// The season's second match is still an easy one.
+		Assert.Equal(GameDifficulty.Easy, GameManager.i.difficulty);
 		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		EngineHost.Seconds(1);
 		for (int n = 0; n < 1800 && !PlayerManager.i.TeamHasBall(); n++) EngineHost.Frames(1);

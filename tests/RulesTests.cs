@@ -271,6 +271,7 @@ public class RulesTests
 		Assert.Contains("vid ended", EngineHost.Log);
 		AdManager.i.ShowInterstitial("Test");
 		EngineHost.Frames(2);
+		Assert.False(AdManager.i.ShowingInterstitial());
 		Assert.Equal(1f, AudioListener.volume);
 		Assert.False(Supersonic.Agent.isInterstitialReady());
 	}

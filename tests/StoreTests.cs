@@ -31,16 +31,15 @@ public class StoreTests
 		EngineHost.Seconds(2);
 	}
 
-	// In the store a ball is bought for coins after the dialog is confirmed, and chosen; a dearer one is refused
+	// In the store a ball is bought for all the coins after the dialog is confirmed, and chosen; a dearer one is refused
 	// for too few coins; the unlock and the coins left are still there when the game starts again from its saved prefs.
 	[Fact]
 	public void BuyingABallSpendsCoinsRefusesTooFewAndTheUnlockPersists() {
-		string prefs = Game.Start();
+		string prefs = Game.Start("{\"FinishedTutorial\":1,\"Currency\":400}");
 		Store(RosterState.Balls);
-		Assert.Equal(500, CurrencyManager.i.Amount);
 
 		Buy(Slots + "2", "Get Ball");
-		Assert.Equal(100, CurrencyManager.i.Amount);
+		Assert.Equal(0, CurrencyManager.i.Amount);
 		Assert.True(CharacterManager.i.BallUnlocked(1001));
 		Assert.Equal(1001, CharacterManager.i.SelectedBallID);
 
@@ -52,14 +51,14 @@ public class StoreTests
 		EngineHost.Seconds(1);
 		Assert.False(Game.Shown("3D Menus/Main"));
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
-		Assert.Equal(100, CurrencyManager.i.Amount);
+		Assert.Equal(0, CurrencyManager.i.Amount);
 
 		EngineHost.SavePrefs();
 		HostMain.Start(prefs, 1);
 		EngineHost.Frames(2);
 		Assert.True(CharacterManager.i.BallUnlocked(1001));
 		Assert.False(CharacterManager.i.BallUnlocked(1002));
-		Assert.Equal(100, CurrencyManager.i.Amount);
+		Assert.Equal(0, CurrencyManager.i.Amount);
 	}
 
 	// A team is bought on the teams page, and its first player becomes the selected character; a dunk of the
