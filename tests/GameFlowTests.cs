@@ -163,7 +163,11 @@ public class GameFlowTests
 		int score = CourtManager.i.LeftScore;
 		Assert.True(score > 2);
 
-		// After the buzzer the controls, still up while the game settles, take no more shots.
+		// After the buzzer the controls, still up while the game settles, take no more shots. Signed in (as a player
+		// no other test reports for), the score goes to the leaderboard.
+		Prime31.PlayGamesSettings.SignedIn = true;
+		Prime31.PlayGamesSettings.PlayerName = "Hotspots";
+		Prime31.PlayGameServices.authenticate();
 		Object.FindObjectOfType<Ball>().Follow(player);
 		for (int n = 0; n < 2400 && CourtManager.i.GameOn; n++) EngineHost.Frames(1);
 		Assert.False(CourtManager.i.GameOn);
@@ -177,24 +181,25 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(PlayerPrefs.HasKey("PushRewardId"));
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges"));
+		Assert.Equal(score.ToString(), EndGameScreen.i.challengesTransform.Find("Score/Score Text").GetComponent<CCText>().Text);
 		Assert.Contains(EngineHost.Log, l => l.StartsWith("Flurry: Hotspots End [Score, " + score + "]"));
-		// The scoreboard lists it, and its name is typed in on the keyboard, also when the Friends tab
-		// takes the row over while the keyboard is open.
+		// The scoreboard lists it, and its name is typed in on the keyboard, also when the Friends tab, which lists the
+		// leaderboard's score, takes the row over while the keyboard is open.
 		const string row = "GlobalManagers/UI Camera/Scoreboard/Row 1/";
 		Assert.Equal(score.ToString(), GameObject.Find(row + "Score").GetComponent<CCText>().Text);
 		Game.Tap(row + "Name");
 		Prime31.PlayGamesSettings.SignedIn = true;
 		try {
 			Prime31.PlayGameServices.authenticate();
-			LeaderboardManager.i.ReportScore(40, 0, "HOTSPOTS_SCORE");
 			EngineHost.Frames(2);
 			Game.Tap("GlobalManagers/UI Camera/Scoreboard/Tab 2");
+			Assert.Contains(score, PlayServicesHighScoreManager.i.AllScorers("hotspots_score", -1).Select(s => (int)s.value));
 			EngineHost.Type("ANN");
 			EngineHost.Seconds(0.5f);
 			GameObject friend = GameObject.Find(row + "Name");
 			Assert.True(friend.GetComponent<Renderer>().enabled);
 			Assert.NotEqual("ANN", friend.GetComponent<CCText>().Text);
-		} finally { Prime31.PlayGamesSettings.SignedIn = false; }
+		} finally { Prime31.PlayGamesSettings.SignedIn = false; Prime31.PlayGamesSettings.PlayerName = "Player"; }
 		Assert.Equal("ANN", LocalHighScoreManager.i.LocalScoresDict["HOTSPOTS_SCORE"][0].name);
 
 		// A double tap on Replay starts one game: its first round has one hotspot.
@@ -228,10 +233,11 @@ public class GameFlowTests
 		Assert.True(CountdownUI.i.text.GetComponent<Renderer>().enabled);
 		EngineHost.Seconds(1);
 		Assert.Single(Object.FindObjectsOfType<Hotspot>());
-		// There a full dunk bar makes a dunk round; after its dunk the next round racks all its balls.
+		// There a full dunk bar makes a dunk round, its dunk worth 50; after it the next round racks all its balls.
 		player = PlayerManager.i.MainPlayer;
 		Game.Dunk(player);
 		for (int n = 0; n < 600 && player.Dunks == 0; n++) EngineHost.Frames(1);
+		Assert.Equal(50, CourtManager.i.LeftScore);
 		EngineHost.Seconds(3);
 		Assert.Null(player.HoldingBall);
 		Assert.Equal(6, BallRacks.i.hotspotRack.VisibleBalls);
@@ -320,8 +326,10 @@ public class GameFlowTests
 		EngineHost.Seconds(3);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade"));
 		Assert.Equal(1, PlayerPrefs.GetInt("WIN_TEAM_MATCH"));
-		// The win's coins are given.
+		// The win's coins are given, its threes counted and at least a tenth of the level bar filled.
 		Assert.Equal(700, CurrencyManager.i.Amount);
+		Assert.Equal(player.ShotsMade3Pt, PlayerPrefs.GetInt("3pt Shots Made"));
+		Assert.True(PlayerPrefs.GetInt("LevelProgress") >= 10);
 
 		// The map follows the end screen; a double tap on its Play replays the match once.
 		Game.Tap("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade/Continue Button");
@@ -342,6 +350,11 @@ public class GameFlowTests
 		for (int n = 0; n < 120 && player.HoldingBall == null; n++) EngineHost.Frames(1);
 		foreach (Bot bot in Object.FindObjectsOfType<Bot>()) { bot.StopThinking(); bot.transform.position = new Vector3(-10, 0, 0); }
 		player.transform.position = new Vector3(6, 0, 0);
+		// A tie at the buzzer goes to overtime.
+		CourtManager.i.RightScore = CourtManager.i.LeftScore;
+		CourtManager.i.GameClock = 1;
+		EngineHost.Seconds(6);
+		Assert.True(CourtManager.i.GameOn);
 		Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
 		EngineHost.Seconds(0.2f);
 		Assert.Contains(BallManager.i.Balls, b => b.IsShooting());

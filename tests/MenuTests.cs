@@ -102,13 +102,14 @@ public class MenuTests
 	// The scores menu shows the all-time stats the games have added up; Back leaves it.
 	[Fact]
 	public void StatsShowTheAllTimeTotals() {
-		Game.Start("{\"FinishedTutorial\":1,\"2pt Shots Made\":53,\"2pt Shots Attempted\":100,\"Steals\":2}");
+		Game.Start("{\"FinishedTutorial\":1,\"2pt Shots Made\":53,\"2pt Shots Attempted\":100,\"Steals\":2,\"Blocks\":3}");
 		Game.WaitFor("3D Menus/Main");
 		Game.Tap("3D Menus/Main/Scores Button");
 		Assert.True(StatsScreen.i.Visible);
 		Assert.Equal("53 / 100 2pt Shots (53%)", StatsScreen.i.shotsText.Text);
 		Assert.Equal("0 / 0 3pt Shots (100%)", StatsScreen.i.shots2Text.Text);
 		Assert.Equal("2 Steals", StatsScreen.i.stealsText.Text);
+		Assert.Equal("3 Blocks", StatsScreen.i.blocksText.Text);
 		// The Back key goes to the main menu and takes the stats away, as Done does.
 		Game.Key("escape");
 		Game.WaitFor("3D Menus/Main");

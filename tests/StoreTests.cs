@@ -154,6 +154,9 @@ public class StoreTests
 		Game.Tap("Playerboard/Coins/Purchase5k");
 		Assert.Equal(5500, CurrencyManager.i.Amount);
 		Assert.True(PackManager.HasBoughtSomething());
+		GoogleIAB.RecordPaymentForTest("20k_coins_pack");
+		Game.Tap("Playerboard/Coins/Purchase20k");
+		Assert.Equal(25500, CurrencyManager.i.Amount);
 
 		// A purchase opens big heads, on the players the store shows and on those it builds later.
 		Game.Tap("Playerboard/Header/Big Heads");
