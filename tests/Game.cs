@@ -35,15 +35,15 @@ static class Game
 		Tap(path);
 	}
 
-	// A dunk near the right basket with a full bar, the bar stopped on its target.
-	public static void Dunk(Player player) {
+	// A dunk near the right basket with a full bar, the bar stopped on its target (or well off it).
+	public static void Dunk(Player player, bool onTarget = true) {
 		player.transform.position = new Vector3(10, 0, 0);
 		player.DunkPower = 1;
 		EngineHost.Frames(2);
 		Tap(Shoot);
 		Xunit.Assert.True(player.IsDunking());
 		Transform bar = FloatingDunkBar.i.barTransform, target = FloatingDunkBar.i.targetBarTransform;
-		for (int n = 0; n < 120 && Mathf.Abs(bar.position.x - target.position.x) > 0.3f; n++) EngineHost.Frames(1);
+		for (int n = 0; n < 120 && (onTarget ? Mathf.Abs(bar.position.x - target.position.x) > 0.3f : Mathf.Abs(bar.position.x - target.position.x) < 1.3f); n++) EngineHost.Frames(1);
 		EngineHost.Touch(0, new Vector2(640, 360));
 		EngineHost.Frames(2);
 		EngineHost.Release(0);

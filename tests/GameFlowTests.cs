@@ -34,7 +34,8 @@ public class GameFlowTests
 
 	// Practice: the player takes a ball from the rack, a release on the perfect time scores two on the
 	// score board, an early one misses with its hint, the Y key taunts, and with full dunk power the shoot button dunks,
-	// which misses with no tap and scores when a tap stops the dunk bar on its target; Retry starts with an empty bar;
+	// which misses with no tap or a tap off the dunk bar's target, scores when a tap stops the bar on its target and
+	// empties the bar; Retry starts with an empty bar;
 	// pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
@@ -85,8 +86,14 @@ public class GameFlowTests
 		Assert.False(FloatingDunkBar.i.GetComponent<Renderer>().enabled);
 		player.transform.position = rack;
 		EngineHost.Seconds(2);
-		// A touch elsewhere ends the press the dunk held (the shoot button was off when it was lifted).
+		// A touch elsewhere ends the press the dunk held (the shoot button was off when it was lifted). A tap that stops
+		// the bar off its target misses too.
 		Game.Move(new Vector2(1, 0), 0.1f);
+		Game.Dunk(player, false);
+		EngineHost.Seconds(5);
+		Assert.Equal(2, CourtManager.i.LeftScore);
+		player.transform.position = rack;
+		EngineHost.Seconds(2);
 		Game.Dunk(player);
 		// The camera tilts down toward the dunker, and the dunk shakes it for more than a frame.
 		float pitch = 0, shaken = 0;
@@ -99,6 +106,7 @@ public class GameFlowTests
 		Assert.True(shaken > 5, "shaken for " + shaken + " frames");
 		Assert.Equal(1, player.Dunks);
 		Assert.Equal(4, CourtManager.i.LeftScore);
+		Assert.True(player.DunkPower < 1);
 		// A full bar pulses; Retry starts again with an empty white one.
 		player.DunkPower = 1;
 		EngineHost.Seconds(1.2f);

@@ -58,7 +58,8 @@ public class MenuTests
 		Assert.Contains("Flurry: Screen View [Screen, More Games]", EngineHost.Log);
 	}
 
-	// The level bar's fill is saved; filling it past full raises the level, saves it and opens the reward screen.
+	// The level bar's fill is saved; filling it past full (and only then) raises the level, saves it and opens the
+	// reward screen.
 	[Fact]
 	public void LevelBarPastFullLevelsUp() {
 		Game.Start();
@@ -69,6 +70,8 @@ public class MenuTests
 		Assert.Equal(1, LevelingScreen.i.CurrentLevel);
 		Assert.Equal(50, PlayerPrefs.GetInt("LevelProgress"));
 		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		EngineHost.Seconds(2);
+		Assert.False(RewardScreen.i.Visible);
 		LevelingScreen.i.Show(0.6f);
 		Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		Assert.Equal(2, LevelingScreen.i.CurrentLevel);

@@ -69,6 +69,7 @@ public class RulesTests
 		Assert.True(p.CalculateWillScore(perfect, ShotPlacement.Frontcourt));
 		Assert.False(p.CalculateWillScore(perfect + 0.1f, ShotPlacement.Frontcourt));
 		Assert.Equal("Slightly Late", p.CalculateWillScoreStr(perfect + 0.1f, ShotPlacement.Frontcourt));
+		Assert.Equal("Slightly Early", p.CalculateWillScoreStr(perfect - 0.1f, ShotPlacement.Frontcourt));
 		Assert.Equal("Early Release", p.CalculateWillScoreStr(perfect - 0.5f, ShotPlacement.Frontcourt));
 		p.shooting2PtAbility = 1f;
 		Assert.True(p.CalculateWillScore(perfect + 0.1f, ShotPlacement.Frontcourt));
@@ -340,6 +341,7 @@ public class RulesTests
 
 			const string board = "GlobalManagers/UI Camera/Scoreboard/";
 			Game.Tap("3D Menus/Main/Singleplayer Button");
+			Assert.True(Game.Shown("Back Button"));
 			Game.Tap("Menus/Arcade/Hotspots Button");
 			Game.WaitFor("GlobalManagers/UI Camera/Scoreboard");
 			Game.Tap(board + "Tab 2");
