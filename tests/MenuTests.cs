@@ -119,17 +119,22 @@ public class MenuTests
 		Assert.False(StatsScreen.i.Visible);
 	}
 
-	// The challenge screen keeps the game type it is shown for, and its local game starts that game.
+	// The challenge screen keeps the game type it is shown for, and its local game starts that game. The first hotspots
+	// game starts after its tutorial's cards, which are then saved as seen.
 	[Fact]
 	public void TheChallengeScreensLocalGameStartsItsGameType() {
-		Game.Start("{\"FinishedTutorial\":1,\"FinishedHotspotsTutorial\":1}");
+		Game.Start();
 		Game.WaitFor("3D Menus/Main");
 		ChallengeScreen.i.Show(GameType.Hotspots);
 		Game.WaitFor("Menus/Challenge");
 		Game.Tap("Menus/Challenge/LocalGame Button");
 		Assert.False(Game.Shown("Menus/Challenge"));
-		EngineHost.Seconds(6);
+		for (int n = 0; n < 20 && !CourtManager.i.GameOn; n++) {
+			EngineHost.Seconds(1);
+			if (Game.Shown("GlobalManagers/UI Camera/Tutorial/Continue Button")) Game.Tap("GlobalManagers/UI Camera/Tutorial/Continue Button");
+		}
 		Assert.Equal(GameType.Hotspots, GameManager.i.GameType);
 		Assert.True(CourtManager.i.GameOn);
+		Assert.Equal(1, PlayerPrefs.GetInt("FinishedHotspotsTutorial"));
 	}
 }
