@@ -35,7 +35,7 @@ public class GameFlowTests
 	// Practice: the player takes a ball from the rack, a release on the perfect time scores two on the
 	// score board, an early one misses with its hint, the Y key taunts, and with full dunk power the shoot button dunks,
 	// which misses with no tap or a tap off the dunk bar's target, scores when a tap stops the bar on its target and
-	// empties the bar; Retry starts with an empty bar;
+	// empties the bar; Retry starts with an empty bar, and with the miss hints off an early release shows none;
 	// pause and quit go back to the title.
 	[Fact]
 	public void PracticeShotsScoreByTheirReleaseAndQuitReturnsToTheTitle() {
@@ -114,6 +114,12 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
 		EngineHost.Seconds(3);
 		Assert.Equal(Color.white, DunkBarUI.i.controllerBar.GetComponent<Renderer>().material.GetColor("_MainColor"));
+		// With the miss hints switched off, as Settings does, an early release shows none.
+		FlyingTextManager.i.SetMissHints(false);
+		Game.Hold(Game.Shoot, 0.3f);
+		EngineHost.Seconds(1.8f);
+		Assert.Equal(1, PlayerManager.i.MainPlayer.ShotsAttempted);
+		Assert.DoesNotContain(Object.FindObjectsOfType<FlyingText>(), t => t.text.Text == "Early Release");
 
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
