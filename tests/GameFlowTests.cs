@@ -202,10 +202,7 @@ public class GameFlowTests
 		const string row = "GlobalManagers/UI Camera/Scoreboard/Row 1/";
 		Assert.Equal(score.ToString(), GameObject.Find(row + "Score").GetComponent<CCText>().Text);
 		Game.Tap(row + "Name");
-		Prime31.PlayGamesSettings.SignedIn = true;
 		try {
-			Prime31.PlayGameServices.authenticate();
-			EngineHost.Frames(2);
 			Game.Tap("GlobalManagers/UI Camera/Scoreboard/Tab 2");
 			Assert.Contains(score, PlayServicesHighScoreManager.i.AllScorers("hotspots_score", -1).Select(s => (int)s.value));
 			EngineHost.Type("ANN");
