@@ -43,7 +43,8 @@ static class Game
 		Tap(Shoot);
 		Xunit.Assert.True(player.IsDunking());
 		Transform bar = FloatingDunkBar.i.barTransform, target = FloatingDunkBar.i.targetBarTransform;
-		for (int n = 0; n < 120 && (onTarget ? Mathf.Abs(bar.position.x - target.position.x) > 0.3f : Mathf.Abs(bar.position.x - target.position.x) < 1.3f); n++) EngineHost.Frames(1);
+		System.Func<float> off = () => Mathf.Abs(bar.position.x - target.position.x);
+		for (int n = 0; n < 120 && (onTarget ? off() > 0.3f : off() < 1.3f); n++) EngineHost.Frames(1);
 		EngineHost.Touch(0, new Vector2(640, 360));
 		EngineHost.Frames(2);
 		EngineHost.Release(0);
