@@ -16,13 +16,14 @@ public class MultiplayerTests
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "prefs.json"), "{\"FinishedTutorial\":1,\"TeamMatchWins\":3,\"TeamMatchLosses\":2}");
 		string menus = "20 tap 3D Menus/Main/Multiplayer Button\n21 tap Menus/Multiplayer/Shootout Button\n23 tap Menus/Multiplayer/Shootout Button\n";
+		string leveled = "110 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n";
 		string rematch = " tap GlobalManagers/UI Camera/End Game Screen/hotspotsOnlineTransform/Hotspots Online/Rematch Button\n";
 		// Ann's seed makes her the client, whose rack stands on one of three spots. From the joystick's centre (280, 180)
 		// she walks down the screen, then diagonally, then across, over each of them, takes her rack's ball and shoots.
 		File.WriteAllText(Path.Combine(dir, "Ann.txt"), menus + "50 touch 280 120\n50.7 release\n51 touch 340 120\n51.65 release\n"
-			+ "52 touch 340 180\n52.5 release\n54 press " + Game.Shoot + "\n54.8 release\n110 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n"
+			+ "52 touch 340 180\n52.5 release\n54 press " + Game.Shoot + "\n54.8 release\n" + leveled
 			+ "113 press GlobalManagers/UI Camera/Reward Screen/Scratch 2\n114 release\n116 tap GlobalManagers/UI Camera/Reward Screen/Continue Button\n128" + rematch);
-		File.WriteAllText(Path.Combine(dir, "Bob.txt"), menus + "110 tap GlobalManagers/UI Camera/Leveling Screen/Continue Button\n114" + rematch);
+		File.WriteAllText(Path.Combine(dir, "Bob.txt"), menus + leveled + "114" + rematch);
 		string port = (28000 + new Random().Next(1000)).ToString();
 		System.Text.StringBuilder first = new System.Text.StringBuilder(), second = new System.Text.StringBuilder();
 		Process a = Copy(dir, "Ann", "1", port, first);
