@@ -726,7 +726,8 @@ public class GameManager : SingletonScript<GameManager> {
 
 	void RetryButtonPressed () {
 		UIManager.i.PlaySound(UISound.MainButton);
-		if (gameType == GameType.Arcade) {
+		// Started by the title, the match starts again in place, as the other modes do; a game scene of its own reloads.
+		if (gameType == GameType.Arcade && !titleManager) {
 			PauseScreen.i.Hide();
 			BallManager.i.DespawnBalls();
 			Application.LoadLevel(Application.loadedLevelName);
@@ -770,7 +771,9 @@ public class GameManager : SingletonScript<GameManager> {
 		if (MultiplayerGame) {
 			MultiplayerManager.i.Rematch();
 		} else if (gameType == GameType.Arcade) {
-			Application.LoadLevel(Application.loadedLevelName);
+			// Started by the title, the next match starts in place, as the title's Play starts it.
+			if (titleManager) Launch();
+			else Application.LoadLevel(Application.loadedLevelName);
 		} else {
 			NewGame(false, true);
 		}

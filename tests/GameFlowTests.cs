@@ -342,18 +342,22 @@ public class GameFlowTests
 		Assert.Equal(player.ShotsMade3Pt, PlayerPrefs.GetInt("3pt Shots Made"));
 		Assert.True(PlayerPrefs.GetInt("LevelProgress") >= 10);
 
-		// The map follows the end screen; a double tap on its Play replays the match once.
+		// The map follows the end screen; a double tap on its Play starts the next match once, against the next team on
+		// the map, with no title menu between.
+		int nextOpponent = TeamMatchManager.i.NextOpponent();
+		int titles = EngineHost.Log.Count(l => l == "Flurry: Screen View [Screen, Title]");
 		Game.Tap("GlobalManagers/UI Camera/End Game Screen/arcadeTransform/Arcade/Continue Button");
 		Game.WaitFor("Team Match");
 		Game.DoubleTap("Team Match/Play Button");
 		Assert.Single(EngineHost.Log, l => l.StartsWith("Flurry: Replay Game"));
-
-		// Retry from a match's pause goes back to the title with the pause screen gone, and a shot in the air at the
-		// pause does not go on into the reloaded scene.
-		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/TeamMatch Button", "Team Match/Play Button");
+		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+		Assert.True(CourtManager.i.GameOn);
+		Assert.Equal(nextOpponent, CharacterManager.i.TeamForCharID(PlayerManager.i.OpponentID).id);
 		// The season's second match is still an easy one.
 		Assert.Equal(GameDifficulty.Easy, GameManager.i.difficulty);
-		for (int n = 0; n < 1200 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+
+		// Retry from a match's pause starts the same match again at 0-0 with its clock, with the pause screen gone, and
+		// a shot in the air at the pause does not go on into the new match.
 		EngineHost.Seconds(1);
 		for (int n = 0; n < 1800 && !PlayerManager.i.TeamHasBall(); n++) EngineHost.Frames(1);
 		player = PlayerManager.i.MainPlayer;
@@ -372,7 +376,12 @@ public class GameFlowTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Retry Button");
-		Game.WaitFor("3D Menus/Main");
+		for (int n = 0; n < 1800 && !CourtManager.i.GameOn; n++) EngineHost.Frames(1);
+		Assert.True(CourtManager.i.GameOn);
+		Assert.Equal(nextOpponent, CharacterManager.i.TeamForCharID(PlayerManager.i.OpponentID).id);
+		Assert.True(CourtManager.i.GameClock > GameManager.i.arcadeGameLength - 5);
+		Assert.Equal(0, CourtManager.i.LeftScore + CourtManager.i.RightScore);
+		Assert.Equal(titles, EngineHost.Log.Count(l => l == "Flurry: Screen View [Screen, Title]"));
 		Assert.False(GameObject.Find("GlobalManagers/UI Camera/Pause Screen").GetComponent<Renderer>().enabled);
 		Assert.Empty(EngineHost.Exceptions);
 	}
