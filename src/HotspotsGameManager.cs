@@ -199,11 +199,12 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 	}
 	
 	/// <summary>
-	/// Obstacles and hotspots spawn at the same time. Only the hotspot sequence is awaited.
+	/// Obstacles, the powerup hotspot and hotspots spawn at the same time. Only the hotspot sequence is awaited.
 	/// </summary>
 	IEnumerator SpawnObjectsHelper() {
 		// First spawn in all the obstacles
 		StartCoroutine(SpawnObstaclesHelper());
+		StartCoroutine(SpawnPowerupHelper());
 		
 		// The spawn in the hotspots
 		yield return StartCoroutine(SpawnHotspotsHelper());

@@ -244,14 +244,30 @@ public class GameFlowTests
 		Assert.True(CountdownUI.i.text.GetComponent<Renderer>().enabled);
 		EngineHost.Seconds(1);
 		Assert.Single(Object.FindObjectsOfType<Hotspot>());
-		// There a full dunk bar makes a dunk round, its dunk worth 50; after it the next round racks all its balls.
+		// There a full dunk bar makes a dunk round, its dunk worth 50; after it the next round racks all its balls, and
+		// with this seed it brings a powerup hotspot too: a shot taken on it starts the powerup, which multiplies the
+		// points the shot scores.
 		player = PlayerManager.i.MainPlayer;
+		Random.InitState(9);
 		Game.Dunk(player);
 		for (int n = 0; n < 600 && player.Dunks == 0; n++) EngineHost.Frames(1);
 		Assert.Equal(50, CourtManager.i.LeftScore);
 		EngineHost.Seconds(3);
 		Assert.Null(player.HoldingBall);
 		Assert.Equal(6, BallRacks.i.hotspotRack.VisibleBalls);
+		spot = Object.FindObjectsOfType<Hotspot>().Single(h => !HotspotsGameManager.i.hotspotsList.Any(p => p.x == h.transform.position.x && p.z == h.transform.position.z));
+		player.transform.position = BallRacks.i.hotspotRack.transform.position;
+		EngineHost.Seconds(1);
+		player.transform.position = new Vector3(spot.transform.position.x + 1.2f, 0, spot.transform.position.z);
+		int points = 0;
+		System.Action<Player, Ball, int, ShotType> onScore = (p, b, n, t) => points = n;
+		CourtManager.scoreEvent += onScore;
+		try {
+			Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
+			EngineHost.Seconds(2);
+		} finally { CourtManager.scoreEvent -= onScore; }
+		Assert.True(PowerupManager.i.ScoreMultiplier() > 1);
+		Assert.Equal((CourtManager.i.LeftScore - 50) * (int)PowerupManager.i.ScoreMultiplier(), points);
 		CourtManager.i.GameClock = 1;
 		EngineHost.Seconds(6);
 		Assert.False(CourtManager.i.GameOn);
