@@ -105,7 +105,7 @@ static class Globals
 		pause.transform.position = new Vector3(8.4f, 4.5f, 10f);
 
 		PauseScreen pauseScreen = Build.Screen<PauseScreen>("Pause Screen", ui);
-		Build.Buttons(pauseScreen.transform, pauseScreen.gameObject, "ResumeButtonPressed", "RetryButtonPressed", "QuitButtonPressed");
+		Build.Buttons(pauseScreen.transform, pauseScreen.gameObject, "ResumeButtonPressed", "RetryButtonPressed", "StatsButtonPressed", "QuitButtonPressed");
 
 		EndGameScreen end = Build.Screen<EndGameScreen>("End Game Screen", ui);
 		end.arcadeScreen = Build.Screen<UIScreen>("Arcade", end.arcadeTransform);
@@ -122,6 +122,8 @@ static class Globals
 		}
 		end.rematchButton = Build.Button(end.hotspotsMultiplayerScreen.transform, "Rematch Button", end.gameObject, "ReplayButtonPressed");
 		end.watchReplayButton = Build.Button(end.challengesScreen.transform, "Watch Replay Button", end.gameObject, "WatchReplayPressed");
+		// The hotspots screen, where the scoreboard shows, switches it with the missions view.
+		Build.Button(end.challengesScreen.transform, "Stats Button", end.gameObject, "StatsButtonPressed");
 
 		Scoreboard board = Build.Screen<Scoreboard>("Scoreboard", ui);
 		// Five rows of local scores; the newest one's name is typed in on the on-screen keyboard.

@@ -85,7 +85,8 @@ public class MenuTests
 		Assert.Equal(MusicManager.i.musicClip, MusicManager.i.GetComponent<AudioSource>().clip);
 	}
 
-	// Pause slows time almost to a stop; resume brings it back and the game goes on with its controls.
+	// Pause slows time almost to a stop; its Stats shows the game's stats, whose Done goes back to the pause screen;
+	// resume brings time back and the game goes on with its controls.
 	[Fact]
 	public void PauseAndResume() {
 		Game.Start();
@@ -93,6 +94,12 @@ public class MenuTests
 		Game.Tap("GlobalManagers/UI Camera/Pause Button");
 		Assert.True(GameManager.i.Paused);
 		Assert.True(Time.timeScale < 0.01f);
+		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Stats Button");
+		Assert.True(StatsScreen.i.Visible);
+		Assert.Equal("CURRENT GAME", StatsScreen.i.subheaderText.Text);
+		Assert.False(Game.Shown("GlobalManagers/UI Camera/Pause Screen/Resume Button"));
+		Game.Tap("Stats/Done Button");
+		Assert.False(StatsScreen.i.Visible);
 		Assert.True(Game.Shown("GlobalManagers/UI Camera/Pause Screen/Resume Button"));
 		Game.Tap("GlobalManagers/UI Camera/Pause Screen/Resume Button");
 		EngineHost.Seconds(1);

@@ -377,12 +377,13 @@ public class RulesTests
 		Assert.True(RewardScreen.i.Visible);
 	}
 
-	// Three made shots in a game meet the first mission, once however often the end saves; the next game
-	// plays for the second.
+	// Three made shots in a hotspots game meet the first mission, once though the end saves twice; the next game
+	// plays for the second. The end screen's Stats swaps the scoreboard for the missions view, and back.
 	[Fact]
 	public void MadeShotsCompleteTheFirstMission() {
-		Game.Start();
-		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Practice Button");
+		Game.Start("{\"FinishedTutorial\":1,\"FinishedHotspotsTutorial\":1}");
+		Game.Play("3D Menus/Main/Singleplayer Button", "Menus/Arcade/Hotspots Button", "Menus/Hotspots/PlayHotspots Button");
+		Player player = PlayerManager.i.MainPlayer;
 		Mission done = null;
 		System.Action<Mission, bool> onDone = (m, level) => done = m;
 		MissionManager.completedMissionEvent += onDone;
@@ -390,16 +391,29 @@ public class RulesTests
 			MissionManager.i.Save();
 			Assert.False(MissionManager.i.CompletedMission);
 			for (int shot = 0; shot < 3; shot++) {
-				for (int n = 0; n < 600 && PlayerManager.i.MainPlayer.HoldingBall == null; n++) EngineHost.Frames(1);
+				player.transform.position = BallRacks.i.hotspotRack.transform.position;
+				for (int n = 0; n < 600 && player.HoldingBall == null; n++) EngineHost.Frames(1);
 				Game.Hold(Game.Shoot, AnimationManager.i.perfectShotTime);
 				EngineHost.Seconds(3);
 			}
-			Assert.Equal(3, PlayerManager.i.MainPlayer.ShotsMade);
-			MissionManager.i.Save();
-			MissionManager.i.Save();
+			Assert.Equal(3, player.ShotsMade + player.ShotsMade3Pt);
+			CourtManager.i.GameClock = 1;
+			Game.WaitFor("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
 		} finally { MissionManager.completedMissionEvent -= onDone; }
 		Assert.True(MissionManager.i.CompletedMission);
 		Assert.Equal("MAKE 3 SHOTS IN ONE GAME", done.description);
 		Assert.Equal("MAKE A DUNK", MissionManager.i.Current.description);
+		Game.Tap("GlobalManagers/UI Camera/Leveling Screen/Continue Button");
+		EngineHost.Seconds(3);
+		Assert.True(Scoreboard.i.Visible);
+		const string stats = "GlobalManagers/UI Camera/End Game Screen/challengesTransform/Challenges/Stats Button";
+		Game.Tap(stats);
+		Assert.True(MissionsScreen.i.Visible);
+		Assert.False(Scoreboard.i.Visible);
+		Assert.Equal("MAKE A DUNK", MissionsScreen.i.missionText.Text);
+		Assert.Equal("1 / 3", MissionsScreen.i.progressText.Text);
+		Game.Tap(stats);
+		Assert.True(Scoreboard.i.Visible);
+		Assert.False(MissionsScreen.i.Visible);
 	}
 }
