@@ -199,7 +199,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 	}
 	
 	/// <summary>
-	/// Obstacles, the powerup hotspot and hotspots spawn at the same time. Only the hotspot sequence is awaited.
+	/// Obstacles, a powerup hotspot when one comes up, and the hotspots spawn at the same time. Only the hotspot sequence is awaited.
 	/// </summary>
 	IEnumerator SpawnObjectsHelper() {
 		// First spawn in all the obstacles
