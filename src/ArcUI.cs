@@ -140,6 +140,8 @@ public class ArcUI : SingletonScript<ArcUI> {
 		Plot(startTransform.position, apogeeTransform.position);
 		Utilityx.SetVisibility(transform, true);
 		visible = true;
+		// Dragging moves the sway point and lifting the touch throws; Hide stops it by this name.
+		StartCoroutine("InputHelper");
 	}
 	
 	public void Hide ( bool immediately = false ) {

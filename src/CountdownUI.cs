@@ -92,5 +92,7 @@ public class CountdownUI : SingletonScript<CountdownUI> {
 			timer += Time.deltaTime / Time.timeScale;
 			yield return null;
 		}
+		// The loop stops short of rest, and the next countdown would start from where it stopped.
+		t.localPosition = startPosition;
 	}
 }

@@ -32,8 +32,8 @@ public class FloatingPowerBar : SingletonScript<FloatingPowerBar> {
 	}
 	
 	/// <summary>
-	/// Visual only; the shot is not affected. Ignored while shootingPlayer is set, and only
-	/// HideHelper clears it.
+	/// Visual only; the shot is not affected. Ignored while shootingPlayer is set, until Hide
+	/// clears it.
 	/// </summary>
 	public void Show(Player player) {
 		
@@ -72,9 +72,8 @@ public class FloatingPowerBar : SingletonScript<FloatingPowerBar> {
 				timer / length
 			);
 			
-			// deltaTime is already scaled, so the speed scales with timeScale squared. For
-			// example, at 0.5 the 0.85 s climb takes 3.4 s.
-			timer += Time.deltaTime * Time.timeScale;
+			// Scaled time, as the shot's hold is timed, so at 0.5 the 0.85 s climb takes 1.7 s.
+			timer += Time.deltaTime;
 			yield return null;
 		}
 	}
@@ -97,11 +96,12 @@ public class FloatingPowerBar : SingletonScript<FloatingPowerBar> {
 	}
 
 	/// <summary>
-	/// The immediate path hides renderers only. shootingPlayer is cleared only by HideHelper.
+	/// The immediate path hides the renderers and ends the shot at once; HideHelper does so after its fade.
 	/// </summary>
 	public void Hide(bool immediately = false) {
 		if (immediately) {
 			Utilityx.SetVisibility(transform, false);
+			shootingPlayer = null;
 		}
 		else {
 			StartCoroutine(HideHelper());

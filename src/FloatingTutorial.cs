@@ -41,8 +41,9 @@ public class FloatingTutorial : UIScreen
 	
 		SlideIn.SlideInTransform( textTransform, 1.6f, Vector3.up * 6 );
 		
-		// HideHelper is not stopped first, so each Show starts another one.
-		StartCoroutine( HideHelper() );
+		// A second Show replaces the pending hide rather than adding another.
+		StopCoroutine( "HideHelper" );
+		StartCoroutine( "HideHelper" );
 	}
 	
 	System.Collections.IEnumerator HideHelper()

@@ -100,9 +100,9 @@ public class Joystick2 : SingletonScript<Joystick2>
 			}
 		}
 		
-		// Scaled by timeScale, so slow motion or a pause stretches the real time the player has
-		// for release timing.
-		timeBetweenHitAndRelease += Time.deltaTime*Time.timeScale;
+		// Scaled time, as the Controller times a release, so slow motion stretches the real time
+		// the player has for release timing.
+		timeBetweenHitAndRelease += Time.deltaTime;
 	}
 	
 	public void Show()
@@ -122,6 +122,10 @@ public class Joystick2 : SingletonScript<Joystick2>
 		StopCoroutine("HandleKeyInput");
 		
 		stick.position = startPos;
+		
+		// Update skips touches while hidden, so a finger held now would never be let go.
+		engagedFingerID = -1;
+		fingers.Clear();
 		
 		visible = false;
 	}

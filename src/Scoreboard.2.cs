@@ -151,6 +151,8 @@ public class Scoreboard : UIScreen
 			
 			yield return null;
 		}
+		// The loop stops short of rest, and the next show would start from where it stopped.
+		t.localPosition = startPosition;
 	}
 	
 	/// <summary>

@@ -21,7 +21,7 @@ public class SurfaceParticleEmitter : MonoBehaviour {
 			
 			 Mesh theMesh   = meshFilter.mesh;
 			
-			Vector3 pos = theMesh.vertices[ Random.Range(0, theMesh.vertices.Length - 1)] ;
+			Vector3 pos = theMesh.vertices[ Random.Range(0, theMesh.vertices.Length)] ;
 			 // One particle about every 0.05 seconds, at a random vertex, with a random starting
 			 // rotation.
 			 emitter.Emit( meshRenderer.transform.position + pos, Vector3.zero, 1.0f, 1.0f, Color.white, Random.Range(0.0f, 359.0f), 0.0f) ;

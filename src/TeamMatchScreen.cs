@@ -106,6 +106,8 @@ public class TeamMatchScreen : UIScreen
 	    timer += Time.deltaTime / Time.timeScale;;
 	    yield return null;
 	  }
+	  // The loop stops short of rest, and the next show would start from where it stopped.
+	  t.localPosition = startPosition;
 	}
 
 	void PlayTeamMatchPressed ()
