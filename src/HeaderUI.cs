@@ -46,6 +46,9 @@ public class HeaderUI : SingletonScript<HeaderUI> {
 			PauseButton.i.Show();
 		}
 		
+		// A hide still sliding up would carry the shown header off again.
+		StopAllCoroutines();
+		
 		// With movement
 		if (!immediately) {
 			StartCoroutine(ShowHelper());

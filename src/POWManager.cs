@@ -41,7 +41,7 @@ public class POWManager : SingletonScript<POWManager> {
 	}
 	
 	public void Show() {
-		Utilityx.SetVisibility(transform, false);
+		Utilityx.SetVisibility(transform, true);
 		visible = true;
 	}
 	

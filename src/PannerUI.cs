@@ -32,7 +32,7 @@ public class PannerUI : UIButton
     {
         if (clicking) {
             // The -0.02 factor shrinks the drag and moves the view opposite to it.
-            Vector3 delta = raycastCamera.worldToCameraMatrix.MultiplyPoint(Inputx.InputPosition() - inputStartPos) * -0.02f;
+            Vector3 delta = raycastCamera.worldToCameraMatrix.MultiplyVector(Inputx.InputPosition() - inputStartPos) * -0.02f;
             // Only the y component survives, so panning is vertical only.
             delta.x = delta.z = 0;
             cameraViewTransform.position = cameraStartPos + new Vector3(delta.x, delta.y, 0);

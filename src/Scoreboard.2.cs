@@ -120,7 +120,7 @@ public class Scoreboard : UIScreen
 		
 		//Query the play services high score manager for this leaderboard
 		PlayServicesHighScoreManager.i.UpdateScores(new string[]{ leaderboard.androidID });
-		globalScorePages = Mathf.FloorToInt((float)PlayServicesHighScoreManager.i.AllScorers(leaderboard.androidID, -1).Count/3f);
+		globalScorePages = Mathf.CeilToInt((float)PlayServicesHighScoreManager.i.AllScorers(leaderboard.androidID, -1).Count/scoreEntries.Length);
 		
 		//Set the scores
 		if ( LocalHighScoreManager.i.LocalScoresDict.ContainsKey("HOTSPOTS_SCORE") ) {
@@ -311,9 +311,9 @@ public class Scoreboard : UIScreen
 	
 					for (int ctr = 0; ctr < scoreEntries.Length; ctr++)
 					{
-						// Rows are taken from the full scorer list by page. For example, page 2
-						// starts at scorer 4.
-						int index = ( ( currentPageNum - 1) * 4 ) + ctr;
+						// Rows are taken from the full scorer list by page, a row each. For example,
+						// with five rows page 2 starts at the sixth scorer (index 5).
+						int index = ( ( currentPageNum - 1) * scoreEntries.Length ) + ctr;
 						
 						if (gpgscoresL == null || index >= gpgscoresL.Count)
 						{
@@ -454,7 +454,7 @@ public class Scoreboard : UIScreen
 		
 		Leaderboard leaderboardL = LeaderboardManager.i.GetLeaderboard("HOTSPOTS_SCORE");
 		
-		globalScorePages = Mathf.FloorToInt((float)PlayServicesHighScoreManager.i.AllScorers(leaderboardL.androidID, -1).Count/3f);
+		globalScorePages = Mathf.CeilToInt((float)PlayServicesHighScoreManager.i.AllScorers(leaderboardL.androidID, -1).Count/scoreEntries.Length);
 		
 		// The page count is always refreshed, but rows are only redrawn while the Friends board is
 		// showing.

@@ -268,12 +268,13 @@ public class StoreManager : SingletonScript<StoreManager>
 	IEnumerator FadeInPlayerColorsHelper()
 	{
 		Color basePlayerColor = new Color(0.75f, 0.75f ,0.75f, 1f);
-		Color baseTeammateColor = new Color(0.6f, 0.6f ,0.6f, 1f);
+		Color baseTeammateColor = new Color(0.42f, 0.42f ,0.42f, 1f);
 		Color lockedColor = new Color(0.15f, 0.15f, 0.15f, 1f);
 		float timer = 0;
 		float length = 1.5f;
 		// This fades over 1.5 s of scaled time. Halfway, at 0.75 s, the front player is 0.15 + 0.5
-		// × 0.6 = 0.45 grey. The loop ends before the ratio reaches exactly 1.
+		// × 0.6 = 0.45 grey. The loop ends before the ratio reaches exactly 1, so the normal colors
+		// of UpdatePlayerColors are set after it.
 		while (timer < length)
 		{
 			Color setColor = Color.Lerp(lockedColor, basePlayerColor, Mathf.Lerp(0, 1, timer / length));
@@ -283,6 +284,8 @@ public class StoreManager : SingletonScript<StoreManager>
 			timer += Time.deltaTime;
 			yield return null;
 		}
+		customizePlayer.SetColor(basePlayerColor);
+		customizePlayerTeammate.SetColor(baseTeammateColor);
 	}
 
 	/// <summary>

@@ -52,6 +52,8 @@ public class TalkingHead : SingletonScript<TalkingHead>
 		}
 		
 		StopCoroutine("ShakeHeadHelper");
+		// The shake may stop mid-swing, so the head goes back to its rest pose.
+		headTransform.localRotation = headStartRot;
 		
 		yield return new WaitForSeconds(1.3f);
 		

@@ -106,7 +106,8 @@ public class TeamMatchEndScene : SingletonScript<TeamMatchEndScene>
     {
         Utilityx.SetVisibility(transform, false);
         
-        Destroy(mainPlayer);
-        Destroy(otherPlayer);
+        // The whole figures go, not just their Player parts; none are there before the first show.
+        if (mainPlayer) Destroy(mainPlayer.gameObject);
+        if (otherPlayer) Destroy(otherPlayer.gameObject);
     }
 }

@@ -107,7 +107,7 @@ public class TeamsScreen : StoreScreen
         int selectedTeamID = SingletonScript<CharacterManager>.i.TeamForCharID(SingletonScript<CharacterManager>.i.SelectedCharacterID).id;
 
         // Cleared here and set again only if the selected character's team is on this page.
-        // Otherwise UpdateButtonsUI returns early and leaves the unlock panel as it was.
+        // Otherwise UpdateButtonsUI hides the unlock panel, as nothing on the page is selected.
         selectedTeam = null;
 
         int currentLevel = SingletonScript<LevelingScreen>.i.CurrentLevel;
@@ -194,6 +194,7 @@ public class TeamsScreen : StoreScreen
     {
         if(selectedTeam == null)
         {
+            UnlockScreen.i.Hide();
             return;
         }
 

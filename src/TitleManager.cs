@@ -238,6 +238,8 @@ public class TitleManager : SingletonScript<TitleManager> {
 			TitlePlayer tp = titlePlayer.gameObject.AddComponent<TitlePlayer>();
 			titlePlayer.gameObject.AddComponent<Spinnable>();
 			tp.Player.playerAnimator.SetIdle(210);
+			// The new model has no shoe texture yet, whatever shoes the last one wore.
+			titlePlayerShoes = -1;
 		}
 
 		int shoesID = CharacterManager.i.ShoesOnCharacter(CharacterManager.i.SelectedCharacterID).id;
@@ -374,6 +376,8 @@ public class TitleManager : SingletonScript<TitleManager> {
 			break;
 		case MenuState.TeamMatch:
 			HideAllScreens();
+			// The menu screen just hidden is no longer current, so going back shows it again.
+			currentScreen = string.Empty;
 			TeamMatchScreen.i.Show();
 			break;
 		}

@@ -36,9 +36,10 @@ public class UIAnchor : MonoBehaviour {
 			newPos = new Vector3( uiCamera.transform.position.x + uiCamera.orthographicSize * uiCamera.aspect * 1 + offset * -1 , transform.position.y , transform.position.z );
 		}
 		else if (anchorSide == AnchorSide.ScreenTop) {
+			newPos = new Vector3( transform.position.x , uiCamera.transform.position.y + uiCamera.orthographicSize * 1 + offset * -1 , transform.position.z );
 		}
 		else if (anchorSide == AnchorSide.ScreenBottom) {
-			
+			newPos = new Vector3( transform.position.x , uiCamera.transform.position.y + uiCamera.orthographicSize * -1 + offset , transform.position.z );
 		}
 		if (transform.position != newPos) {
 			transform.position = newPos;

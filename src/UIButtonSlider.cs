@@ -17,7 +17,8 @@ public class UIButtonSlider : MonoBehaviour {
 		UIButton button = GetComponent<UIButton>();
 		float timer = 0;
 		float startTime = Time.realtimeSinceStartup;
-		// Input stays off for the whole slide.
+		// Input stays off for the whole slide; only a button that took input before takes it again.
+		bool acceptsInput = button.AcceptsInput;
 		button.AcceptsInput = false;
 		Vector3 startPos = transform.position + offset;
 		Vector3 endPos = transform.position;
@@ -29,6 +30,7 @@ public class UIButtonSlider : MonoBehaviour {
 		}
 		// The last step stops short of 1, so it snaps exactly to the end.
 		transform.position = endPos;
-		button.AcceptsInput = true;
+		if (acceptsInput)
+			button.AcceptsInput = true;
 	}
 }

@@ -137,14 +137,17 @@ public class VSScreen : SingletonScript<VSScreen>
         leftBackgrounds[0].GetComponent<Renderer>().material.SetColor("_TintColor", leftColor);
         leftBackgrounds[1].GetComponent<Renderer>().material.SetColor("_TintColor", leftColor * new Color(0.5f, 0.5f, 0.5f, 0.8f));
 
-        flags[0].material.mainTexture = leftFlagTeam.flagMat.mainTexture;
+        // The flags are gone at the lowest quality level (see Start).
+        if (flagContainer != null)
+            flags[0].material.mainTexture = leftFlagTeam.flagMat.mainTexture;
 
         Color rightColor = rightFlagTeam.color * new Color(0.5f, 0.5f, 0.5f, 0.5f);
 
         rightBackgrounds[0].GetComponent<Renderer>().material.SetColor("_TintColor", rightColor);
         rightBackgrounds[1].GetComponent<Renderer>().material.SetColor("_TintColor", rightColor * new Color(0.5f, 0.5f, 0.5f, 0.8f));
 
-        flags[1].material.mainTexture = rightFlagTeam.flagMat.mainTexture;
+        if (flagContainer != null)
+            flags[1].material.mainTexture = rightFlagTeam.flagMat.mainTexture;
 
         Utilityx.SetVisibility(transform, true);
 
@@ -183,7 +186,7 @@ public class VSScreen : SingletonScript<VSScreen>
         FadeColor.FadeTransform(background, 2f, Color.black, new Color(0f, 0f, 0f, 0f));
         FadeColor.FadeTransform(vsTransform, 0.8f, Color.white, new Color(0f, 0f, 0f, 0f));
 
-        // Runs until this object is destroyed, since the coroutine belongs to this screen.
+        // Runs until this object or its flags are destroyed, since the coroutine belongs to this screen.
         StartCoroutine(AnimateFlagsOut());
 
         SingletonScript<GameCamera>.i.FollowingPlayer = SingletonScript<PlayerManager>.i.MainPlayer;
@@ -311,7 +314,7 @@ public class VSScreen : SingletonScript<VSScreen>
 
     IEnumerator AnimateFlagsOut()
     {
-        while (true)
+        while (flagContainer != null)
         {
             // Rises 6 units per second.
             flagContainer.transform.position += Vector3.up * 6f * Time.deltaTime;

@@ -44,6 +44,8 @@ public class GameFlowTests
 		Player player = PlayerManager.i.MainPlayer;
 		Assert.Equal(GameType.Practice, GameManager.i.GameType);
 		Assert.NotNull(player.HoldingBall);
+		// The header shows with its parts, the POW text's among them.
+		Assert.True(GameObject.Find("GlobalManagers/UI Camera/Header/POW").GetComponent<Renderer>().enabled);
 		Vector3 rack = player.transform.position;
 		// The pass and pause buttons are not part of the joystick: holding one leaves the player where he stands.
 		Game.Hold(Game.Pass, 1);

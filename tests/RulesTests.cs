@@ -325,7 +325,8 @@ public class RulesTests
 	}
 
 	// A signed-in player's reported score reaches the leaderboard. A player signed out when opening the scoreboard
-	// signs in on its Friends tab, which then lists the board best first.
+	// signs in on its Friends tab, which then lists the board best first, a page a row each: the next page starts
+	// with the scorer after the first page's last row.
 	[Fact]
 	public void LeaderboardKeepsReportedScoresAndTheScoreboardShowsThemAfterSignIn() {
 		Title();
@@ -335,6 +336,11 @@ public class RulesTests
 			EngineHost.Frames(2);
 			LeaderboardManager.i.ReportScore(40, 0, "HOTSPOTS_SCORE");
 			LeaderboardManager.i.ReportScore(25, 0, "HOTSPOTS_SCORE");
+			for (int n = 1; n <= 6; n++) {
+				Prime31.PlayGamesSettings.PlayerName = "Rival " + n;
+				LeaderboardManager.i.ReportScore(n, 0, "HOTSPOTS_SCORE");
+			}
+			Prime31.PlayGamesSettings.PlayerName = "Player";
 			Prime31.PlayGamesSettings.SignedIn = false;
 			Prime31.PlayGameServices.authenticate();
 			EngineHost.Frames(2);
@@ -351,7 +357,11 @@ public class RulesTests
 			Assert.False(Game.Shown(board + "Sign In"));
 			Assert.Equal("40", GameObject.Find(board + "Row 1/Score").GetComponent<CCText>().Text);
 			Assert.Equal(40, PlayServicesHighScoreManager.i.AllScorers("hotspots_score", -1)[0].value);
-		} finally { Prime31.PlayGamesSettings.SignedIn = false; }
+			// Seven scorers on five rows: the second page holds the last two.
+			Game.Tap(board + "Right Arrow");
+			Assert.Equal("2", GameObject.Find(board + "Row 1/Score").GetComponent<CCText>().Text);
+			Assert.Equal("1", GameObject.Find(board + "Row 2/Score").GetComponent<CCText>().Text);
+		} finally { Prime31.PlayGamesSettings.SignedIn = false; Prime31.PlayGamesSettings.PlayerName = "Player"; }
 	}
 
 	// A reward promised for a day after a game comes when the player is back at the title after that.
