@@ -312,7 +312,7 @@ public class Ball : MonoBehaviour
 		{
 			if(passTime < passTimeOfImpact)
 			{
-				passTime += Time.deltaTime * Time.timeScale;
+				passTime += Time.deltaTime;
 
 				float percentPass = passTime / passTimeOfImpact;
 				float percentHeightPass = passHeightCurve.Evaluate(percentPass);
@@ -965,12 +965,13 @@ public class Ball : MonoBehaviour
 			if(owner == null || !owner.IsDunking()) {
 				Basket basket = col.gameObject.GetComponentUpwardsFrom<Basket>();
 
+				// The shot's own type: a machine shot scores its machine worth.
 				if(shotWillScore) {
-					Score(basket, shotWorth, ShotType.Jump);
+					Score(basket, shotWorth, shotType);
 				} else {
 					//Colliding with a bad basket so sway it
 					basket.MissSway();
-					Miss(basket, ShotType.Jump);
+					Miss(basket, shotType);
 					// A missed ball leaves the basket at half speed.
 					rb.velocity = rb.velocity * .5f;
 				}

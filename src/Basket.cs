@@ -211,9 +211,8 @@ public class Basket : MonoBehaviour
 
 		timer = 0.0f;
 		while (timer < 0.5f) {
-			// deltaTime is already scaled, so the hold lasts 0.5 / timeScale² real seconds. At
-			// timeScale 0.5 that is 2 s.
-			timer += Time.deltaTime * Time.timeScale;
+			// Scaled time, as the fades around it, so at timeScale 0.5 the hold lasts 1 s.
+			timer += Time.deltaTime;
 			yield return null;
 		}
 

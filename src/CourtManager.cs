@@ -244,7 +244,7 @@ public class CourtManager : SingletonScript<CourtManager>
 		{
 			// Only the client that owns the scoring player sends, so each basket is sent once. The
 			// field order (SCORE, player number, points, shot type) must match the receiving side.
-			if(SingletonScript<PlayerManager>.i.MainPlayer.PlayerNum == player.PlayerNum)
+			if(player && SingletonScript<PlayerManager>.i.MainPlayer.PlayerNum == player.PlayerNum)
 			{
 				ByteStream packet = new ByteStream();
 				packet.Serialize((int)PacketType.SCORE);

@@ -11,11 +11,11 @@ public class FreeThrowBot : MonoBehaviour
 		animator = player.animator;
 	}
 
-	void Update()
+	void OnAnimatorIK()
 	{
 		Player mainPlayer = SingletonScript<PlayerManager>.i.MainPlayer;
-		// Every frame turns the look-at target to the main player's head, so PlayerManager must
-		// have a MainPlayer.
+		// Each IK pass, the only time the animator takes a look-at target, turns it to the main
+		// player's head, so PlayerManager must have a MainPlayer.
 		animator.SetLookAtPosition(mainPlayer.HeadPosition());
 	}
 }

@@ -507,7 +507,7 @@ public class GameManager : SingletonScript<GameManager> {
 			// Release the ball before removing the bot
 			if (PlayerManager.i.MainPlayer.Teammate.HoldingBall != null) PlayerManager.i.MainPlayer.Teammate.HoldingBall.Free();
 
-			Destroy(PlayerManager.i.MainPlayer.Teammate);
+			Destroy(PlayerManager.i.MainPlayer.Teammate.gameObject);
 			PlayerManager.i.MainPlayer.Teammate = null;
 		}
 	}
@@ -795,7 +795,7 @@ public class GameManager : SingletonScript<GameManager> {
 		
 		float timer = 0;
 		float l = 0.65f;
-		while (timer < l && !paused) {
+		while (timer < l && paused) {
 			// Time.deltaTime is scaled, so dividing by Time.timeScale turns it back into real
 			// seconds while paused at 0.001. For example, 0.000016 / 0.001 = 0.016 s per frame.
 			// The loop ends after 0.65 real seconds, or as soon as paused turns false.
@@ -864,8 +864,8 @@ public class GameManager : SingletonScript<GameManager> {
 	}
 
 	/// <summary>
-	/// In arcade games the base reward is 100, 200 or 300 by difficulty, halved on a loss; the win
-	/// flag is read from MultiplayerManager.winType. Other modes get half the score, truncated, so
+	/// In arcade games the base reward is 100, 200 or 300 by difficulty, halved on a loss; a win
+	/// is a higher score, as the end of the game judges it. Other modes get half the score, truncated, so
 	/// 25 gives 12. DoubleCoins doubles only the base, and coinsEarned is added after that. Hard,
 	/// lost, double coins, 40 earned: 150 * 2 + 40 = 340.
 	/// </summary>
@@ -873,7 +873,7 @@ public class GameManager : SingletonScript<GameManager> {
 		int coinsFromBallJunk = 0;
 
 		if (ArcadeGame) {
-			bool didWin = MultiplayerManager.i.winType == WinType.Win;
+			bool didWin = CourtManager.i.OurScore() > CourtManager.i.OpponentScore();
 
 			if (difficulty == GameDifficulty.Easy) {
 				coinsFromBallJunk = 100;

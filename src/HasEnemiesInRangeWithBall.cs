@@ -28,12 +28,13 @@ public sealed class HasEnemiesInRangeWithBall : ContextualScorerBase {
         PlayerAIContext ctx = (PlayerAIContext)context;
         List<LivingEntity> opponents = ctx.opponents;
 
-        // Returns as soon as any opponent holds a ball. Every opponent is cast to Player, and not
-        // inverts the result.
+        // Returns as soon as any opponent within range holds a ball, compared squared: range 3
+        // gives 9. Every opponent is cast to Player, and not inverts the result.
         for (int i = 0, n = opponents.Count; i < n; i++)
         {
             Player ball = (Player)opponents[i];
-            if(ball.HoldingBall != null)
+            float sqrDist = (ball.transform.position - ctx.player.position).sqrMagnitude;
+            if(ball.HoldingBall != null && sqrDist <= (range*range))
             {
                 if (not) {
                     return 0f;

@@ -22,7 +22,8 @@ public class PlayerControlState : MonoBehaviour
   GameObject targetObj;
   Ball targetBall;
   /// <summary>
-  /// Vector3x.Infinity marks "no point target"; HasTarget and AtTarget test against it.
+  /// Vector3x.Infinity marks "no point target"; HasTarget and AtTarget test its x, since Vector3's
+  /// approximate == finds infinity unequal to itself.
   /// </summary>
   Vector3 targetPos = Vector3x.Infinity;
   Action<PlayerControlState> arrivedAtTargetCallback;
@@ -55,6 +56,8 @@ public class PlayerControlState : MonoBehaviour
   public void SetTarget (GameObject obj, Vector3 point, Action<PlayerControlState> callback)
   {
     arrivedAtTargetCallback = callback;
+    // The new target replaces a ball target too, as SetTarget(Ball) replaces these.
+    targetBall = null;
     // An object target replaces any point target. A null object means the point is used instead.
     if (obj != null)
     {
@@ -139,7 +142,7 @@ public class PlayerControlState : MonoBehaviour
     {
       // Arrival clears only a point target or a ball already held; an object target stays set. The
       // callback fires once and is then dropped.
-      if ((targetBall != null && player.HoldingBall == targetBall) || targetPos != Vector3x.Infinity)
+      if ((targetBall != null && player.HoldingBall == targetBall) || targetPos.x != Mathf.Infinity)
       { ClearTargets(); }
 
       if (arrivedAtTargetCallback != null)
@@ -154,7 +157,7 @@ public class PlayerControlState : MonoBehaviour
 
       // A point target takes precedence over an object, then the ball. Directions are flattened to
       // the floor.
-      if (targetPos != Vector3x.Infinity)
+      if (targetPos.x != Mathf.Infinity)
       {
         Vector3 movementDirection = (targetPos - pos).normalized;
         movementDirection.y = 0f;
@@ -177,7 +180,7 @@ public class PlayerControlState : MonoBehaviour
 
   public bool HasTarget ()
   {
-    return targetPos != Vector3x.Infinity || targetObj != null || targetBall != null;
+    return targetPos.x != Mathf.Infinity || targetObj != null || targetBall != null;
   }
 
   public bool AtTarget ()
@@ -187,7 +190,7 @@ public class PlayerControlState : MonoBehaviour
 
     if (targetBall != null)
     { targetPos = new Vector3(targetBall.transform.position.x, 0f, targetBall.transform.position.z); }
-    else if (this.targetPos != Vector3x.Infinity)
+    else if (this.targetPos.x != Mathf.Infinity)
     { targetPos = new Vector3(this.targetPos.x, 0f, this.targetPos.z); }
     else if (targetObj != null)
     { targetPos = new Vector3(targetObj.transform.position.x, 0f, targetObj.transform.position.z); }
@@ -197,7 +200,7 @@ public class PlayerControlState : MonoBehaviour
 
     // Arrival radius is 0.4 units, compared squared (0.16). With no target at all, AtTarget
     // reports true.
-    if (targetBall != null || this.targetPos != Vector3x.Infinity || targetObj != null)
+    if (targetBall != null || this.targetPos.x != Mathf.Infinity || targetObj != null)
     { return (pos - targetPos).sqrMagnitude < 0.4f * 0.4f; }
 
     return true;

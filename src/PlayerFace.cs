@@ -67,6 +67,10 @@ public class PlayerFace : MonoBehaviour
 
   public void BeAngry ()
   {
+    // No face changes at quality level 0 or 1, as in Start.
+    if (QualitySettings.GetQualityLevel() <= 1)
+    { return; }
+
     // Also stops the idle and blink loops; BeAngryHelper restarts both afterwards.
     StopAllCoroutines();
     StartCoroutine(BeAngryHelper());
