@@ -48,6 +48,7 @@ public class AchievementManager : SingletonScript<AchievementManager>
 		{
 			// This is the same key that Awake reads back as the completed flag.
 			PlayerPrefs.SetInt(name, 1);
+			achievement.completed = true;
 		}
 	}
 	

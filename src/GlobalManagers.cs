@@ -32,7 +32,15 @@ public class GlobalManagers : MonoBehaviour
 			
 				SpawnObjects(general);
 			
-					SpawnObjects(android);
+#if UNITY_IPHONE
+				SpawnObjects(iOS);
+#elif UNITY_ANDROID
+				SpawnObjects(android);
+#elif UNITY_STANDALONE_OSX
+				SpawnObjects(mac);
+#elif UNITY_WEBPLAYER
+				SpawnObjects(web);
+#endif
 			}
 		}
 	}
@@ -60,7 +68,8 @@ public class GlobalManagers : MonoBehaviour
 		// Saves only when the app goes into the background, not when it resumes.
 		if(!p) { return; }
 		
-		int DateDTO = System.DateTime.Today.Year+System.DateTime.Today.Month+System.DateTime.Today.Day;
+		// Written as yyyymmdd, so no two days give the same number.
+		int DateDTO = System.DateTime.Today.Year*10000+System.DateTime.Today.Month*100+System.DateTime.Today.Day;
 
 		bool finishedTutorial = PlayerPrefs.GetInt("FinishedTutorial", 0) == 1;
 		

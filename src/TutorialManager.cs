@@ -140,7 +140,7 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 		Dictionary<string, string> analyticsDict5 = new Dictionary<string, string>();
 		analyticsDict5["ShotsTaken"] = shotsTaken.ToString();
 		analyticsDict5["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		ZenbeVia.TrackEvent("Tutorial Dunking", analyticsDict5);
+		ZenbeVia.TrackEvent("Tutorial Shooting", analyticsDict5);
 		shotsTaken = 0;
 		
 		Tutorial.i.SetText("Great! Now that the dunk bar is full, run towards the basket and press shoot!");

@@ -6,9 +6,9 @@ public class Utilityx : MonoBehaviour {
 
 	public static bool FirstLaunchOfTheDay() {
 		int myday = PlayerPrefs.GetInt("LastLaunchDate",0);
-		// Compared with year, month and day added together, e.g. month 3 and day 5 add 8 to the
-		// year. This method only reads the key; an unset key reads 0 and returns true.
-		int today = DateTime.Today.Year + DateTime.Today.Month + DateTime.Today.Day;
+		// Compared as yyyymmdd, as GlobalManagers writes it, e.g. 20260305 for 5 March 2026. This
+		// method only reads the key; an unset key reads 0 and returns true.
+		int today = DateTime.Today.Year * 10000 + DateTime.Today.Month * 100 + DateTime.Today.Day;
 		return !(today == myday);
 	}
 

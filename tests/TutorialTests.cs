@@ -38,7 +38,8 @@ public class TutorialTests
 		EngineHost.Seconds(2);
 		PlaySteps(() => PlayerManager.i.MainPlayer.Dunks > 0);
 		EngineHost.Seconds(4.5f);
-		Assert.Equal(2, EngineHost.Log.Count(l => l.StartsWith("Flurry: Tutorial Dunking") && l.Contains("HasFinishedTrue")));
+		Assert.Equal(1, EngineHost.Log.Count(l => l.StartsWith("Flurry: Tutorial Shooting") && l.Contains("HasFinishedTrue")));
+		Assert.Equal(1, EngineHost.Log.Count(l => l.StartsWith("Flurry: Tutorial Dunking") && l.Contains("HasFinishedTrue")));
 		Game.Tap(ui + "Pause Button");
 		Game.Tap(ui + "Pause Screen/Quit Button");
 		Game.WaitFor("3D Menus/Main");
