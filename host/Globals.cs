@@ -59,7 +59,7 @@ static class Globals
 		Manager<PowerupManager>(root);
 		Manager<ReplayManager>(root);
 		Manager<DailyChallengeManager>(root);
-		Manager<ZenbeVia>(root);
+		Manager<AnalyticsManager>(root);
 		FlyingTextManager flying = Manager<FlyingTextManager>(root);
 		flying.coinTextPrefab = Prefabs.FlyingText();
 		flying.scoreTextPrefab = Prefabs.FlyingText();

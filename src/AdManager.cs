@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drives Supersonic interstitial and rewarded video ads, mutes all audio while either is open, and
-/// reports ad events to ZenbeVia.
+/// reports ad events to AnalyticsManager.
 /// </summary>
 public class AdManager : SingletonScript<AdManager> {
 
@@ -112,7 +112,7 @@ public class AdManager : SingletonScript<AdManager> {
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters["Description"] = err.getDescription();
 		parameters["Kind"] = "Interstitial";
-		ZenbeVia.TrackEvent("Init Ad Failed", parameters);
+		AnalyticsManager.TrackEvent("Init Ad Failed", parameters);
 	}
 	
 	void RewardedVideoInitFailEvent(SupersonicError err)
@@ -120,7 +120,7 @@ public class AdManager : SingletonScript<AdManager> {
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters["Description"] = err.getDescription();
 		parameters["Kind"] = "Rewarded";
-		ZenbeVia.TrackEvent("Init Ad Failed", parameters);
+		AnalyticsManager.TrackEvent("Init Ad Failed", parameters);
 	}
 	
 	public void CacheInterstitial()
@@ -138,7 +138,7 @@ public class AdManager : SingletonScript<AdManager> {
 	{
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters["Description"] = err.getDescription();
-		ZenbeVia.TrackEvent("Show Ad Failed", parameters);
+		AnalyticsManager.TrackEvent("Show Ad Failed", parameters);
 	}
 
     public void ShowInterstitial(string placement)
@@ -147,7 +147,7 @@ public class AdManager : SingletonScript<AdManager> {
 		// This is tracked whether or not an ad was ready to show.
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters["Placement"] = placement;
-		ZenbeVia.TrackEvent("Show Ad", parameters);
+		AnalyticsManager.TrackEvent("Show Ad", parameters);
 	}
 
     public void CacheRewardedVideo()
@@ -162,7 +162,7 @@ public class AdManager : SingletonScript<AdManager> {
 		Supersonic.Agent.showRewardedVideo(placement);
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		parameters["Placement"] = placement;
-		ZenbeVia.TrackEvent("Show Rewarded Video", parameters);
+		AnalyticsManager.TrackEvent("Show Rewarded Video", parameters);
 	}
 	
 	void InterstitialAdOpenedEvent()

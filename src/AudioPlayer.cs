@@ -13,7 +13,7 @@ public class AudioPlayer : MonoBehaviour {
 	private void Awake () {
 		
 		// Each instance creates its own source, with no Doppler and full volume up to 50 units.
-		audioSource = gameObject.AddComponent(typeof(AudioSource)) as AudioSource;
+		audioSource = gameObject.AddComponent<AudioSource>();
 		audioSource.clip = null;
 		audioSource.playOnAwake = false;
 		audioSource.maxDistance = 100.0f;

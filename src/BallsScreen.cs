@@ -213,7 +213,7 @@ public class BallsScreen : StoreScreen {  //displays the balls the player can pu
 		// Ball 7 is reported as "Ball7".
 		parameters["Object"] = "Ball" + selectedBall.ballNum.ToString();
 		
-		ZenbeVia.TrackEvent ("Buy Ball", parameters);
+		AnalyticsManager.TrackEvent ("Buy Ball", parameters);
 
 		SingletonScript<StoreManager>.i.ViewBall (selectedBall.ballNum);
 

@@ -69,17 +69,17 @@ public class CameraUtilities : MonoBehaviour
 
 			// Linear Interpolation
 			if(iFunc == Vector3InterpolationFunction.Lerp) {
-				cameraTransform.transform.position = Vector3.Lerp(startPos, endPos, timer / length);
-				cameraTransform.transform.rotation = Quaternion.Slerp(startRot, endRot, timer / length);
+				cameraTransform.position = Vector3.Lerp(startPos, endPos, timer / length);
+				cameraTransform.rotation = Quaternion.Slerp(startRot, endRot, timer / length);
 			// Hermite Interpolation
 			} else if(iFunc == Vector3InterpolationFunction.Hermite) {
-				cameraTransform.transform.position = Vector3x.Hermite(startPos, endPos, timer / length);
-				cameraTransform.transform.rotation = 
+				cameraTransform.position = Vector3x.Hermite(startPos, endPos, timer / length);
+				cameraTransform.rotation = 
 					Quaternion.Slerp(startRot, endRot, Mathfx.Hermite(0.0f, 1.0f, timer / length));
 			// Berp Interpolation
 			} else if(iFunc == Vector3InterpolationFunction.Berp) {
-				cameraTransform.transform.position = Vector3x.Berp(startPos, endPos, timer / length);
-				cameraTransform.transform.rotation = 
+				cameraTransform.position = Vector3x.Berp(startPos, endPos, timer / length);
+				cameraTransform.rotation = 
 					Quaternion.Slerp(startRot, endRot, Mathfx.Berp(0.0f, 1.0f, timer / length));
 			}
 
@@ -88,8 +88,8 @@ public class CameraUtilities : MonoBehaviour
 
 		// Snaps to the exact end pose, because the last frame's fraction is usually a little under
 		// or over 1.
-		cameraTransform.transform.position = endPos;
-		cameraTransform.transform.rotation = endRot;
+		cameraTransform.position = endPos;
+		cameraTransform.rotation = endRot;
 		panning = false;
 	}
 

@@ -188,7 +188,7 @@ public class CharacterManager : SingletonScript<CharacterManager> {
 	/// <summary>
 	/// Puts the shoes' texture (Resources "Shoes/" + id) on the player over its body texture.
 	/// </summary>
-	public void GetShoesTexture (Player p, Texture2D baseTex, int shoesID) {
+	public void SetShoesTexture (Player p, Texture2D baseTex, int shoesID) {
 		p.SettingShoes = true;
 		Texture2D shoesTex = Resources.Load("Shoes/" + shoesID, typeof(Texture2D)) as Texture2D;
 		p.mainRenderer.material.mainTexture = shoesTex != null ? shoesTex : baseTex;

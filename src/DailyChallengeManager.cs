@@ -25,7 +25,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager>
 	Challenge currentChallenge;
 	public Challenge CurrentChallenge { get { return currentChallenge; } }
 	bool hasGottenChallenge;
-	int currentMetadata;
+	int currentProgress;
 	public int debugForceChallengeNum = -1;
 	
 	public static event System.Action<Challenge> completedChallengeEvent;
@@ -48,7 +48,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager>
 	
 	public void NewGame()
 	{
-		currentMetadata   = 0;
+		currentProgress   = 0;
 		// A positive time limit runs the game clock for that many seconds. Otherwise the clock is
 		// switched off.
 		if(currentChallenge != null && currentChallenge.timeLimit > 0)
@@ -66,17 +66,17 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager>
 		
 	}
 	
-	public void LogEvent(ChallengeEvent ach, string meta, int score)
+	public void LogEvent(ChallengeEvent challengeEvent, string meta, int score)
 	{
 		if(null == currentChallenge || 
 			completedChallenge || 
 			!GameManager.i.ChallengeGame) { return; }
 		
-		if(currentChallenge.targetEvent != ach) { return; }
+		if(currentChallenge.targetEvent != challengeEvent) { return; }
 		
 		// Scores from every matching event add up. Reaching targetScore completes the challenge.
-		currentMetadata += score;
-		if(currentMetadata >= currentChallenge.targetScore)
+		currentProgress += score;
+		if(currentProgress >= currentChallenge.targetScore)
 		{
 			CompleteChallenge();
 		}
@@ -88,7 +88,7 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager>
 		// Otherwise the remainder is clamped to 0..1000.
 		if(null == currentChallenge || currentChallenge.targetScore == 1) { return -1; }
 		
-		return Mathf.Clamp(currentChallenge.targetScore - currentMetadata, 0, 1000);
+		return Mathf.Clamp(currentChallenge.targetScore - currentProgress, 0, 1000);
 	}
 	
 	void CompleteChallenge()
@@ -110,9 +110,9 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager>
 	
 	Challenge ChallengeForID(string id)
 	{
-		foreach(Challenge ach in challenges)
+		foreach(Challenge challenge in challenges)
 		{
-			if(ach.id == id) { return ach; }
+			if(challenge.id == id) { return challenge; }
 		}
 		
 		Debug.Log("Didn't find Challenge with id: " + id);
@@ -144,20 +144,20 @@ public class DailyChallengeManager : SingletonScript<DailyChallengeManager>
 				// The count of 6 keeps any extra commas inside the time-limit field. Rows with
 				// fewer than six fields, an empty ID, the "ID" header or "Level" in the ID are
 				// skipped.
-				string[] dataRows = row.Split(comma, 6);
+				string[] fields = row.Split(comma, 6);
 				
 				// Dont read blank or incomplete rows
-				if(dataRows.Length > 5 && 
-				   dataRows[0] != string.Empty &&
-				   dataRows[0] != "ID" &&
-				   !dataRows[0].Contains("Level"))
+				if(fields.Length > 5 && 
+				   fields[0] != string.Empty &&
+				   fields[0] != "ID" &&
+				   !fields[0].Contains("Level"))
 				{
 					Challenge challenge = new Challenge();
-					challenge.id                = dataRows[0];
-					challenge.description       = dataRows[1];
-					challenge.targetEventMetadata = dataRows[3];
-					challenge.targetScore       = Utilityx.ParseInt(dataRows[4]);
-					challenge.timeLimit         = Utilityx.ParseInt(dataRows[5]);
+					challenge.id                = fields[0];
+					challenge.description       = fields[1];
+					challenge.targetEventMetadata = fields[3];
+					challenge.targetScore       = Utilityx.ParseInt(fields[4]);
+					challenge.timeLimit         = Utilityx.ParseInt(fields[5]);
 					
 					challengeList.Add(challenge);
 				}

@@ -188,7 +188,7 @@ public class DunkScreen : StoreScreen
 
 		var data = new Dictionary<string, string>();
 		data["Object"] = "Dunk" + selectedItem.id.ToString();
-		ZenbeVia.TrackEvent("Buy Dunk", data);
+		AnalyticsManager.TrackEvent("Buy Dunk", data);
 
 		UnlockScreen.i.Hide();
 		UnlockDunkScreen.i.Hide();

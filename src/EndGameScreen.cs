@@ -114,9 +114,9 @@ public class EndGameScreen : MonoBehaviour
 			// -1 from NextOpponent means the season is over. ContinueButtonPressed makes the same
 			// check.
 			if (SingletonScript<TeamMatchManager>.i.NextOpponent() != -1)
-				ZenbeVia.TrackEvent("Team Match End", data);
+				AnalyticsManager.TrackEvent("Team Match End", data);
 			else
-				ZenbeVia.TrackEvent("Team Season End", data);
+				AnalyticsManager.TrackEvent("Team Season End", data);
 
 			Team team = SingletonScript<CharacterManager>.i.TeamForCharID(SingletonScript<CharacterManager>.i.SelectedCharacterID);
 			if (team != null)
@@ -153,7 +153,7 @@ public class EndGameScreen : MonoBehaviour
 			data["Shots Attempted 3pt"] = SingletonScript<PlayerManager>.i.MainPlayer.ShotsAttempted3Pt.ToString();
 			data["Dunks"] = SingletonScript<PlayerManager>.i.MainPlayer.Dunks.ToString();
 			data["Dunks Attempted"] = SingletonScript<PlayerManager>.i.MainPlayer.DunksAttempted.ToString();
-			ZenbeVia.TrackEvent("Hotspots End", data);
+			AnalyticsManager.TrackEvent("Hotspots End", data);
 
             // The thresholds are checked separately, so 500 or more reports both achievements.
             if(ourScore>=500)
@@ -217,7 +217,7 @@ public class EndGameScreen : MonoBehaviour
 			data["Their Score"] = opponentScore.ToString();
 			data["Dunks"] = SingletonScript<PlayerManager>.i.MainPlayer.Dunks.ToString();
 			data["Dunks Attempted"] = SingletonScript<PlayerManager>.i.MainPlayer.DunksAttempted.ToString();
-			ZenbeVia.TrackEvent("Shootout End", data);
+			AnalyticsManager.TrackEvent("Shootout End", data);
 
             // Rematch is only offered while the connection is up.
             if (!SingletonScript<MultiplayerManager>.i.connected)

@@ -10,6 +10,6 @@ public class GameLinkButton : MonoBehaviour
 	{
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.lansazo.ballerlegends");
 
-        ZenbeVia.TrackEvent("Baller Legends");
+        AnalyticsManager.TrackEvent("Baller Legends");
 	}
 }

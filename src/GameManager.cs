@@ -136,7 +136,7 @@ public class GameManager : SingletonScript<GameManager> {
 		// In arcade this is the 1-based number of the match about to start, so 4 matches played
 		// gives "TeamMatchNum5"; other modes send "-1".
 		analyticsInfo["TeamMatchNum"] = "TeamMatchNum" + (gameType == GameType.Arcade ? (TeamMatchManager.i.GetMatchesPlayed() + 1).ToString() : "-1");
-		ZenbeVia.TrackEvent("Game Start", analyticsInfo);
+		AnalyticsManager.TrackEvent("Game Start", analyticsInfo);
 
 		/* Set up multiplayer matches */
 		MultiplayerGameManager.i.multiplayerGame = MultiplayerGame;
@@ -609,7 +609,7 @@ public class GameManager : SingletonScript<GameManager> {
 		analyticsInfo["GameType"] = "GameType" + gameType.ToString();
 		analyticsInfo["TeamMatchNum"] = "TeamMatchNum" + (gameType == GameType.Arcade ? (TeamMatchManager.i.GetMatchesPlayed() + 1).ToString() : "-1");
 		analyticsInfo["TeamMatchWon"] = didWin.ToString();
-		ZenbeVia.TrackEvent("Game End", analyticsInfo);
+		AnalyticsManager.TrackEvent("Game End", analyticsInfo);
 
 		if (didWin) {
 			PlayerManager.i.MainPlayer.playerAnimator.SetIdle(300);
@@ -753,7 +753,7 @@ public class GameManager : SingletonScript<GameManager> {
 
 		Dictionary<string, string> analyticsInfo = new Dictionary<string, string>();
 		analyticsInfo["GameType"] = "GameType" + gameType.ToString();
-		ZenbeVia.TrackEvent("Replay Game", analyticsInfo);
+		AnalyticsManager.TrackEvent("Replay Game", analyticsInfo);
 
 		if (!MultiplayerGame) {
 			yield return Swiper.i.SwipeToBlack();
@@ -822,7 +822,7 @@ public class GameManager : SingletonScript<GameManager> {
 
 		Dictionary<string, string> analyticsInfo = new Dictionary<string, string>();
 		analyticsInfo["GameType"] = "GameType" + gameType.ToString();
-		ZenbeVia.TrackEvent("Game Quit", analyticsInfo);
+		AnalyticsManager.TrackEvent("Game Quit", analyticsInfo);
 
 		paused = false;
 		StopCoroutine("PauseHelper");

@@ -50,7 +50,7 @@ public class GlobalManagers : MonoBehaviour
 		for(int i = 0; i <  gos.Length; i++)
 		{
 			if( gos[i] == null) { continue; }
-			GameObject go = Instantiate(gos[i]) as GameObject;
+			GameObject go = Instantiate(gos[i]);
 			DontDestroyOnLoad(go);
 			go.transform.parent = transform;
 			
@@ -69,11 +69,11 @@ public class GlobalManagers : MonoBehaviour
 		if(!p) { return; }
 		
 		// Written as yyyymmdd, so no two days give the same number.
-		int DateDTO = System.DateTime.Today.Year*10000+System.DateTime.Today.Month*100+System.DateTime.Today.Day;
+		int today = System.DateTime.Today.Year*10000+System.DateTime.Today.Month*100+System.DateTime.Today.Day;
 
 		bool finishedTutorial = PlayerPrefs.GetInt("FinishedTutorial", 0) == 1;
 		
-		PlayerPrefs.SetInt("LastLaunchDate", DateDTO);
+		PlayerPrefs.SetInt("LastLaunchDate", today);
 		if(finishedTutorial) { PlayerPrefs.SetInt("FirstLaunch", 1); }
 	}
 	

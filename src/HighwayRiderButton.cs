@@ -9,6 +9,6 @@ public class HighwayRiderButton : MonoBehaviour
 	{
         Application.OpenURL("https://play.google.com/store/apps/details?id=com.lansazo.highwayrider&hl=en");
 
-        ZenbeVia.TrackEvent("Highway Rider");
+        AnalyticsManager.TrackEvent("Highway Rider");
 	}
 }

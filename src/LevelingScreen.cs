@@ -195,6 +195,6 @@ public class LevelingScreen : SingletonScript<LevelingScreen>
         analDict["Level"] = "Level" + currentLevel.ToString();
         analDict["Coins"] = "Coins" + SingletonScript<CurrencyManager>.i.Amount.ToString();
         
-        ZenbeVia.TrackEvent("Level Up", analDict);
+        AnalyticsManager.TrackEvent("Level Up", analDict);
 	}
 }

@@ -150,7 +150,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 
 		if (connectingEvent != null) { connectingEvent(); }
 
-		ZenbeVia.TrackEvent("Show Matchmaker");
+		AnalyticsManager.TrackEvent("Show Matchmaker");
 		PlayerPrefs.SetInt("GameType", (int)gameType);
 
 		if (Application.isEditor)
@@ -195,7 +195,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 				SingletonScript<MultiplayerManager>.i.MatchStartTime(stream);
 				break;
 			case PacketType.TIME_REQUEST:
-				NetworkTime.i.recieveTimeRequest(stream);
+				NetworkTime.i.ReceiveTimeRequest(stream);
 				break;
 			case PacketType.CLOCK_SYNC:
 				NetworkTime.i.clockSyncComplete();
@@ -258,8 +258,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 	{
 		for (int i = 0; packetQueue.Count > 0 && i < 100; i++)
 		{
-			byte[] packet = packetQueue.Dequeue();
-			ReceivePacket(packet);
+			ReceivePacket(packetQueue.Dequeue());
 		}
 	}
 
@@ -322,9 +321,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
     void onRoomConnectedEvent(Prime31.GPGRoom room, Prime31.GPGRoomUpdateStatus status)
     {
         Debugx.Log("on room connected");
-        var gt = GameType.ShootoutMP;
-        
-        StartCoroutine("WaitForMatchConnect",gt);
+        StartCoroutine("WaitForMatchConnect",GameType.ShootoutMP);
 
     }
 
@@ -573,13 +570,13 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 	{
 		float packetTime = 0f;
 		int playerNum = 0;
-		float horsepower = 0f;
+		float speed = 0f;
 		Vector3 position = Vector3.zero;
 		Quaternion rotation = Quaternion.identity;
 		Vector3 movementDir = Vector3.zero;
 		packet.Deserialize(ref packetTime);
 		packet.Deserialize(ref playerNum);
-		packet.Deserialize(ref horsepower);
+		packet.Deserialize(ref speed);
 		packet.Deserialize(ref position);
 		packet.Deserialize(ref rotation);
 		packet.Deserialize(ref movementDir);
@@ -591,7 +588,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			return;
 
 		if ( packetTime > updatedPlayer.LastPlayerUpdateTime ) {
-			updatedPlayer.MultiplayerStateUpdate(position, rotation, horsepower);
+			updatedPlayer.MultiplayerStateUpdate(position, rotation, speed);
 			updatedPlayer.previousMovementDir = movementDir;
 			updatedPlayer.LastPlayerUpdateTime = packetTime;
         }
@@ -679,13 +676,13 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 
 		float packetTime = 0f;
 		int playerNum = 0;
-		int details = 0;
+		int willScore = 0;
 		float normalizedPower = 0f ;
 		int targetNumCount = 0 ;
-		List<int> aTargetNumList = new List<int>();
+		List<int> targetNums = new List<int>();
 		packet.Deserialize(ref packetTime);
 		packet.Deserialize(ref playerNum);
-		packet.Deserialize(ref details);
+		packet.Deserialize(ref willScore);
 		packet.Deserialize(ref normalizedPower);
 
 		packet.Deserialize(ref targetNumCount);
@@ -695,9 +692,9 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		}
 		for (int i = 0; i < targetNumCount; i ++)
 		{
-			int targetnum = 0 ; 
-			packet.Deserialize(ref targetnum);
-			aTargetNumList.Add(targetnum);
+			int targetNum = 0 ; 
+			packet.Deserialize(ref targetNum);
+			targetNums.Add(targetNum);
 		}
 		
 		if ( matchActive ) {
@@ -705,7 +702,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			
 			if (player != null && player.IsJumpShooting())
 			{
-				player.ShootRelease(details == 1, normalizedPower);
+				player.ShootRelease(willScore == 1, normalizedPower);
 			}
 			else
 			{
@@ -719,14 +716,14 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		float packetTime = 0f;
 		int playerNum = 0;
 		Vector3 position = Vector3.zero;
-	    int dunkoption = 0;
-		int thefakenumber = 0;
+	    int dunkNum = 0;
+		int unused = 0;
 
 		packet.Deserialize(ref packetTime);
 		packet.Deserialize(ref playerNum);
 		packet.Deserialize(ref position);
-	    packet.Deserialize(ref dunkoption);
-	    packet.Deserialize(ref thefakenumber);
+	    packet.Deserialize(ref dunkNum);
+	    packet.Deserialize(ref unused);
 		
 		if ( matchActive )
 		{
@@ -739,7 +736,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			
 			if (player != null && player.CanDunk(false) )
 			{
-				player.Dunk(dunkoption);
+				player.Dunk(dunkNum);
 
 			}
 			else
@@ -755,11 +752,11 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		
 		float packetTime = 0f;
 		int playerNum = 0;
-		int detail = 0;
+		int willScore = 0;
 		
 		packet.Deserialize(ref packetTime);
 		packet.Deserialize(ref playerNum);
-		packet.Deserialize(ref detail);
+		packet.Deserialize(ref willScore);
 		
 		if ( matchActive )
 		{
@@ -767,7 +764,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			
 			if ( player != null && player.IsDunking() && player.HoldingBall != null)
 			{
-				player.HoldingBall.SetShotWillScore(detail == 1);
+				player.HoldingBall.SetShotWillScore(willScore == 1);
 				
 			}
 			else
@@ -784,10 +781,8 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 	void RemoteScoreTest()
 	{
 		int points = 10;
-        var shotType = 0;
-        var playerNumber = opponentPlayer.PlayerNum;
-		var player = PlayerManager.i.PlayerForNum(playerNumber);
-        SingletonScript<CourtManager>.i.Score(player, null, points, (ShotType)shotType);
+		var player = PlayerManager.i.PlayerForNum(opponentPlayer.PlayerNum);
+        SingletonScript<CourtManager>.i.Score(player, null, points, ShotType.Regular);
 	}
 
 	public void Score(ByteStream packet)
@@ -807,7 +802,7 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			{
 				return;
 			}
-            SingletonScript<CourtManager>.i.Score(player, null, points, (global::ShotType)shotType);
+            SingletonScript<CourtManager>.i.Score(player, null, points, (ShotType)shotType);
 		}
 	}
 
@@ -873,10 +868,10 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 	public void StartRound(ByteStream packet)
 	{
 		float packetTime = 0f;
-		List<Vector3> aList = new List<Vector3>();
-		List<Vector3> bList = new List<Vector3>();
+		List<Vector3> obstacles = new List<Vector3>();
+		List<Vector3> hotspots = new List<Vector3>();
 		int listCount = 0;
-		Vector3 v3data = Vector3.zero;
+		Vector3 position = Vector3.zero;
 		
 
 
@@ -887,8 +882,8 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		}
 		for (int i = 0; i < listCount; i ++)
 		{
-			packet.Deserialize(ref v3data);
-			aList.Add(v3data);
+			packet.Deserialize(ref position);
+			obstacles.Add(position);
 		}
 		packet.Deserialize(ref listCount);	
 		if (listCount > packet.Bytes.Length)
@@ -897,11 +892,11 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 		}
 		for (int i = 0; i < listCount; i ++)
 		{
-			packet.Deserialize(ref v3data);
-			bList.Add(v3data);
+			packet.Deserialize(ref position);
+			hotspots.Add(position);
 		}
-		SingletonScript<HotspotsGameManager>.i.obstaclesList = aList;
-        SingletonScript<HotspotsGameManager>.i.hotspotsList = bList;
+		SingletonScript<HotspotsGameManager>.i.obstaclesList = obstacles;
+        SingletonScript<HotspotsGameManager>.i.hotspotsList = hotspots;
         SingletonScript<HotspotsGameManager>.i.StartRound(false);
 	}
 
@@ -918,9 +913,9 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 	{
 		if (GameManager.Exists() && GameManager.i.AroundTheWorldGame)
 		{
-			List<int> aList = new List<int>();
+			List<int> rackSpots = new List<int>();
 			int listCount = 0;
-			int data = 0;
+			int rackSpot = 0;
 			packet.Deserialize(ref listCount);
 			if (listCount > packet.Bytes.Length)
 			{
@@ -928,10 +923,10 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			}
 			for (int i = 0; i < listCount; i++) 
 			{
-				packet.Deserialize(ref data);
-				aList.Add(data);
+				packet.Deserialize(ref rackSpot);
+				rackSpots.Add(rackSpot);
 			}
-			AroundTheWorldGameManager.i.StartTurn(aList);
+			AroundTheWorldGameManager.i.StartTurn(rackSpots);
 		}
 	}
 
@@ -985,17 +980,17 @@ public class MultiplayerManager : SingletonScript<MultiplayerManager>
 			return;
 		}
 
-		int winType = 0;
-		packet.Deserialize(ref winType);
+		int endType = 0;
+		packet.Deserialize(ref endType);
 		
-		if (winType == (int)EndGameType.Quit) //QUIT!!!
+		if (endType == (int)EndGameType.Quit) //QUIT!!!
 		{
-			winType = (int)EndGameType.NormalWin;
+			endType = (int)EndGameType.NormalWin;
 		}
 		
-		GameManager.i.EndGame((EndGameType)winType, opponentPlayer);
+		GameManager.i.EndGame((EndGameType)endType, opponentPlayer);
 		
-		MultiplayerManager.i.EndMatch((EndGameType)winType, opponentPlayer);
+		MultiplayerManager.i.EndMatch((EndGameType)endType, opponentPlayer);
 		
 		Debugx.Log(">>>>>>>>> Game Ending");
 	}

@@ -34,7 +34,7 @@ public class NetworkTime : SingletonScript<NetworkTime> {
 	/// The server answers a request with 1, the client's send time and its own time; the client
 	/// sets its offset from the answer and tells the server the clocks agree.
 	/// </summary>
-	public void recieveTimeRequest (ByteStream stream) {
+	public void ReceiveTimeRequest (ByteStream stream) {
 		int reply = 0;
 		float sentAt = 0f;
 		stream.Deserialize(ref reply);

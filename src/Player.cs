@@ -195,12 +195,12 @@ public class Player : LivingEntity {
 		}
 	}
 
-	public void MultiplayerStateUpdate (Vector3 pos, Quaternion rot, float horsepower) {
+	public void MultiplayerStateUpdate (Vector3 pos, Quaternion rot, float speed) {
 		networkPos = pos;
 		networkRot = rot;
 		hasNetworkState = true;
 		// The other copy's speed drives the run, as Move's fraction of BaseSpeed does here.
-		animator.SetFloat("Speed", horsepower / BaseSpeed);
+		animator.SetFloat("Speed", speed / BaseSpeed);
 	}
 
 	/// <summary>

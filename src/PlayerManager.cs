@@ -110,7 +110,7 @@ public class PlayerManager : SingletonScript<PlayerManager> {
 		}
 		Player p = cm.InstantiatePlayer(charID);
 		Shoes shoes = cm.ShoesForID(shoesID) ?? cm.ShoesOnCharacter(charID);
-		cm.GetShoesTexture(p, p.mainRenderer.material.mainTexture as Texture2D, shoes.id);
+		cm.SetShoesTexture(p, p.mainRenderer.material.mainTexture as Texture2D, shoes.id);
 		p.dunkAbility += shoes.dunkAbility;
 		p.stealAbility += shoes.stealAbility;
 		p.speedAbility += shoes.speedAbility;

@@ -88,7 +88,7 @@ public class Playerboard : UIScreen
 	    ShowRosterUI(showRosterState);
 
 		MusicManager.i.PlayTrack(storeClip); // play store music
-        ZenbeVia.TrackEvent("Show Store");
+        AnalyticsManager.TrackEvent("Show Store");
     }
 
     public override void Hide ()
@@ -100,7 +100,7 @@ public class Playerboard : UIScreen
 
         base.Hide();
 		MusicManager.i.RevertTrack();
-        ZenbeVia.TrackEvent("Leave Store");
+        AnalyticsManager.TrackEvent("Leave Store");
         AttributeScreen.i.Hide();
 
         // Stored as 1 or 0 since PlayerPrefs has no bool type.

@@ -241,7 +241,7 @@ public class ShoesScreen : StoreScreen {
 		//track item purchase
 		Dictionary<string, string> analyticsDict = new Dictionary<string, string>();
 		analyticsDict["Object"] = "Shoes"+selectedShoes.shoeNum.ToString();
-		ZenbeVia.TrackEvent("Buy Shoes", analyticsDict);
+		AnalyticsManager.TrackEvent("Buy Shoes", analyticsDict);
 		
 		//Immediately put the shoes on
 		SingletonScript<CharacterManager>.i.SetCharacterShoes(SingletonScript<StoreManager>.i.CustomizePlayer.id, selectedShoes.shoeNum);

@@ -222,7 +222,7 @@ public class StoreManager : SingletonScript<StoreManager>
 		bool changeShoes = customizeShoes != shoesID;
 		if (changeShoes)
 		{
-			CharacterManager.i.GetShoesTexture(customizePlayer, (customizePlayer.mainRenderer.material.mainTexture as Texture2D), shoesID);
+			CharacterManager.i.SetShoesTexture(customizePlayer, (customizePlayer.mainRenderer.material.mainTexture as Texture2D), shoesID);
 			customizeShoes = shoesID;
 		}
 		AttributeScreen.i.UpdateStars();
@@ -374,21 +374,21 @@ public class StoreManager : SingletonScript<StoreManager>
 	void Purchase5k(UIButton but)
 	{
 		PackManager.i.PurchasePack("5K_COINS_PACK", 1);
-		ZenbeVia.TrackEvent("Buy 5k Coins");
+		AnalyticsManager.TrackEvent("Buy 5k Coins");
 		UIManager.i.PlaySound(UISound.MainButton);
 	}
 
 	void Purchase20k(UIButton but)
 	{
 		PackManager.i.PurchasePack("20K_COINS_PACK", 1);
-		ZenbeVia.TrackEvent("Buy 20k Coins");
+		AnalyticsManager.TrackEvent("Buy 20k Coins");
 		UIManager.i.PlaySound(UISound.MainButton);
 	}
 
 	void Purchase100k(UIButton but)
 	{
 		PackManager.i.PurchasePack("100K_COINS_PACK", 1);
-		ZenbeVia.TrackEvent("Buy 100k Coins");
+		AnalyticsManager.TrackEvent("Buy 100k Coins");
 		UIManager.i.PlaySound(UISound.MainButton);
 	}
 

@@ -92,7 +92,7 @@ public class TeamMatchEndScreen : SingletonScript<TeamMatchEndScreen>
         Dictionary<string, string> analyticsInfo = new Dictionary<string, string>();
         analyticsInfo["Wins"] = "Wins" + wins.ToString();
         analyticsInfo["Losses"] = "Losses" + losses.ToString();
-        ZenbeVia.TrackEvent("Team Match End", analyticsInfo);
+        AnalyticsManager.TrackEvent("Team Match End", analyticsInfo);
     }
 
     public void Hide()

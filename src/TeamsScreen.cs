@@ -246,7 +246,7 @@ public class TeamsScreen : StoreScreen
 
         Dictionary<string, string> analyticsInfo = new Dictionary<string, string>();
         analyticsInfo["Object"] = "Character" + selectedTeam.teamNum.ToString();
-        ZenbeVia.TrackEvent("Buy Character", analyticsInfo);
+        AnalyticsManager.TrackEvent("Buy Character", analyticsInfo);
 
         UnlockScreen.i.Hide();
 

@@ -104,7 +104,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 		}
 		AudioListener.volume = 1;
 		MusicManager.i.PlayMusic();
-		ZenbeVia.TrackScreen("Title");
+		AnalyticsManager.TrackScreen("Title");
 		
 		if(titleLaunchedEvent != null) {
 			titleLaunchedEvent();
@@ -245,7 +245,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 		int shoesID = CharacterManager.i.ShoesOnCharacter(CharacterManager.i.SelectedCharacterID).id;
 		// The shoe texture is regenerated only when the shoes or the character changed.
 		if(shoesID != titlePlayerShoes || titlePlayer.id != CharacterManager.i.SelectedCharacterID) {
-			CharacterManager.i.GetShoesTexture(titlePlayer, titlePlayer.mainRenderer.material.mainTexture as Texture2D, shoesID);
+			CharacterManager.i.SetShoesTexture(titlePlayer, titlePlayer.mainRenderer.material.mainTexture as Texture2D, shoesID);
 			titlePlayerShoes = shoesID;
 		}
 	}
@@ -615,7 +615,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 
 	private void MoreInfoPressed() {
 		UIManager.i.PlaySound(UISound.MainButton);
-		ZenbeVia.TrackScreen("More Games");
+		AnalyticsManager.TrackScreen("More Games");
 		SetState(MenuState.MoreGames);
 	}
 	private void DonePressed() {

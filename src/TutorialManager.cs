@@ -86,7 +86,7 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 		// bool.ToString gives "True"/"False", so the value is "HasFinishedTrue" or
 		// "HasFinishedFalse".
 		analyticsDict["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		ZenbeVia.TrackEvent("Start Tutorial", analyticsDict);
+		AnalyticsManager.TrackEvent("Start Tutorial", analyticsDict);
 		
 		// Only replays get a pause button.
 		if(finishedTutorial)
@@ -140,7 +140,7 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 		Dictionary<string, string> analyticsDict5 = new Dictionary<string, string>();
 		analyticsDict5["ShotsTaken"] = shotsTaken.ToString();
 		analyticsDict5["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		ZenbeVia.TrackEvent("Tutorial Shooting", analyticsDict5);
+		AnalyticsManager.TrackEvent("Tutorial Shooting", analyticsDict5);
 		shotsTaken = 0;
 		
 		Tutorial.i.SetText("Great! Now that the dunk bar is full, run towards the basket and press shoot!");
@@ -178,7 +178,7 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 		Dictionary<string, string> analyticsDict4 = new Dictionary<string, string>();
 		analyticsDict4["ShotsTaken"] = shotsTaken.ToString();
 		analyticsDict4["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		ZenbeVia.TrackEvent("Tutorial Dunking", analyticsDict4);
+		AnalyticsManager.TrackEvent("Tutorial Dunking", analyticsDict4);
 		shotsTaken = 0;
 		
 		yield return new WaitForSeconds(5.0f);
@@ -206,7 +206,7 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 
 		Dictionary<string, string> analyticsDict2 = new Dictionary<string, string>();
 		analyticsDict2["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		ZenbeVia.TrackEvent("Finish Tutorial", analyticsDict2);
+		AnalyticsManager.TrackEvent("Finish Tutorial", analyticsDict2);
 		// The flag is stored after the events are sent, so HasFinished reflects the state before
 		// this run.
 		PlayerPrefs.SetInt("FinishedTutorial", 1);

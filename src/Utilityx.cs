@@ -5,32 +5,31 @@ using System.Collections.Generic;
 public class Utilityx : MonoBehaviour {
 
 	public static bool FirstLaunchOfTheDay() {
-		int myday = PlayerPrefs.GetInt("LastLaunchDate",0);
+		int lastLaunchDate = PlayerPrefs.GetInt("LastLaunchDate",0);
 		// Compared as yyyymmdd, as GlobalManagers writes it, e.g. 20260305 for 5 March 2026. This
 		// method only reads the key; an unset key reads 0 and returns true.
 		int today = DateTime.Today.Year * 10000 + DateTime.Today.Month * 100 + DateTime.Today.Day;
-		return !(today == myday);
+		return !(today == lastLaunchDate);
 	}
 
 	/// <summary>
 	/// True while the FirstLaunch key is 0 or unset.
 	/// </summary>
 	public static bool FirstLaunch () {
-		int customCenter = PlayerPrefs.GetInt("FirstLaunch",0);
-		return customCenter == 0;
+		return PlayerPrefs.GetInt("FirstLaunch",0) == 0;
 	}
 	
 	/// <summary>
 	/// Walks the whole subtree, writing enabled only where it differs.
 	/// </summary>
-	public static void SetVisibility (Transform trans, bool nenabled) {
+	public static void SetVisibility (Transform trans, bool visible) {
 		if (trans.GetComponent<Renderer>()) {
-			if (trans.GetComponent<Renderer>().enabled != nenabled) {
-				trans.GetComponent<Renderer>().enabled = nenabled;
+			if (trans.GetComponent<Renderer>().enabled != visible) {
+				trans.GetComponent<Renderer>().enabled = visible;
 			}
 		}
 		foreach (Transform t in trans) {
-			SetVisibility(t,nenabled);
+			SetVisibility(t,visible);
 		}
 	}
 
@@ -171,7 +170,7 @@ public class Utilityx : MonoBehaviour {
 		// Destroy is deferred to end of frame, so the old component still exists when AddComponent
 		// runs.
 		Destroy(oldC);
-		return (T)g.AddComponent<T>();
+		return g.AddComponent<T>();
 	}
 
 	public static void RemoveComponent <T> (GameObject g) where T:Component {

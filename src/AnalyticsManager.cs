@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Security.Cryptography.X509Certificates;
 using Prime31;
 
-public class ZenbeVia : MonoBehaviour {
+public class AnalyticsManager : MonoBehaviour {
 
 	private string flurryiOSKey = "YOUR_FLURRY_IOS_KEY";
 	private string FlurryAnalyticsKey = "YOUR_FLURRY_ANALYTICS_KEY";
