@@ -105,13 +105,13 @@ public class ArcUI : SingletonScript<ArcUI> {
 		Ball newBall = SingletonScript<BallManager>.i.CreateBall(startTransform.position);
 		
 		var plotDelta = apogeeTransform.position-startTransform.position;
-		var deltaVertical = plotDelta;
-		deltaVertical.y = 0.0f;
+		var deltaHorizontal = plotDelta;
+		deltaHorizontal.y = 0.0f;
 		// time = sqrt(2h/g) is the time to rise h to the apogee. Horizontal speed covers the
 		// distance in that time, and g*time is the upward speed that reaches zero at the apogee.
 		// Example: h=4.9, g=9.8 gives time 1 s and upward speed 9.8.
 		var time = Mathf.Sqrt(2.0f*plotDelta.y/gravity);
-		var velocity = (deltaVertical/time)+Vector3.up*(gravity*time);
+		var velocity = (deltaHorizontal/time)+Vector3.up*(gravity*time);
 		
 		// A default AddForce lasts one physics step, so velocity*mass*50 gives the ball exactly
 		// this velocity only when a step lasts 1/50 s.
@@ -122,15 +122,15 @@ public class ArcUI : SingletonScript<ArcUI> {
 	private void Plot ( Vector3 start, Vector3 apogee ) {
 		
 		var plotDelta = apogee-start;
-		var deltaVertical = plotDelta;
-		deltaVertical.y = 0.0f;
+		var deltaHorizontal = plotDelta;
+		deltaHorizontal.y = 0.0f;
 		var time = Mathf.Sqrt(2.0f*plotDelta.y/gravity);
-		var velocity = (deltaVertical/time)+Vector3.up*(gravity*time);
+		var velocity = (deltaHorizontal/time)+Vector3.up*(gravity*time);
 		
-		var incs = 0.1f;
+		var timeStep = 0.1f;
 		for (var i = 0;i<(int)(sections*0.6f);i++) {
 			// Points are 0.1 s apart, so 15 points trace the first 1.4 s of flight.
-			var t = i*incs;
+			var t = i*timeStep;
 			lineRenderer.SetPosition( i, start+velocity*t-Vector3.up*(gravity*t*t*0.5f) );
 		}
 	}

@@ -40,12 +40,12 @@ public class BerpIn : MonoBehaviour {
 		Destroy(this);
 	}
 
-	public static BerpIn BerpInTransform(Transform trans, float l, float startScale) {
+	public static BerpIn BerpInTransform(Transform trans, float length, float startScale) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null;
 		}
 		BerpIn berp = trans.gameObject.ReplaceComponent<BerpIn>();
-		berp.length = l;
+		berp.length = length;
 		berp.startScale = startScale;
 		return berp;
 	}

@@ -36,12 +36,12 @@ public class BerpOut : MonoBehaviour {
 		Destroy(this);
 	}
 
-	public static BerpOut BerpOutTransform(Transform trans, float l, float endScale) {
+	public static BerpOut BerpOutTransform(Transform trans, float length, float endScale) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null;
 		}
 		BerpOut berp = trans.gameObject.ReplaceComponent<BerpOut>();
-		berp.length = l;
+		berp.length = length;
 		berp.endScale = endScale;
 		return berp;
 	}

@@ -29,13 +29,13 @@ public class BounceIn : MonoBehaviour {
 		Destroy(this);
 	}
 
-	public static BounceIn BounceInTransform(Transform trans, float l, Vector3 off) {
+	public static BounceIn BounceInTransform(Transform trans, float length, Vector3 startOffset) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null;
 		}
 		BounceIn bounce = trans.gameObject.ReplaceComponent<BounceIn>();
-		bounce.length = l;
-		bounce.startOffset = off;
+		bounce.length = length;
+		bounce.startOffset = startOffset;
 		return bounce;
 	}
 }

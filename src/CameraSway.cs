@@ -24,8 +24,8 @@ public class CameraSway : SingletonScript<CameraSway> {
 		transform.localRotation = originalRotation;
 	}
 
-	public void SetDefaultOrientation(Transform dTrans) {
-		originalRotation = dTrans.localRotation; 
+	public void SetDefaultOrientation(Transform defaultTransform) {
+		originalRotation = defaultTransform.localRotation; 
 	}
 
 	IEnumerator SwayCamera()

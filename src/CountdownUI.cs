@@ -61,7 +61,7 @@ public class CountdownUI : SingletonScript<CountdownUI> {
 			// takes 1 s in total.
 			yield return new WaitForSeconds (0.5f);
 			
-			FadeColor.FadeTransform (text.transform, 0.25f, startColor, new Color (1, 1, 1, 0)); 
+			FadeColor.FadeTransform (text.transform, 0.25f, startColor, Colorx.transparentWhite); 
 
 			if (i == lines.Length - 1) {
 				particles.Stop ();
@@ -82,13 +82,12 @@ public class CountdownUI : SingletonScript<CountdownUI> {
 		float timer = 0;
 		
 		Vector3 startPosition = t.localPosition;
-		Vector3 targetPos = startPosition + startOffset;
+		Vector3 offsetPos = startPosition + startOffset;
 		
 		while(timer < length) {
 			// Moves from the offset position back to where the transform started, following
 			// slideInCurve.
-			Vector3 newPos = Vector3.Lerp(targetPos, startPosition, slideInCurve.Evaluate(timer / length));
-			t.localPosition = newPos;
+			t.localPosition = Vector3.Lerp(offsetPos, startPosition, slideInCurve.Evaluate(timer / length));
 			timer += Time.deltaTime / Time.timeScale;
 			yield return null;
 		}

@@ -70,19 +70,19 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 		// frame after it ends.
 		if (!animating && player != null)
 		{
-			float newOffset = player.DunkPower;
+			float targetSize = player.DunkPower;
 
-			if (currentSize < newOffset)
+			if (currentSize < targetSize)
 			{
 				// StopAllCoroutines also ends PulseColor, so the next fill starts from white
 				// timing again.
 				StopAllCoroutines();
 				audioSource.Stop();
 
-				StartCoroutine(Animate(currentSize, newOffset, 0.6f));
+				StartCoroutine(Animate(currentSize, targetSize, 0.6f));
 				// currentSize jumps straight to the target so the next frame compares against the
 				// target, not the animated value.
-				currentSize = newOffset;
+				currentSize = targetSize;
 
 				// Power above 1 is clamped here, after Animate was already started with the
 				// unclamped target.
@@ -93,12 +93,12 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 					StartCoroutine("PulseColor");
 				}
 			}
-			else if (newOffset < 0.001f && currentSize > 0.1f)
+			else if (targetSize < 0.001f && currentSize > 0.1f)
 				Use();
 		}
 	}
 
-	IEnumerator Animate(float inOffset, float outOffset, float length)
+	IEnumerator Animate(float fromSize, float toSize, float length)
 	{
 		float timer = 0.0f;
 
@@ -106,7 +106,7 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 		animating = true;
 		while (timer < length)
 		{
-			float size = Mathfx.Hermite(inOffset, outOffset, timer / length);
+			float size = Mathfx.Hermite(fromSize, toSize, timer / length);
 			// Pitch rises with the fill, from 0.5 when empty to 1.0 when full.
 			audioSource.pitch = 0.5f + size / 2.0f;
 			SetVisibleBarSize(size);
@@ -120,22 +120,22 @@ public class DunkBarUI : SingletonScript<DunkBarUI>
 		audioSource.Stop();
 
 		// The loop can end short of the target, so the final size is set exactly.
-		SetVisibleBarSize(outOffset);
+		SetVisibleBarSize(toSize);
     }
 
-	void SetVisibleBarSize(float alpha)
+	void SetVisibleBarSize(float size)
 	{
 		switch (kind)
 		{
 			case DunkBarKind.Header:
 			{
-				headerBarMat.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(alpha), 0.0f));
-				headerBarBlurredMat.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(alpha), 0.0f));
+				headerBarMat.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(size), 0.0f));
+				headerBarBlurredMat.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(size), 0.0f));
 				break;
 			}
 			case DunkBarKind.Controller:
 			{
-				controllerBarMat.SetTextureOffset("_AlphaTex", new Vector2(controllerBarRange.Lerp(alpha), 0.0f));
+				controllerBarMat.SetTextureOffset("_AlphaTex", new Vector2(controllerBarRange.Lerp(size), 0.0f));
 				break;
 			}
 		}

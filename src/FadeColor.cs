@@ -38,13 +38,13 @@ public class FadeColor : MonoBehaviour {
 		Destroy(this); 
 	}
 
-	public static FadeColor FadeTransform (Transform trans, float l, Color startColor, Color endColor) {
+	public static FadeColor FadeTransform (Transform trans, float length, Color startColor, Color endColor) {
 		if(!trans.gameObject.activeInHierarchy || trans.GetComponent<Renderer>() == null) {
 			return null; 
 		}
 		// Start reads these fields, so they are set in the same call.
 		FadeColor fade = trans.gameObject.ReplaceComponent<FadeColor>(); 
-		fade.length = l; 
+		fade.length = length; 
 		fade.startColor = startColor; 
 		fade.endColor = endColor; 
 		return fade; 

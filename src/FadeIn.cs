@@ -28,17 +28,17 @@ public class FadeIn : MonoBehaviour {
 		Destroy(this); 
 	}
 
-	public static FadeIn FadeInTransform (Transform trans, float l) {
+	public static FadeIn FadeInTransform (Transform trans, float length) {
 		// By default the fade runs from transparent white to opaque white.
-		return FadeInTransform(trans, l, new Color(1,1,1,0), Color.white);
+		return FadeInTransform(trans, length, Colorx.transparentWhite, Color.white);
 	}
 	
-	public static FadeIn FadeInTransform (Transform trans, float l, Color startCol, Color baseCol) {
+	public static FadeIn FadeInTransform (Transform trans, float length, Color startCol, Color baseCol) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null; 
 		}
 		FadeIn fade = trans.gameObject.ReplaceComponent<FadeIn>(); 
-		fade.length = l; 
+		fade.length = length; 
 		fade.baseColor = baseCol; 
 		fade.startColor = startCol; 
 		return fade; 
@@ -55,7 +55,7 @@ public class FadeIn : MonoBehaviour {
 			// always fade to white, whatever their current colour.
 			fade.length = length + n * offset; 
 			fade.baseColor = Color.white; 
-			fade.startColor = new Color(1,1,1,0); 
+			fade.startColor = Colorx.transparentWhite; 
 			n++; 
 		}
 	}

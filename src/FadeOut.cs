@@ -32,12 +32,12 @@ public class FadeOut : MonoBehaviour {
 		Destroy(this); 
 	}
 
-	public static FadeOut FadeOutTransform (Transform trans, float l) {
+	public static FadeOut FadeOutTransform (Transform trans, float length) {
 		if(!trans.gameObject.activeInHierarchy || trans.GetComponent<Renderer>() == null) {
 			return null; 
 		}
 		FadeOut fade = trans.gameObject.ReplaceComponent<FadeOut>(); 
-		fade.length = l; 
+		fade.length = length; 
 		return fade; 
 	}
 

@@ -17,7 +17,7 @@ public class Fader : SingletonScript<Fader> {
 		// Stops any running fade so it cannot overwrite the state set here.
 		StopAllCoroutines(); 
 
-		quad.material.color = new Color(0,0,0,1); 
+		quad.material.color = Color.black; 
 		quad.enabled = true; 
 	}
 	

@@ -217,18 +217,18 @@ public class FlyingText : MonoBehaviour
 		{
 			Color baseColor = t.GetComponent<Renderer>().material.color;
 			// Fades to transparent and keeps the RGB.
-			FadeColor c = FadeColor.FadeTransform( t, length, baseColor, new Color( baseColor.r, baseColor.g, baseColor.b, 0 ) );
-			c.revertColor = true;
-			c.disableRenderer = true;
+			FadeColor fade = FadeColor.FadeTransform( t, length, baseColor, new Color( baseColor.r, baseColor.g, baseColor.b, 0 ) );
+			fade.revertColor = true;
+			fade.disableRenderer = true;
 		}
 		
 		foreach( Transform t in fadeToBlackTransforms )
 		{
 			if( t == null ) continue;
 			
-			FadeColor c = FadeColor.FadeTransform( t, length, t.GetComponent<Renderer>().material.color, Color.black );
-			c.revertColor = true;
-			c.disableRenderer = true;
+			FadeColor fade = FadeColor.FadeTransform( t, length, t.GetComponent<Renderer>().material.color, Color.black );
+			fade.revertColor = true;
+			fade.disableRenderer = true;
 		}
 		
 		yield return new WaitForSeconds( length+0.2f );

@@ -177,10 +177,10 @@ public class Joystick2 : SingletonScript<Joystick2>
 			float deltaXValue = (uiCamera.ScreenToWorldPoint(finger.position).x - uiCamera.ScreenToWorldPoint(finger.startPos).x);
 			float deltaYValue = (uiCamera.ScreenToWorldPoint(finger.position).y - uiCamera.ScreenToWorldPoint(finger.startPos).y);
 			
-			float distanceFromInputX = 0.2f;
+			float firingDistance = 0.2f;
 			// A swipe fires once either axis moves more than 0.2 world units. Horizontal wins when
 			// both exceed it.
-			if (Mathf.Abs(deltaXValue) > distanceFromInputX || Mathf.Abs(deltaYValue) > distanceFromInputX)
+			if (Mathf.Abs(deltaXValue) > firingDistance || Mathf.Abs(deltaYValue) > firingDistance)
 			{
 				Player player = SingletonScript<PlayerManager>.i.MainPlayer;
 				// Set before the player checks, so each touch fires at most once even when no
@@ -191,7 +191,7 @@ public class Joystick2 : SingletonScript<Joystick2>
 				if (player.IsDunking()) return;
 		
 				SwipeDirection swipeDir = SwipeDirection.Left;
-				if (Mathf.Abs(deltaXValue) > distanceFromInputX)
+				if (Mathf.Abs(deltaXValue) > firingDistance)
 				{				
 					if (deltaXValue > 0)
 					{

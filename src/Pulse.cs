@@ -27,8 +27,7 @@ public class Pulse : MonoBehaviour {
 		float value = Mathfx.PingPong(0,1, timer); 
 		float scale = Mathf.Lerp(1, maxScale, value); 
 		Vector3 vectorScale = scale * startScale; 
-		Vector3 resultScale = new Vector3(scaleX ? vectorScale.x : startScale.x, scaleY ? vectorScale.y : startScale.y, scaleZ ? vectorScale.z : startScale.z); 
-		transform.localScale = resultScale; 
+		transform.localScale = new Vector3(scaleX ? vectorScale.x : startScale.x, scaleY ? vectorScale.y : startScale.y, scaleZ ? vectorScale.z : startScale.z); 
 		// Timer bounces between 0 and length. It may overshoot by one frame before turning back.
 		if(dir > 0) {
 			timer += Time.deltaTime/Time.timeScale; 

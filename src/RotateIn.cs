@@ -30,23 +30,22 @@ public class RotateIn : MonoBehaviour {
 	IEnumerator Start () {
 		float timer = 0; 
 		// Multiplying on the right applies the offset in the object's local frame.
-		Quaternion targetRotation = startRotation * Quaternion.Euler(startOffset.x, startOffset.y, startOffset.z); 
+		Quaternion offsetRotation = startRotation * Quaternion.Euler(startOffset.x, startOffset.y, startOffset.z); 
 		while(timer < length) {
-			Quaternion newRotation = Quaternion.Slerp(targetRotation, startRotation, timer/length);
-			transform.localRotation = newRotation; 
+			transform.localRotation = Quaternion.Slerp(offsetRotation, startRotation, timer/length); 
 			timer += Time.deltaTime/Time.timeScale; 
 			yield return null; 
 		}
 		Destroy(this); 
 	}
 
-	public static RotateIn RotateInTransform (Transform trans, float l, Vector3 so) {
+	public static RotateIn RotateInTransform (Transform trans, float length, Vector3 startOffset) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null; 
 		}
 		RotateIn rot = trans.gameObject.ReplaceComponent<RotateIn>(); 
-		rot.length = l; 
-		rot.startOffset = so; 
+		rot.length = length; 
+		rot.startOffset = startOffset; 
 		return rot; 
 	}
 	

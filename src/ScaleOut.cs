@@ -35,12 +35,12 @@ public class ScaleOut : MonoBehaviour {
 		Destroy(this); 
 	}
 
-	public static ScaleOut ScaleOutTransform(Transform trans, float l, float endScale) {
+	public static ScaleOut ScaleOutTransform(Transform trans, float length, float endScale) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null; 
 		}
 		ScaleOut scale = trans.gameObject.ReplaceComponent<ScaleOut>(); 
-		scale.length = l; 
+		scale.length = length; 
 		scale.endScale = endScale; 
 		return scale; 
 	}

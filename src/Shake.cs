@@ -39,8 +39,8 @@ public class Shake : MonoBehaviour {
 
 	public static void ShakeChildren(Transform trans, float startShake) {
 		foreach (Transform child in trans) {
-			Shake comp = child.gameObject.AddComponent(typeof(Shake)) as Shake; 
-			comp.startShakeAmount = startShake; 
+			Shake shake = child.gameObject.AddComponent<Shake>(); 
+			shake.startShakeAmount = startShake; 
 		}
 	}
 }

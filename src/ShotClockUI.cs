@@ -8,7 +8,7 @@ public class ShotClockUI : SingletonScript<ShotClockUI>
 	{
 		// The cast truncates, so 4.9 shows as "4s".
 		int shotClock = (int)SingletonScript<CourtManager>.i.ShotClock;
-		textMesh.text = (shotClock).ToString("n0")+"s";
+		textMesh.text = shotClock.ToString("n0")+"s";
 	}
 	
 	public void Hide()

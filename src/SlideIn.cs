@@ -21,24 +21,23 @@ public class SlideIn : MonoBehaviour {
 	
 	IEnumerator Start () {
 		float timer = 0; 
-		Vector3 targetPos = startPosition + startOffset; 
+		Vector3 offsetPos = startPosition + startOffset; 
 		while(timer < length) {
 			// Lerps from the offset position toward rest.
-			Vector3 newPos = Vector3.Lerp(targetPos, startPosition, timer/length);
-			transform.localPosition = newPos; 
+			transform.localPosition = Vector3.Lerp(offsetPos, startPosition, timer/length); 
 			timer += Time.deltaTime/Time.timeScale; 
 			yield return null; 
 		}
 		Destroy(this); 
 	}
 
-	public static SlideIn SlideInTransform(Transform trans, float l, Vector3 off) {
+	public static SlideIn SlideInTransform(Transform trans, float length, Vector3 startOffset) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null; 
 		}
 		SlideIn slide = trans.gameObject.ReplaceComponent<SlideIn>(); 
-		slide.length = l; 
-		slide.startOffset = off; 
+		slide.length = length; 
+		slide.startOffset = startOffset; 
 		return slide; 
 	}
 

@@ -23,21 +23,20 @@ public class SlideOut : MonoBehaviour {
 		Vector3 targetPos = startPosition + endOffset; 
 		while(timer < length) {
 			// Position is eased with Berp from the rest position toward the target.
-			Vector3 newPos = Vector3x.Berp(startPosition, targetPos, timer/length);
-			transform.localPosition = newPos; 
+			transform.localPosition = Vector3x.Berp(startPosition, targetPos, timer/length); 
 			timer += Time.deltaTime/Time.timeScale; 
 			yield return null; 
 		}
 		Destroy(this); 
 	}
 
-	public static SlideOut SlideOutTransform(Transform trans, float l, Vector3 off) {
+	public static SlideOut SlideOutTransform(Transform trans, float length, Vector3 endOffset) {
 		if(!trans.gameObject.activeInHierarchy) {
 			return null; 
 		}
 		SlideOut slide = trans.gameObject.ReplaceComponent<SlideOut>(); 
-		slide.length = l; 
-		slide.endOffset = off; 
+		slide.length = length; 
+		slide.endOffset = endOffset; 
 		return slide; 
 	}
 

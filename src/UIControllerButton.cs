@@ -123,8 +123,8 @@ public class UIControllerButton : MonoBehaviour
 		RaycastHit raycastHit;
 		// Only colliders on layer 28 are hit-tested. The instance check then rejects children and
 		// other buttons.
-		LayerMask lm = 1<<28;		// hit detection layer
-		if (Physics.Raycast(ray, out raycastHit, Mathf.Infinity, lm))
+		LayerMask buttonLayerMask = 1<<28;		// hit detection layer
+		if (Physics.Raycast(ray, out raycastHit, Mathf.Infinity, buttonLayerMask))
 		{
 			GameObject objHit = raycastHit.collider.gameObject;
 			if (objHit != null && objHit.GetInstanceID() == gameObject.GetInstanceID())

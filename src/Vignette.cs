@@ -18,14 +18,14 @@ public class Vignette : SingletonScript<Vignette> {
 	}
 
 	/// <summary>
-	/// tex must index textures. Colour is reset to opaque white each time, dropping any earlier
+	/// textureIndex must index textures. Colour is reset to opaque white each time, dropping any earlier
 	/// opacity.
 	/// </summary>
-	public void Show (int tex=0) {
+	public void Show (int textureIndex=0) {
 		vignetteCamera.enabled = true;
 		rend.enabled = true;
 		Utilityx.SetColor(transform,Color.white);
-		rend.material.mainTexture = textures[tex];
+		rend.material.mainTexture = textures[textureIndex];
 	}
 
 	public void SetOpacity (float opacity) {
