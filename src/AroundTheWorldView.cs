@@ -67,10 +67,7 @@ public class AroundTheWorldView : SingletonScript<AroundTheWorldView> {
 		Camera.main.fieldOfView = 45.0f;
 		
 		currentSpotTransform = spots[spotNum];
-		Vector3 newPosition = currentSpotTransform.position;
-		Quaternion newRotation = currentSpotTransform.rotation;
-		
-		transform.position = newPosition;
-		transform.rotation = newRotation;
+		transform.position = currentSpotTransform.position;
+		transform.rotation = currentSpotTransform.rotation;
 	}
 }

@@ -68,13 +68,12 @@ public class BAGLogoManager : MonoBehaviour {
 		
 		float length = 0.25f;
 		float timer = 0;
-		Vector3 startPosition = batteryTransform.transform.localPosition;
-		Vector3 targetPos = startPosition + Vector3.up * -.05f;
+		Vector3 restPosition = batteryTransform.localPosition;
+		Vector3 loweredPos = restPosition + Vector3.up * -.05f;
 		while(timer < length)
 		{
 			// Rises from 0.05 units below its rest position back to it over 0.25 s.
-			Vector3 newPos = Vector3x.Berp (targetPos, startPosition, timer / length);
-			batteryTransform.localPosition = newPos;
+			batteryTransform.localPosition = Vector3x.Berp (loweredPos, restPosition, timer / length);
 			// Dividing by timeScale keeps the duration in unscaled time. At timeScale 0.5, each
 			// frame counts double.
 			timer += Time.deltaTime / Time.timeScale;
@@ -82,7 +81,7 @@ public class BAGLogoManager : MonoBehaviour {
 		}
 		
 		// Snaps exactly to rest, because the loop stops before reaching t = 1.
-		batteryTransform.localPosition = startPosition;
+		batteryTransform.localPosition = restPosition;
 	}
 	
 	IEnumerator AnimateHelper()

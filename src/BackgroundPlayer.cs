@@ -9,9 +9,7 @@ public class BackgroundPlayer : MonoBehaviour {
 		player = GetComponent<Player>();
 		
 		// Dims to 35 percent; material gives this renderer its own copy.
-		Color newColor = new Color(0.35f, 0.35f, 0.35f, 1.0f);
-
-		player.mainRenderer.material.color = newColor;
+		player.mainRenderer.material.color = new Color(0.35f, 0.35f, 0.35f, 1.0f);
 		
 		player.enabled = false;
 	}

@@ -281,7 +281,7 @@ public class Ball : MonoBehaviour
 		Follow(p);
 		p.Grab();
 
-		DelayVisibilty();
+		DelayVisibility();
 	}
 
 	public void StopTrail() {
@@ -869,13 +869,13 @@ public class Ball : MonoBehaviour
 	}
 
 	private bool delayVisibility = false;
-	public void DelayVisibilty()
+	public void DelayVisibility()
 	{
 		if(gameObject.activeSelf)
-			StartCoroutine(DelayVisibiltyHelper());
+			StartCoroutine(DelayVisibilityHelper());
 	}
 
-	IEnumerator DelayVisibiltyHelper()
+	IEnumerator DelayVisibilityHelper()
 	{
 		// Lasts exactly one frame.
 		delayVisibility = true;

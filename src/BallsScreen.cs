@@ -59,7 +59,7 @@ public class BallsScreen : StoreScreen {  //displays the balls the player can pu
 		visiblePage = -1;
 		selectedBall = CurrentBall ();
 		// Counts every ball, not only VisibleBalls: 10 balls give 2 pages, and 0 balls give 0.
-		pageCount = Mathf.CeilToInt ((float)(SingletonScript<CharacterManager>.i.balls.Length)/9f);
+		pageCount = Mathf.CeilToInt (SingletonScript<CharacterManager>.i.balls.Length/9f);
 		UpdateUI (1);
 	}
 
@@ -87,7 +87,7 @@ public class BallsScreen : StoreScreen {  //displays the balls the player can pu
 			return;
 		}
 
-		List<BallItem> visibleBallItemIDs = SingletonScript<CharacterManager>.i.VisibleBalls();
+		List<BallItem> visibleBalls = SingletonScript<CharacterManager>.i.VisibleBalls();
 		int equippedBallID = SingletonScript<CharacterManager>.i.SelectedBallID;
 		selectedBall = null;
 
@@ -102,10 +102,10 @@ public class BallsScreen : StoreScreen {  //displays the balls the player can pu
 		int index = (currentPage-1)*9;
 		
 		foreach (FloatingBall floatingBall in ballsList) {
-			if (index < visibleBallItemIDs.Count) {
-				Ball ball = SingletonScript<BallManager>.i.InstantiateBall (visibleBallItemIDs[index].id);
+			if (index < visibleBalls.Count) {
+				Ball ball = SingletonScript<BallManager>.i.InstantiateBall (visibleBalls[index].id);
 				
-				floatingBall.ballNum = visibleBallItemIDs[index].id;
+				floatingBall.ballNum = visibleBalls[index].id;
 				floatingBall.gameObject.SetActive (true);
 				floatingBall.gameObject.GetComponent<UIButton>().Show();
 				ball.transform.parent = floatingBall.transform;
@@ -186,28 +186,28 @@ public class BallsScreen : StoreScreen {  //displays the balls the player can pu
 	}
 
 	private void BuyPressed (UIButton button) {
-		int amount = SingletonScript<CharacterManager>.i.BallForID(selectedBall.ballNum).cost;
+		int cost = SingletonScript<CharacterManager>.i.BallForID(selectedBall.ballNum).cost;
 
 		// Having exactly the cost is enough.
-		if (amount <= SingletonScript<CurrencyManager>.i.Amount) {
-			Dialog dialog = SingletonScript<DialogManager>.i.ShowTwoButtonDialog("Get Ball", "Would you like to unlock this ball for " + amount.ToString ("n0") + " coins?", "Unlock Ball", "No Thanks");
+		if (cost <= SingletonScript<CurrencyManager>.i.Amount) {
+			Dialog dialog = SingletonScript<DialogManager>.i.ShowTwoButtonDialog("Get Ball", "Would you like to unlock this ball for " + cost.ToString ("n0") + " coins?", "Unlock Ball", "No Thanks");
 			SingletonScript<UIManager>.i.showDialogSliding.Play ();
 			// Events are bound by method name, so renaming BuyDialogEvent or CloseDialogEvent
 			// breaks these buttons.
 			dialog.SetEvent ("Button 1", gameObject, "BuyDialogEvent");
 			dialog.SetEvent ("Cancel Button", gameObject, "CloseDialogEvent");
 		} else {
-			SingletonScript<StoreManager>.i.ShowNotEnoughGasCapsDialog("balls", amount);
+			SingletonScript<StoreManager>.i.ShowNotEnoughCoinsDialog("balls", cost);
 		}
 	}
 
 	private void BuyDialogEvent (Dialog d) {
-		int amount = SingletonScript<CharacterManager>.i.BallForID(selectedBall.ballNum).cost;
+		int cost = SingletonScript<CharacterManager>.i.BallForID(selectedBall.ballNum).cost;
 
 		d.Close ();
 		selectedBall.Unlock ();
 		SingletonScript<CharacterManager>.i.UnlockBall(selectedBall.ballNum);
-		SingletonScript<CurrencyManager>.i.Spend (amount);
+		SingletonScript<CurrencyManager>.i.Spend (cost);
 
 		Dictionary<string, string> parameters = new Dictionary<string, string>();
 		// Ball 7 is reported as "Ball7".

@@ -34,9 +34,9 @@ public class ChallengeScreen : UIScreen {  //screen for selecting the other play
 	
 	// External
 
-	public void Show (GameType gt) { //stores the game type and shows the screen
+	public void Show (GameType gameType) { //stores the game type and shows the screen
 		// A later plain Show() reuses this stored type, or the enum default if none was ever set.
-		targetGameType = gt;
+		targetGameType = gameType;
 		Show ();
 	}
 
@@ -45,13 +45,13 @@ public class ChallengeScreen : UIScreen {  //screen for selecting the other play
 		
 		// Slides in from the right when a TitleManager is present, and from the left otherwise.
 		if(FindObjectOfType (typeof (TitleManager))){
-			SlideInScreen s = Utilityx.ReplaceComponent<SlideInScreen>(gameObject);
-			s.length = 0.4f;
-			s.startOffset = Vector3.right * 0.6f;
+			SlideInScreen slideIn = Utilityx.ReplaceComponent<SlideInScreen>(gameObject);
+			slideIn.length = 0.4f;
+			slideIn.startOffset = Vector3.right * 0.6f;
 		} else {
-			SlideInScreen s = Utilityx.ReplaceComponent<SlideInScreen>(gameObject);
-			s.length = 0.4f;
-			s.startOffset = Vector3.right * -0.6f;
+			SlideInScreen slideIn = Utilityx.ReplaceComponent<SlideInScreen>(gameObject);
+			slideIn.length = 0.4f;
+			slideIn.startOffset = Vector3.right * -0.6f;
 			
 		}
 	}

@@ -31,9 +31,9 @@ public class Dialog : UIScreen {
 	}
 
 	void ButtonPressed (UIButton button) {
-		KeyValuePair<GameObject, string> e;
-		if (events.TryGetValue(button.name, out e)) {
-			e.Key.SendMessage(e.Value, this);
+		KeyValuePair<GameObject, string> binding;
+		if (events.TryGetValue(button.name, out binding)) {
+			binding.Key.SendMessage(binding.Value, this);
 		}
 	}
 

@@ -26,9 +26,9 @@ public class DunkScreen : StoreScreen
 	{
 		foreach (Transform t in dunkGroupTransform)
 		{
-			var FloatingItem = t.GetComponent<FloatingItem>();
-			if (FloatingItem != null)
-				dunkList.Add(FloatingItem);
+			var floatingItem = t.GetComponent<FloatingItem>();
+			if (floatingItem != null)
+				dunkList.Add(floatingItem);
 		}
 	}
 
@@ -41,7 +41,7 @@ public class DunkScreen : StoreScreen
 		// -1 forces UpdateUI to rebuild page 1 even if page 1 was the last page shown.
 		visiblePage = -1;
 		// Rounds up, so 19 visible dunks give 3 pages and none give 0.
-		pageCount = (int)Mathf.Ceil((float)SingletonScript<CharacterManager>.i.VisibleDunks().Count / 9.0f);
+		pageCount = (int)Mathf.Ceil(SingletonScript<CharacterManager>.i.VisibleDunks().Count / 9.0f);
 
 		UpdateUI(1);
 		UpdateSelectedDunks();
@@ -58,12 +58,12 @@ public class DunkScreen : StoreScreen
 
 		// Page n starts at list index (n-1)*9, so page 2 fills slots from index 9. Slots past the
 		// list end are hidden.
-		int start = (currentPage - 1) * 9;
+		int index = (currentPage - 1) * 9;
 		foreach (FloatingItem item in dunkList)
 		{
-			if (start < dunks.Count)
+			if (index < dunks.Count)
 			{
-				item.id = dunks[start].id;
+				item.id = dunks[index].id;
 				item.gameObject.SetActive(true);
 				item.gameObject.GetComponent<UIButton>().Show();
 				Utilityx.SetVisibility(item.transform, true);
@@ -100,7 +100,7 @@ public class DunkScreen : StoreScreen
 				item.gameObject.SetActive(false);
 			}
 
-			start++;
+			index++;
 		}
 
 		UpdateButtonsUI();
@@ -137,7 +137,6 @@ public class DunkScreen : StoreScreen
 		selectedDunkID = selectedItem.id;
 		Utilityx.SetColor(selectedItem.logoTransform, Color.white);
 
-		Dunk dunk = SingletonScript<CharacterManager>.i.DunkForID(selectedItem.id);
 		dunkName.Text = SingletonScript<CharacterManager>.i.DunkForID(selectedItem.id).name;
 		fireParticlesTransform.localScale = new Vector3(Mathf.Lerp(21.0f, 32.0f, Mathf.InverseLerp(8.0f, 16.0f, dunkName.Text.Length)), 32.0f, 32.0f);
 		dunkLogoTransform.GetComponent<Renderer>().material.mainTexture = selectedItem.logoTransform.GetComponent<Renderer>().material.mainTexture;
@@ -171,7 +170,7 @@ public class DunkScreen : StoreScreen
 			dialog.SetEvent("Cancel Button", gameObject, "CloseDialogEvent");
 		}
 		else
-			SingletonScript<StoreManager>.i.ShowNotEnoughGasCapsDialog("dunks", cost);
+			SingletonScript<StoreManager>.i.ShowNotEnoughCoinsDialog("dunks", cost);
 	}
 
 	void BuyDialogEvent(Dialog dialog)

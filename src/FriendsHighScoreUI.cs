@@ -14,7 +14,7 @@ public class FriendsHighScoreUI : UIScreen
 	/// </summary>
 	static FriendsHighScoreUI s_Instance = null;
 
-	public static new FriendsHighScoreUI i
+	public static FriendsHighScoreUI i
 	{
 		get
 		{

@@ -3,8 +3,8 @@ using UnityEngine;
 public class GameLinkButton : MonoBehaviour
 {	
 	/// <summary>
-	/// No shown code calls this directly. It is reached by name through Unity messaging, so the
-	/// name must stay.
+	/// The button's message (UIButton.messageName "ButtonPressed") calls this by name, so the name
+	/// must stay.
 	/// </summary>
 	private void ButtonPressed()
 	{

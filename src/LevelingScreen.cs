@@ -65,7 +65,7 @@ public class LevelingScreen : SingletonScript<LevelingScreen>
 	public Coroutine Show(float levelAmount)
 	{
 		// Drawn at the stored size before the slide-in, so the bar doesn't jump when it appears.
-		SetVisibileBarSize(currentSize);
+		SetVisibleBarSize(currentSize);
 		return StartCoroutine(ShowHelper(levelAmount));
 	}
 	
@@ -122,7 +122,7 @@ public class LevelingScreen : SingletonScript<LevelingScreen>
 		continueButton.Hide();
 	}
 	
-	void SetVisibileBarSize(float alpha)
+	void SetVisibleBarSize(float alpha)
 	{
 		// Offset runs from 0.49 at empty to 0 at full.
 		headerBar.GetComponent<Renderer>().material.SetTextureOffset("_AlphaTex", new Vector2(headerBarRange.Lerp(alpha), 0));
@@ -163,7 +163,7 @@ public class LevelingScreen : SingletonScript<LevelingScreen>
 			// Pitch rises from 0.5 at empty to about 1.0 near full.
 			GetComponent<AudioSource>().pitch = 0.5f+currentSize/2;
 			
-			SetVisibileBarSize(currentSize);
+			SetVisibleBarSize(currentSize);
 			
 			yield return null;
 		}
@@ -191,10 +191,10 @@ public class LevelingScreen : SingletonScript<LevelingScreen>
 		currentLevel++;
 		PlayerPrefsx.SetInt("CurrentLevel", currentLevel);
         
-        System.Collections.Generic.Dictionary<string, string> analDict = new System.Collections.Generic.Dictionary<string, string>();
-        analDict["Level"] = "Level" + currentLevel.ToString();
-        analDict["Coins"] = "Coins" + SingletonScript<CurrencyManager>.i.Amount.ToString();
+        System.Collections.Generic.Dictionary<string, string> parameters = new System.Collections.Generic.Dictionary<string, string>();
+        parameters["Level"] = "Level" + currentLevel.ToString();
+        parameters["Coins"] = "Coins" + SingletonScript<CurrencyManager>.i.Amount.ToString();
         
-        AnalyticsManager.TrackEvent("Level Up", analDict);
+        AnalyticsManager.TrackEvent("Level Up", parameters);
 	}
 }

@@ -9,10 +9,10 @@ public class PauseScreen : SingletonScript<PauseScreen>
     public void Show() {
         // GetComponentsInChildren skips inactive children by default, so only active parts of the
         // menu are toggled.
-        Renderer[] r = GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
         UIButton[] buttons = GetComponentsInChildren<UIButton>();
 
-        foreach (Renderer renderer in r) {
+        foreach (Renderer renderer in renderers) {
             renderer.enabled = true;
         }
 
@@ -22,10 +22,10 @@ public class PauseScreen : SingletonScript<PauseScreen>
     }
 
     public void Hide() {
-        Renderer[] r = GetComponentsInChildren<Renderer>();
+        Renderer[] renderers = GetComponentsInChildren<Renderer>();
         UIButton[] buttons = GetComponentsInChildren<UIButton>();
 
-        foreach (Renderer renderer in r) {
+        foreach (Renderer renderer in renderers) {
             renderer.enabled = false;
         }
 

@@ -107,19 +107,17 @@ public class Playerboard : UIScreen
         PlayerPrefs.SetInt("ShowingAttributes", AttributeScreen.i.ShowingAttributes ? 1 : 0);
     }
 
-    public void ShowRosterUI(RosterState rs) {        
-        rosterState = rs;
+    public void ShowRosterUI(RosterState state) {        
+        rosterState = state;
 
         headerText.Text = rosterState.ToString().ToUpper();
-
-        int animLength = StoreManager.i.CustomizePlayer.playerAnimator.Idle;
 
         // A held ball is only kept in the Balls category; the reference is taken before DropBall
         // so the object can still be destroyed.
         if (rosterState != RosterState.Balls && StoreManager.i.CustomizePlayer.HoldingBall != null) {
-            Ball b = StoreManager.i.CustomizePlayer.HoldingBall;
+            Ball heldBall = StoreManager.i.CustomizePlayer.HoldingBall;
             StoreManager.i.CustomizePlayer.DropBall(StoreManager.i.CustomizePlayer.HoldingBall);
-            Destroy(b.gameObject);
+            Destroy(heldBall.gameObject);
         }
 
         if (StoreManager.i.CustomizeBasketball) {
@@ -225,15 +223,13 @@ public class Playerboard : UIScreen
     void PreviousCategoryPressed() {
         UIManager.i.PlaySound(UISound.MainButton);
 
-        RosterState nextState = (RosterState)Mathfx.Repeat((int)rosterState - 1, rosterScreenCount);
-        ShowRosterUI(nextState);
+        ShowRosterUI((RosterState)Mathfx.Repeat((int)rosterState - 1, rosterScreenCount));
     }
 
     void NextCategoryPressed() {
         UIManager.i.PlaySound(UISound.MainButton);
 
-        RosterState nextState = (RosterState)Mathfx.Repeat((int)rosterState + 1, rosterScreenCount);
-        ShowRosterUI(nextState);
+        ShowRosterUI((RosterState)Mathfx.Repeat((int)rosterState + 1, rosterScreenCount));
     }
 
     void PreviousGroupPressed(UIButton button) {

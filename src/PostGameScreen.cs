@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Post-game screen; only its singleton registration is defined here.
+/// Post-game screen: the transforms of its views. GameManager reads startGameViewTransform.
 /// </summary>
 public class PostGameScreen : UIScreen
 {

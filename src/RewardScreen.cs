@@ -14,7 +14,7 @@ public class RewardScreen : SingletonScript<RewardScreen> {
 
     public ParticleSystem[] completedParticles;     // Particle effect when a challenge is completed
     public ScratchOffItem[] scratchOffItems;
-    ScratchOffItem choosenItem;
+    ScratchOffItem chosenItem;
 
     public Transform[] rewardTransforms; // spawn rewards here
     public ScratchReward coinReward;
@@ -75,7 +75,7 @@ public class RewardScreen : SingletonScript<RewardScreen> {
     /// </summary>
     public Coroutine Show() {
         visible = true;
-        choosenItem = null;
+        chosenItem = null;
         hasScratched = false;
         continuePressed = false;
 
@@ -102,11 +102,10 @@ public class RewardScreen : SingletonScript<RewardScreen> {
 
     IEnumerator SlideInTransform(Transform t, float length, Vector3 startOffset) {
         float timer = 0;
-        Vector3 targetPos = windowPos + startOffset;
+        Vector3 offsetPos = windowPos + startOffset;
 
         while(timer < length) {
-            Vector3 newPos = Vector3.Lerp(targetPos, windowPos, slideInCurve.Evaluate(timer / length));
-            t.localPosition = newPos;
+            t.localPosition = Vector3.Lerp(offsetPos, windowPos, slideInCurve.Evaluate(timer / length));
 
             // Dividing by timeScale gives unscaled time; at timeScale 0.5 a 0.01 step advances the
             // timer by 0.02.
@@ -128,7 +127,7 @@ public class RewardScreen : SingletonScript<RewardScreen> {
         // so rewardTransforms and scratchOffItems must have the same length and order.
         foreach (Transform rt in rewardTransforms) {
             PossibleReward pr = CharacterManager.i.PossibleReward(multiplayerGame);
-            ScratchReward sr = (ScratchReward)Instantiate(PrefabForReward(pr.type, pr.number));
+            ScratchReward sr = Instantiate(PrefabForReward(pr.type, pr.number));
             sr.transform.parent = rt;
             sr.transform.localPosition = Vector3.zero;
             sr.transform.localRotation = Quaternion.identity;
@@ -163,7 +162,6 @@ public class RewardScreen : SingletonScript<RewardScreen> {
     IEnumerator AnimateWinnings(ScratchReward reward) {
         float timer = 0;
         float length = 1.6f;
-        Vector3 startPos = reward.transform.position;
         Vector3 startScale = reward.transform.localScale;
 
         SingletonScript<AudioManager>.i.PlayClipAtPosition(presentWinningsClip, transform.position, 1f, Random.Range(0.9f, 1f));
@@ -186,9 +184,9 @@ public class RewardScreen : SingletonScript<RewardScreen> {
             return;
         }
         
-        choosenItem = so;
+        chosenItem = so;
         hasScratched = true;
-        // Continue appears only after a scratch, which guarantees choosenItem is set when
+        // Continue appears only after a scratch, which guarantees chosenItem is set when
         // ContinuePressed runs.
         continueButton.Show();
 
@@ -210,14 +208,14 @@ public class RewardScreen : SingletonScript<RewardScreen> {
     void ContinuePressed() {
 		continuePressed = true;
         UIManager.i.PlaySound(UISound.MainButton);
-        choosenItem.HidePlane();
+        chosenItem.HidePlane();
         continueButton.Hide();
     }
 
-    ScratchReward PrefabForReward(ScratchRewardType type, int a) {
+    ScratchReward PrefabForReward(ScratchRewardType type, int amount) {
         if (type == ScratchRewardType.Coins) {
             // 1000 coins or more use the high-value prefab; 999 uses the normal one.
-            if (a >= 1000) {
+            if (amount >= 1000) {
                 return coinRewardHigh;
             }
             else {

@@ -19,8 +19,8 @@ public class Scoreboard : UIScreen
 	/// </summary>
 	private int currentPageNum = 1;
 	/// <summary>
-	/// Derived as FloorToInt(scorer count / 3). For example, 7 scorers gives 2 and 2 scorers gives
-	/// 0.
+	/// Derived as CeilToInt(scorer count / rows shown). For example, 7 scorers on 5 rows gives 2
+	/// and 2 scorers gives 1.
 	/// </summary>
 	private int globalScorePages = 1;
 	
@@ -135,15 +135,13 @@ public class Scoreboard : UIScreen
 	{
 		float timer = 0f;
 		Vector3 startPosition = t.localPosition;
-		Vector3 targetPos = startPosition + startOffset;
+		Vector3 offsetPos = startPosition + startOffset;
 		
 		while (timer < length)
 		{
 			// Curve value 0 places the transform at the offset and 1 places it at its original
 			// position, so the screen slides down into place.
-			Vector3 newPos = Vector3.Lerp(targetPos, startPosition, slideInCurve.Evaluate(timer/length));
-			
-			t.localPosition = newPos;
+			t.localPosition = Vector3.Lerp(offsetPos, startPosition, slideInCurve.Evaluate(timer/length));
 			
 			// Dividing by timeScale keeps the slide length in unscaled seconds when the game's
 			// time scale is changed.
@@ -279,8 +277,6 @@ public class Scoreboard : UIScreen
 
 			//Top google play game services users
 			case ScoreboardType.Friends:
-				string googleKey = "HOTSPOTS_SCORE";
-				
 				// The page indicator appears only when there is more than one page, even when the
 				// player is signed out.
 				if (globalScorePages > 1) {
@@ -307,7 +303,7 @@ public class Scoreboard : UIScreen
 
 					Leaderboard googleLeaderboard = LeaderboardManager.i.GetLeaderboard("HOTSPOTS_SCORE");
 					
-					List<GPGScore> gpgscoresL = PlayServicesHighScoreManager.i.AllScorers(googleLeaderboard.androidID, -1);
+					List<GPGScore> scorers = PlayServicesHighScoreManager.i.AllScorers(googleLeaderboard.androidID, -1);
 	
 					for (int ctr = 0; ctr < scoreEntries.Length; ctr++)
 					{
@@ -315,13 +311,13 @@ public class Scoreboard : UIScreen
 						// with five rows page 2 starts at the sixth scorer (index 5).
 						int index = ( ( currentPageNum - 1) * scoreEntries.Length ) + ctr;
 						
-						if (gpgscoresL == null || index >= gpgscoresL.Count)
+						if (scorers == null || index >= scorers.Count)
 						{
 							//we have to break out of the loop most be cause to display the buttons underneath
 							break;
 						}
 						
-						GPGScore gpgScore = gpgscoresL[index];
+						GPGScore gpgScore = scorers[index];
 						
 						scoreEntries[ctr].playerName.GetComponent<Renderer>().material = mainFontMat;
 						
@@ -381,25 +377,25 @@ public class Scoreboard : UIScreen
 	}
 	
 	/// <summary>
-	/// Assumes exactly three tabs. num must be 0, 1 or 2.
+	/// Assumes exactly three tabs. tabIndex must be 0, 1 or 2.
 	/// </summary>
-	private void SetTabColors(int num)
+	private void SetTabColors(int tabIndex)
 	{
 		Utilityx.SetColor(tabTransforms[0], Color.gray);
 		Utilityx.SetColor(tabTransforms[1], Color.grey);
 		Utilityx.SetColor(tabTransforms[2], Color.grey);
 		
-		Utilityx.SetColor(tabTransforms[num], Color.white);
+		Utilityx.SetColor(tabTransforms[tabIndex], Color.white);
 
-		BerpIn.BerpInTransform(tabTransforms[num], 0.3f, 1.12f);
+		BerpIn.BerpInTransform(tabTransforms[tabIndex], 0.3f, 1.12f);
 
 		
 		// The button's own state colours are overwritten too, so its press highlight does not
 		// restore the old tint.
 		for (int index = 0; index < 3; index++)
 		{
-			tabTransforms[index].gameObject.GetComponent<UIButton>().colors[0] = (index == num) ? Color.white : Color.grey;
-			tabTransforms[index].gameObject.GetComponent<UIButton>().colors[1] = (index == num) ? Color.white : Color.grey;
+			tabTransforms[index].gameObject.GetComponent<UIButton>().colors[0] = (index == tabIndex) ? Color.white : Color.grey;
+			tabTransforms[index].gameObject.GetComponent<UIButton>().colors[1] = (index == tabIndex) ? Color.white : Color.grey;
 		}
 	}
 	
@@ -452,9 +448,9 @@ public class Scoreboard : UIScreen
 		yield return new WaitForSeconds(0.01f);
 		
 		
-		Leaderboard leaderboardL = LeaderboardManager.i.GetLeaderboard("HOTSPOTS_SCORE");
+		Leaderboard leaderboard = LeaderboardManager.i.GetLeaderboard("HOTSPOTS_SCORE");
 		
-		globalScorePages = Mathf.CeilToInt((float)PlayServicesHighScoreManager.i.AllScorers(leaderboardL.androidID, -1).Count/scoreEntries.Length);
+		globalScorePages = Mathf.CeilToInt((float)PlayServicesHighScoreManager.i.AllScorers(leaderboard.androidID, -1).Count/scoreEntries.Length);
 		
 		// The page count is always refreshed, but rows are only redrawn while the Friends board is
 		// showing.

@@ -96,10 +96,9 @@ public class SettingsScreen : UIScreen
 		UIManager.i.PlaySound(UISound.MainButton);
 		
 		// The existing controller camera is replaced with a fresh instance from the prefab.
-		GameObject go = GameObject.Find("Controller Camera");
-		Destroy(go);
+		Destroy(GameObject.Find("Controller Camera"));
 		
-		GameObject newCameraGO = (GameObject)Instantiate(controllerCameraPrefab);
+		GameObject newCameraGO = Instantiate(controllerCameraPrefab);
 
 		// Keeps the name that GameObject.Find looks for, so the next Done press finds this
 		// instance.

@@ -51,7 +51,7 @@ public class ShoesScreen : StoreScreen {
 		visiblePage = -1;
 		
 		// Nine shoes per page, rounded up. For example, 10 visible shoes give 2 pages.
-		pageCount = (int)Mathf.Ceil((float)SingletonScript<CharacterManager>.i.VisibleShoes().Count/9.0f);
+		pageCount = (int)Mathf.Ceil(SingletonScript<CharacterManager>.i.VisibleShoes().Count/9.0f);
 						
 		UpdateUI (1);
 	}
@@ -74,7 +74,7 @@ public class ShoesScreen : StoreScreen {
 	/// </summary>
 	public void UpdateUI(int currentPage) {
 		
-		List<Shoes> shoesIdList = SingletonScript<CharacterManager>.i.VisibleShoes();
+		List<Shoes> visibleShoes = SingletonScript<CharacterManager>.i.VisibleShoes();
 		
 		int customizeShoes = SingletonScript<StoreManager>.i.CustomizeShoes;
 		
@@ -89,13 +89,13 @@ public class ShoesScreen : StoreScreen {
 		int index = (currentPage-1)*9;
 
 		foreach (FloatingShoe fs in shoesList) {
-			if (index < shoesIdList.Count) {
+			if (index < visibleShoes.Count) {
 				
-				Texture2D tex = Resources.Load("Shoes/"+shoesIdList[index].id, typeof(Texture2D)) as Texture2D;
+				Texture2D tex = Resources.Load("Shoes/"+visibleShoes[index].id, typeof(Texture2D)) as Texture2D;
 				
 				fs.gameObject.SetActive(true);
 				fs.gameObject.GetComponent<UIButton>().Show();
-				fs.shoeNum = shoesIdList[index].id;
+				fs.shoeNum = visibleShoes[index].id;
 				fs.SetShoeTexture(tex);
 				
 				//Start spinning this shoes
@@ -105,10 +105,10 @@ public class ShoesScreen : StoreScreen {
 				}
 				
 				//set proper unlock level
-				fs.lockTransform.GetComponent<Renderer>().material = (SingletonScript<LevelingScreen>.i.CurrentLevel >= SingletonScript<CharacterManager>.i.ShoesForID(shoesIdList[index].id).level) ? SingletonScript<StoreManager>.i.lockMat : SingletonScript<StoreManager>.i.goldLockMat;
+				fs.lockTransform.GetComponent<Renderer>().material = (SingletonScript<LevelingScreen>.i.CurrentLevel >= SingletonScript<CharacterManager>.i.ShoesForID(visibleShoes[index].id).level) ? SingletonScript<StoreManager>.i.lockMat : SingletonScript<StoreManager>.i.goldLockMat;
 				
 				//Show if locked
-				Utilityx.SetVisibility(fs.lockTransform, !SingletonScript<CharacterManager>.i.ShoesUnlocked(shoesIdList[index].id) );
+				Utilityx.SetVisibility(fs.lockTransform, !SingletonScript<CharacterManager>.i.ShoesUnlocked(visibleShoes[index].id) );
 			}
 			else {
 				// Slots past the last shoe are deactivated, so a short final page shows no empty
@@ -216,7 +216,7 @@ public class ShoesScreen : StoreScreen {
 			dialog.SetEvent("Cancel Button", gameObject, "CloseDialogEvent");
 		}
 		else {
-			SingletonScript<StoreManager>.i.ShowNotEnoughGasCapsDialog("shoes", unlockCost);
+			SingletonScript<StoreManager>.i.ShowNotEnoughCoinsDialog("shoes", unlockCost);
 		}
 	}
 	

@@ -20,10 +20,9 @@ public class SlideInScreen : MonoBehaviour {
 	
 	IEnumerator Start () {
 		float timer = 0; 
-		Vector3 targetPos = startPosition + startOffset; 
+		Vector3 offsetPos = startPosition + startOffset; 
 		while(timer < length) {
-			Vector3 newPos = Vector3x.Berp(targetPos, startPosition, timer/length);
-			transform.localPosition = newPos; 
+			transform.localPosition = Vector3x.Berp(offsetPos, startPosition, timer/length); 
 			timer += Time.deltaTime; 
 			yield return null; 
 		}

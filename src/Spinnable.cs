@@ -56,8 +56,8 @@ public class Spinnable : MonoBehaviour {
 		if (clicking && Inputx.InputDown()) {
 			// Horizontal drag turns -0.4 degrees per pixel, so dragging 100 pixels right turns -40
 			// degrees. Only the y angle is kept; x and z are reset to 0.
-			float dis = (Inputx.InputPosition(0).x - inputStartPos.x) * -0.4f;
-			transform.rotation = Quaternion.Euler(0.0f, startRot.y + dis, 0.0f);
+			float yawDelta = (Inputx.InputPosition(0).x - inputStartPos.x) * -0.4f;
+			transform.rotation = Quaternion.Euler(0.0f, startRot.y + yawDelta, 0.0f);
 		}
 	}
 

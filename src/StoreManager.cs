@@ -48,7 +48,7 @@ public class StoreManager : SingletonScript<StoreManager>
 			{
 				customizeBasketball.Follow(customizePlayer);
 				StartCoroutine(SetPlayerIdle());
-				customizeBasketball.GetComponent<TitleBall>().DelayVisibilty();
+				customizeBasketball.GetComponent<TitleBall>().DelayVisibility();
 			}
 			else
 			{
@@ -219,8 +219,7 @@ public class StoreManager : SingletonScript<StoreManager>
 	{
 		// customizeShoes is the last id applied to any player, not per player. The initial -1
 		// guarantees the first call applies.
-		bool changeShoes = customizeShoes != shoesID;
-		if (changeShoes)
+		if (customizeShoes != shoesID)
 		{
 			CharacterManager.i.SetShoesTexture(customizePlayer, (customizePlayer.mainRenderer.material.mainTexture as Texture2D), shoesID);
 			customizeShoes = shoesID;
@@ -242,15 +241,15 @@ public class StoreManager : SingletonScript<StoreManager>
 		// Stopping the fade keeps it from overwriting these colors on later frames. The string
 		// must match the method name.
 		StopCoroutine("FadeInPlayerColorsHelper");
-		Color baseColor = new Color(0.75f, 0.75f ,0.75f, 1f);
-		Color baseColor2 = new Color(0.42f, 0.42f ,0.42f, 1f);
+		Color basePlayerColor = new Color(0.75f, 0.75f ,0.75f, 1f);
+		Color baseTeammateColor = new Color(0.42f, 0.42f ,0.42f, 1f);
 		Color lockedColor = new Color(0.15f, 0.15f, 0.15f, 1f);
 		// Only the front player's team decides the lock, and both players get the same dark tint.
 		bool owned = CharacterManager.i.TeamUnlocked(CharacterManager.i.TeamForCharID(customizePlayer.id).id);
 		if (owned)
 		{
-			customizePlayer.SetColor(baseColor);
-			customizePlayerTeammate.SetColor(baseColor2);
+			customizePlayer.SetColor(basePlayerColor);
+			customizePlayerTeammate.SetColor(baseTeammateColor);
 		}
 		else
 		{
@@ -317,14 +316,14 @@ public class StoreManager : SingletonScript<StoreManager>
 			customizeBasketball.gameObject.SetActive(v);
 	}
 
-	#region Gas Caps
+	#region Coins
 
 	/// <summary>
 	/// objectKind must be "characters", "shoes", "balls" or "dunks". Any other value still plays
 	/// the slide but shows no dialog. "n0" adds group separators, so 12500 shows as 12,500
 	/// (depending on culture).
 	/// </summary>
-	public void ShowNotEnoughGasCapsDialog(string objectKind, int shortGasCaps)
+	public void ShowNotEnoughCoinsDialog(string objectKind, int cost)
 	{
 		UIManager.i.showDialogSliding.Play();
 		if (objectKind == "characters")
@@ -332,41 +331,41 @@ public class StoreManager : SingletonScript<StoreManager>
 			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have enough coins for this team!", "Get Coins", "Okay");
 			// Buttons call these private methods by name on this object, so renaming them breaks
 			// the dialog without a compile error.
-			d.SetEvent("Button 1", gameObject, "ShowGasCapsEvent");
+			d.SetEvent("Button 1", gameObject, "ShowCoinsEvent");
 			d.SetEvent("Cancel Button", gameObject, "CloseDialogEvent");
 		}
 		else if (objectKind == "shoes")
 		{
-			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have the " + shortGasCaps.ToString("n0") + " Coins for these shoes!", "Get Coins", "Okay");
-			d.SetEvent("Button 1", gameObject, "ShowGasCapsEvent");
+			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have the " + cost.ToString("n0") + " Coins for these shoes!", "Get Coins", "Okay");
+			d.SetEvent("Button 1", gameObject, "ShowCoinsEvent");
 			d.SetEvent("Cancel Button", gameObject, "CloseDialogEvent");
 		}
 		else if (objectKind == "balls")
 		{
-			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have the " + shortGasCaps.ToString("n0") + " Coins for this ball!", "Get Coins", "Okay");
-			d.SetEvent("Button 1", gameObject, "ShowGasCapsEvent");
+			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have the " + cost.ToString("n0") + " Coins for this ball!", "Get Coins", "Okay");
+			d.SetEvent("Button 1", gameObject, "ShowCoinsEvent");
 			d.SetEvent("Cancel Button", gameObject, "CloseDialogEvent");
 		}
 		else if (objectKind == "dunks")
 		{
-			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have the " + shortGasCaps.ToString("n0") + " Coins for this dunk!", "Get Coins", "Okay");
-			d.SetEvent("Button 1", gameObject, "ShowGasCapsEvent");
+			Dialog d = DialogManager.i.ShowTwoButtonDialog("Not Enough Coins", "Sorry, you don't have the " + cost.ToString("n0") + " Coins for this dunk!", "Get Coins", "Okay");
+			d.SetEvent("Button 1", gameObject, "ShowCoinsEvent");
 			d.SetEvent("Cancel Button", gameObject, "CloseDialogEvent");
 		}
 	}
 
-	private void ShowGasCapsEvent(Dialog dialog)
+	private void ShowCoinsEvent(Dialog dialog)
 	{
 		UIManager.i.PlaySound(UISound.MainButton);
 		dialog.Close();
-		ShowBuyGasCapsDialog();
+		ShowBuyCoinsDialog();
 	}
 	private void CloseDialogEvent(Dialog dialog)
 	{
 		UIManager.i.PlaySound(UISound.MainButton);
 		dialog.Close();
 	}
-	public void ShowBuyGasCapsDialog()
+	public void ShowBuyCoinsDialog()
 	{
 		Playerboard.i.ShowRosterUI(RosterState.Coins);
 	}

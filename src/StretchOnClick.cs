@@ -6,9 +6,9 @@ public class StretchOnClick : MonoBehaviour {
 	/// </summary>
 	void ButtonUp (bool finished) {
 		if(gameObject.GetComponent<Stretcher>() == null) {
-			Stretcher str = gameObject.AddComponent<Stretcher>(); 
-			str.startWidth = 1.15f; 
-			str.length = .25f; 
+			Stretcher stretcher = gameObject.AddComponent<Stretcher>(); 
+			stretcher.startWidth = 1.15f; 
+			stretcher.length = .25f; 
 		}
 	}
 }

@@ -28,8 +28,7 @@ public class TeamMatchEndScene : SingletonScript<TeamMatchEndScene>
         Utilityx.SetVisibility(transform, true);
         
         //Add a player
-        int charIndex = CharacterManager.i.SelectedCharacterID;
-        mainPlayer = PlayerManager.i.AddBot(leftPlayerTrans.position, 0, charIndex).Player;
+        mainPlayer = PlayerManager.i.AddBot(leftPlayerTrans.position, 0, CharacterManager.i.SelectedCharacterID).Player;
         // The bot and player logic are disabled, so the figures stay as placed for the scene.
         mainPlayer.GetComponent<Bot>().enabled = false;
         mainPlayer.enabled = false;
@@ -39,8 +38,7 @@ public class TeamMatchEndScene : SingletonScript<TeamMatchEndScene>
         mainPlayer.transform.rotation = leftPlayerTrans.rotation;
         
         //Add the other player
-        int charIndex2 = CharacterManager.i.OtherCharForID(CharacterManager.i.SelectedCharacterID);
-        otherPlayer = PlayerManager.i.AddBot(rightPlayerTrans.position, 0, charIndex2).Player;
+        otherPlayer = PlayerManager.i.AddBot(rightPlayerTrans.position, 0, CharacterManager.i.OtherCharForID(CharacterManager.i.SelectedCharacterID)).Player;
         otherPlayer.GetComponent<Bot>().enabled = false;
         otherPlayer.enabled = false;
         otherPlayer.transform.position = rightPlayerTrans.position;
@@ -57,7 +55,7 @@ public class TeamMatchEndScene : SingletonScript<TeamMatchEndScene>
         }
         
         //Fireworks for 5 wins
-        if (wins == 5) {
+        if (wins == TeamMatchManager.SeasonLength) {
             fireworksGO.SetActive(true);
         }
 

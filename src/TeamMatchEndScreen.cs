@@ -43,7 +43,7 @@ public class TeamMatchEndScreen : SingletonScript<TeamMatchEndScreen>
         int losses = SingletonScript<TeamMatchManager>.i.GetLosses();
 
         // A season tops out at 5 wins. Any count below 3 falls through to the last header.
-        if (wins == 5)
+        if (wins == TeamMatchManager.SeasonLength)
         {
             headerText.Text = "PERFECT\nSEASON!";
         }

@@ -21,8 +21,8 @@ public class TeamMatchMap : MonoBehaviour {
 		matchPins = new List<Transform>();
 		// Five pins are cloned from the template under its parent, and the template is destroyed.
 		// Show fills exactly five.
-		for (int i = 0; i < 5; i++ ) {
-			GameObject matchPinClone = (GameObject)Instantiate(matchPin.gameObject);
+		for (int i = 0; i < TeamMatchManager.SeasonLength; i++ ) {
+			GameObject matchPinClone = Instantiate(matchPin.gameObject);
 			matchPinClone.transform.parent = matchPin.parent;
 			matchPinClone.transform.localScale = matchPin.localScale;
 			matchPinClone.transform.localPosition = matchPin.localPosition;
@@ -53,7 +53,7 @@ public class TeamMatchMap : MonoBehaviour {
 		List<int> opponents = SingletonScript<TeamMatchManager>.i.GetOpponents();
 		// Expects at least five opponents. Each pin goes to the mapLocations child named exactly
 		// like the team. A missing name is logged, and the null location then throws.
-		for (int i = 0; i < 5; i++) {
+		for (int i = 0; i < TeamMatchManager.SeasonLength; i++) {
 			Team opponent = SingletonScript<CharacterManager>.i.TeamForID(opponents[i]);
 			Transform pinLoc = LocationTrans(opponent.name);
 			matchPins[i].transform.position = pinLoc.position;

@@ -72,7 +72,7 @@ public class TeamMatchScreen : UIScreen
 		// and 4 means the last.
 		if (SingletonScript<TeamMatchManager>.i.GetWins() + SingletonScript<TeamMatchManager>.i.GetLosses() == 0)
 			headerText.Text = "FIRST MATCH OF 5";
-		else if (SingletonScript<TeamMatchManager>.i.GetWins() + SingletonScript<TeamMatchManager>.i.GetLosses() == 4)
+		else if (SingletonScript<TeamMatchManager>.i.GetWins() + SingletonScript<TeamMatchManager>.i.GetLosses() == TeamMatchManager.SeasonLength - 1)
 			headerText.Text = "LAST MATCH";
 		else
 			headerText.Text = "NEXT MATCH";
@@ -96,14 +96,13 @@ public class TeamMatchScreen : UIScreen
 	  float timer = 0.0f;
 
 	  Vector3 startPosition = t.localPosition;
-	  Vector3 targetPos = startPosition + startOffset;
+	  Vector3 offsetPos = startPosition + startOffset;
 
 	  while( timer < length ) {
-		  Vector3 newPos = Vector3.Lerp(targetPos, startPosition, slideInCurve.Evaluate(timer / length));
-		  t.localPosition = newPos;
+		  t.localPosition = Vector3.Lerp(offsetPos, startPosition, slideInCurve.Evaluate(timer / length));
 
 	    // Dividing by timeScale keeps the slide on real time when the game is slowed.
-	    timer += Time.deltaTime / Time.timeScale;;
+	    timer += Time.deltaTime / Time.timeScale;
 	    yield return null;
 	  }
 	  // The loop stops short of rest, and the next show would start from where it stopped.

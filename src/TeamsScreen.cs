@@ -31,10 +31,10 @@ public class TeamsScreen : StoreScreen
 
         foreach (Transform child in children)
         {
-            FloatingTeam default_ball = child.GetComponent<FloatingTeam>();
-            if (default_ball)
+            FloatingTeam floatingTeam = child.GetComponent<FloatingTeam>();
+            if (floatingTeam)
             {              
-                teamList.Add(default_ball);
+                teamList.Add(floatingTeam);
             }
         }
     }
@@ -116,15 +116,15 @@ public class TeamsScreen : StoreScreen
         Material goldLockMat = SingletonScript<StoreManager>.i.goldLockMat;
 
         // First team index for the page. For example, page 2 starts at index 9.
-        int num = (currentPage - 1) * 9;
+        int teamIndex = (currentPage - 1) * 9;
 
         foreach (FloatingTeam floatingTeam in teamList)
         {
 
 
-            if (num < teams.Count)
+            if (teamIndex < teams.Count)
             {
-                Team team = teams[num];
+                Team team = teams[teamIndex];
                 int teamNum = team.id;
 
                 floatingTeam.gameObject.SetActive(true);
@@ -151,7 +151,7 @@ public class TeamsScreen : StoreScreen
                 floatingTeam.gameObject.SetActive(false);
             }
 
-            num++;
+            teamIndex++;
         }
 
         UpdateButtonsUI();
@@ -160,30 +160,30 @@ public class TeamsScreen : StoreScreen
 
     }
 
-    void SetTeamColor(FloatingTeam team, bool selected)
+    void SetTeamColor(FloatingTeam floatingTeam, bool selected)
     {
-        if (!team.gameObject.activeSelf)
+        if (!floatingTeam.gameObject.activeSelf)
         {
             return;
         }
 
-        Team tm = SingletonScript<CharacterManager>.i.TeamForID(team.teamNum);
-        UIButton button = team.gameObject.GetComponent<UIButton>();
+        Team team = SingletonScript<CharacterManager>.i.TeamForID(floatingTeam.teamNum);
+        UIButton button = floatingTeam.gameObject.GetComponent<UIButton>();
 
-        if(tm == null)
+        if(team == null)
         {
             return;
         }
 
-        team.logoTransform.GetComponent<Renderer>().material.mainTexture = tm.logoTex;
+        floatingTeam.logoTransform.GetComponent<Renderer>().material.mainTexture = team.logoTex;
 
         // Unselected teams use half-grey tint and half saturation, selected ones full white.
         button.colors[0] = selected ? Color.white : new Color(0.5f, 0.5f, 0.5f, 1f);
         button.colors[1] = Color.grey;
 
-        team.logoTransform.GetComponent<Renderer>().material.SetFloat("_Saturation", selected ? 1f : 0.5f);
+        floatingTeam.logoTransform.GetComponent<Renderer>().material.SetFloat("_Saturation", selected ? 1f : 0.5f);
 
-        Utilityx.SetColor(team.logoTransform, selected ? Color.white : new Color(0.5f, 0.5f, 0.5f, 1f));
+        Utilityx.SetColor(floatingTeam.logoTransform, selected ? Color.white : new Color(0.5f, 0.5f, 0.5f, 1f));
     }
 
     /// <summary>
@@ -198,15 +198,15 @@ public class TeamsScreen : StoreScreen
             return;
         }
 
-        int num = selectedTeam.teamNum;
+        int teamID = selectedTeam.teamNum;
 
-        if (SingletonScript<CharacterManager>.i.TeamUnlocked(num))
+        if (SingletonScript<CharacterManager>.i.TeamUnlocked(teamID))
         {
             UnlockScreen.i.Hide();
         }
         else
         {
-            Team team = SingletonScript<CharacterManager>.i.TeamForID(num);
+            Team team = SingletonScript<CharacterManager>.i.TeamForID(teamID);
             UnlockScreen.i.Show(team.cost, team.level);
         }
     }
@@ -227,7 +227,7 @@ public class TeamsScreen : StoreScreen
         }
         else
         {
-            SingletonScript<StoreManager>.i.ShowNotEnoughGasCapsDialog("characters", cost);
+            SingletonScript<StoreManager>.i.ShowNotEnoughCoinsDialog("characters", cost);
         }
     }
 

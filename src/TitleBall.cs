@@ -12,15 +12,15 @@ public class TitleBall : MonoBehaviour {
 		gameObject.tag = "Untagged";
 	}
 
-	public void DelayVisibilty () {
-		StartCoroutine (DelayVisibiltyHelper ());
+	public void DelayVisibility () {
+		StartCoroutine (DelayVisibilityHelper ());
 	}
 
 	/// <summary>
 	/// For two frames LateUpdate leaves the position and rotation alone instead of copying the
 	/// owner's ball transform.
 	/// </summary>
-	private IEnumerator DelayVisibiltyHelper () {
+	private IEnumerator DelayVisibilityHelper () {
 		delayVisibility = true;
 		yield return null;
 		yield return null;

@@ -388,16 +388,16 @@ public class TitleManager : SingletonScript<TitleManager> {
 		}
 		
 		
-		UIScreen w = UIScreen.Show("Widgets");
+		UIScreen widgetsScreen = UIScreen.Show("Widgets");
 		
 		// The widgets screen is shown only on the main menu and hidden in every other state.
 		if(st == MenuState.Main) {
-			if(!w.Visible)
-				w.Show();
+			if(!widgetsScreen.Visible)
+				widgetsScreen.Show();
 			CoinUI.i.Show();
 		} else {
-			if(w.Visible) {
-				w.Hide();
+			if(widgetsScreen.Visible) {
+				widgetsScreen.Hide();
 			}
 		}
 		
@@ -421,7 +421,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 	}
 
 	void ShowScreen(string screenPath) {
-		// Store, Missions and Stats are never looked up, so `val` stays null for them and they are
+		// Store, Missions and Stats are never looked up, so `screen` stays null for them and they are
 		// shown through Playerboard, MissionsScreen and StatsScreen instead.
 		string[] screens = { "3D Menus/Main", "Menus/Arcade", "Menus/Multiplayer", "Menus/Store", "Menus/Stats", "Menus/Settings", "Menus/Missions", "Menus/More Games", "Menus/Hotspots" };
 
@@ -432,20 +432,20 @@ public class TitleManager : SingletonScript<TitleManager> {
 		}
 
 		for(int i = 0; i < screens.Length; i++) {
-			UIScreen val = null;
+			UIScreen screen = null;
 			if(screens[i] != "Menus/Store" && screens[i] != "Menus/Missions" && screens[i] != "Menus/Stats")
-				val = UIScreen.Find(screens[i]);
+				screen = UIScreen.Find(screens[i]);
 
 
 			if(screens[i] == screenPath) {
-				if(val != null) {
-					val.Show();
+				if(screen != null) {
+					screen.Show();
 				}
 
 				if(screenPath == "3D Menus/Main") {
 					
-					BerpIn.BerpInChildren(val.transform, 0.4f, 0.02f, 0.2f);
-					RotateIn.RotateInChildren(val.transform, 0.5f, new Vector3(0.0f, 0.0f, -30.0f), 0.12f);
+					BerpIn.BerpInChildren(screen.transform, 0.4f, 0.02f, 0.2f);
+					RotateIn.RotateInChildren(screen.transform, 0.5f, new Vector3(0.0f, 0.0f, -30.0f), 0.12f);
 		
 					CoinUI.i.Show();
 					if(firstMainMenuShow) {
@@ -455,12 +455,12 @@ public class TitleManager : SingletonScript<TitleManager> {
 				}
 
 				if(screenPath == "Menus/Arcade") {
-					BerpIn.ReverseBerpInChildren(val.transform, 0.3f, 0.02f, 0.2f);
+					BerpIn.ReverseBerpInChildren(screen.transform, 0.3f, 0.02f, 0.2f);
 					UIManager.i.showArcadeMenu.Play();
 				}
 
 				if(screenPath == "Menus/Multiplayer") {
-					BerpIn.ReverseBerpInChildren(val.transform, 0.3f, 0.02f, 0.2f);
+					BerpIn.ReverseBerpInChildren(screen.transform, 0.3f, 0.02f, 0.2f);
 					UIManager.i.showArcadeMenu.Play();
 				}
 
@@ -474,7 +474,7 @@ public class TitleManager : SingletonScript<TitleManager> {
 
 				if(screenPath == "Menus/Hotspots") {
 					Scoreboard.i.Show();
-					BerpIn.BerpInChildren(val.transform, 0.4f, 0.02f, 0.2f);
+					BerpIn.BerpInChildren(screen.transform, 0.4f, 0.02f, 0.2f);
 				}
 
 				if(screenPath == "Menus/Store") {
@@ -487,29 +487,26 @@ public class TitleManager : SingletonScript<TitleManager> {
 				}
 				
 				if(screenPath == "Menus/Settings") {
-					BerpIn.BerpInTransform(val.transform, 0.3f, 1.2f);
+					BerpIn.BerpInTransform(screen.transform, 0.3f, 1.2f);
 				}
 
 				if(screenPath == "Menus/More Games") {
-					BerpIn.ReverseBerpInChildren(val.transform, 0.3f, 0.02f, 0.2f);
+					BerpIn.ReverseBerpInChildren(screen.transform, 0.3f, 0.02f, 0.2f);
 					UIManager.i.showArcadeMenu.Play();
 				}
 			}
 			else {
-				if(val != null)
-					val.Hide();
+				if(screen != null)
+					screen.Hide();
 			}
 		}
 
 		if(screenPath == "3D Menus/Main") {
 			// The first UIButton under the right basket is shown only on the main menu. Indexing
 			// [0] throws if that basket has no UIButton.
-			UIButton button = Utilityx.GetComponentsInChildrenFrom<UIButton>(CourtManager.i.RightBasket.gameObject)[0];
-
-			button.Show();
+			Utilityx.GetComponentsInChildrenFrom<UIButton>(CourtManager.i.RightBasket.gameObject)[0].Show();
 		} else {
-			UIButton button = Utilityx.GetComponentsInChildrenFrom<UIButton>(CourtManager.i.RightBasket.gameObject)[0];
-			button.Hide();
+			Utilityx.GetComponentsInChildrenFrom<UIButton>(CourtManager.i.RightBasket.gameObject)[0].Hide();
 		}
 
 		currentScreen = screenPath;

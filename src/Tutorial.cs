@@ -42,7 +42,7 @@ public class Tutorial : UIScreen {
 		get { return waitingOnAction;}
 	}
 
-	public void ShowWithAutoHide (bool a = true) {
+	public void ShowWithAutoHide (bool shouldAutoHide = true) {
 		Show ();
 		UIManager.i.showDialog.Play ();
 
@@ -50,7 +50,7 @@ public class Tutorial : UIScreen {
 		berp.startScale = 1.25f;
 		berp.length = 0.4f;
 
-		autoHide = a;
+		autoHide = shouldAutoHide;
 
 		// Stays true until ContinuePressed.
 		waitingOnAction = true;

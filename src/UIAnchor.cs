@@ -57,16 +57,16 @@ public class UIAnchor : MonoBehaviour {
 		}
 		else if (anchorSide == AnchorSide.ScreenRight) {
 			// The right edge measures the percentage inward from Screen.width, not from zero.
-			Vector3 temp = uiCamera.ScreenToWorldPoint(new Vector3(Screen.width - (percent * Screen.width),0,0));
-			newPos = new Vector3( temp.x , transform.position.y , transform.position.z );
+			Vector3 edgeWorldPoint = uiCamera.ScreenToWorldPoint(new Vector3(Screen.width - (percent * Screen.width),0,0));
+			newPos = new Vector3( edgeWorldPoint.x , transform.position.y , transform.position.z );
 		}
 		else if (anchorSide == AnchorSide.ScreenTop) {
-			Vector3 temp = uiCamera.ScreenToWorldPoint(new Vector3(0,Screen.height - (percent * Screen.height),0));
-			newPos = new Vector3( transform.position.x , temp.y , transform.position.z );
+			Vector3 edgeWorldPoint = uiCamera.ScreenToWorldPoint(new Vector3(0,Screen.height - (percent * Screen.height),0));
+			newPos = new Vector3( transform.position.x , edgeWorldPoint.y , transform.position.z );
 		}
 		else if (anchorSide == AnchorSide.ScreenBottom) {
-			Vector3 temp = uiCamera.ScreenToWorldPoint(new Vector3(0,(percent * Screen.height),0));
-			newPos = new Vector3( transform.position.x , temp.y , transform.position.z );
+			Vector3 edgeWorldPoint = uiCamera.ScreenToWorldPoint(new Vector3(0,(percent * Screen.height),0));
+			newPos = new Vector3( transform.position.x , edgeWorldPoint.y , transform.position.z );
 		}
 		
 		if (transform.position != newPos) {

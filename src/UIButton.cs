@@ -52,7 +52,7 @@ public class UIButton : MonoBehaviour {
 					StopAllCoroutines();
 					StartCoroutine("HandleInput");
 				}
-				else if (!value){
+				else {
 					StopAllCoroutines();
 				}
 			}
@@ -282,8 +282,7 @@ public class UIButton : MonoBehaviour {
 	public static UIButton Find (string name) {
 		GameObject g = GameObject.Find(name);
 		if (g!=null) {
-			UIButton b = g.GetComponent<UIButton>();
-			return b;
+			return g.GetComponent<UIButton>();
 		}
 		return null;
 	}

@@ -92,8 +92,7 @@ public class UIScreen : MonoBehaviour {
 	public static UIScreen Find (string name) {
 		GameObject g = GameObject.Find(name);
 		if (g!=null) {
-			UIScreen s = g.GetComponent<UIScreen>();
-			return s;
+			return g.GetComponent<UIScreen>();
 		}
 		else
 		{

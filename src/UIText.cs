@@ -24,7 +24,7 @@ public class UIText : MonoBehaviour {
 	private bool textDirty = true;
 
 	void Start () {
-		textMesh = GetComponent(typeof(TextMesh)) as TextMesh;
+		textMesh = GetComponent<TextMesh>();
 	}
 
 	void LateUpdate () {

@@ -72,12 +72,12 @@ public class VSScreen : SingletonScript<VSScreen>
 
             for (int i = 0; i < 4; i++)
             {
-                Transform trans = arcadePlayerTransforms[i];
+                Transform player0Spot = arcadePlayerTransforms[i];
 
                 Player standingPlayer = SingletonScript<PlayerManager>.i.Players[i];
 
-                standingPlayer.transform.position = trans.position;
-                standingPlayer.transform.rotation = trans.rotation;
+                standingPlayer.transform.position = player0Spot.position;
+                standingPlayer.transform.rotation = player0Spot.rotation;
 
 				// One chance in three of a varied idle, split evenly between 102 and 103.
 				if (Random.Range (0, 3) == 0)
@@ -93,10 +93,10 @@ public class VSScreen : SingletonScript<VSScreen>
             // of single player or the server.
             bool defaultTeams = !MultiplayerGameManager.i.multiplayerGame || MultiplayerManager.i.isServer;
 
-            Transform trans = defaultTeams ? arcadePlayerTransforms[0] : arcadePlayerTransforms[2];
+            Transform player0Spot = defaultTeams ? arcadePlayerTransforms[0] : arcadePlayerTransforms[2];
 
-            SingletonScript<PlayerManager>.i.Players[0].transform.position = trans.position;
-            SingletonScript<PlayerManager>.i.Players[0].transform.rotation = trans.rotation;
+            SingletonScript<PlayerManager>.i.Players[0].transform.position = player0Spot.position;
+            SingletonScript<PlayerManager>.i.Players[0].transform.rotation = player0Spot.rotation;
 
 			if (Random.Range (0, 3) == 0)
 			{
@@ -104,10 +104,10 @@ public class VSScreen : SingletonScript<VSScreen>
 				SingletonScript<PlayerManager>.i.Players[0].playerAnimator.SetIdle(idleAnimation);
 			}
 
-            Transform trans2 = defaultTeams ? arcadePlayerTransforms[2] : arcadePlayerTransforms[0];
+            Transform player1Spot = defaultTeams ? arcadePlayerTransforms[2] : arcadePlayerTransforms[0];
 
-            SingletonScript<PlayerManager>.i.Players[1].transform.position = trans2.position;
-            SingletonScript<PlayerManager>.i.Players[1].transform.rotation = trans2.rotation;
+            SingletonScript<PlayerManager>.i.Players[1].transform.position = player1Spot.position;
+            SingletonScript<PlayerManager>.i.Players[1].transform.rotation = player1Spot.rotation;
 
 			if (Random.Range (0, 3) == 0)
 			{
@@ -198,11 +198,11 @@ public class VSScreen : SingletonScript<VSScreen>
             {
                 Player standingPlayer = SingletonScript<PlayerManager>.i.Players[i];
 
-                Vector3 basePos = standingPlayer.GetCenterCourtPos();
+                Vector3 player0Target = standingPlayer.GetCenterCourtPos();
 
                 standingPlayer.playerAnimator.SetIdle(0);
                 standingPlayer.SetControlState(PlayerAgent.MovementType.Locked);
-                standingPlayer.SetTarget(null, basePos, playerAtPointCallback);
+                standingPlayer.SetTarget(null, player0Target, playerAtPointCallback);
                 // Arcade walk-on runs at 40–70% of base speed, so the four players arrive at
                 // staggered times.
                 standingPlayer.SetMovementSpeed(Random.Range(0.4f, 0.7f) * standingPlayer.BaseSpeed);
@@ -233,18 +233,18 @@ public class VSScreen : SingletonScript<VSScreen>
                 SingletonScript<GameCamera>.i.FollowingPlayer = SingletonScript<PlayerManager>.i.MainPlayer;
             }
 
-            Vector3 basePos = defaultTeams ? startPos : altPos;
+            Vector3 player0Target = defaultTeams ? startPos : altPos;
 
             SingletonScript<PlayerManager>.i.Players[0].playerAnimator.SetIdle(0);
             SingletonScript<PlayerManager>.i.Players[0].SetControlState(PlayerAgent.MovementType.Locked);
-            SingletonScript<PlayerManager>.i.Players[0].SetTarget(null, basePos, playerAtPointCallback2);
+            SingletonScript<PlayerManager>.i.Players[0].SetTarget(null, player0Target, playerAtPointCallback2);
             SingletonScript<PlayerManager>.i.Players[0].SetMovementSpeed(Random.Range(0.7f, 0.9f) * SingletonScript<PlayerManager>.i.Players[0].BaseSpeed);
 
-            Vector3 basePos2 = defaultTeams ? altPos : startPos;
+            Vector3 player1Target = defaultTeams ? altPos : startPos;
 
             SingletonScript<PlayerManager>.i.Players[1].playerAnimator.SetIdle(0);
             SingletonScript<PlayerManager>.i.Players[1].SetControlState(PlayerAgent.MovementType.Locked);
-            SingletonScript<PlayerManager>.i.Players[1].SetTarget(null, basePos2, playerAtPointCallback2);
+            SingletonScript<PlayerManager>.i.Players[1].SetTarget(null, player1Target, playerAtPointCallback2);
             SingletonScript<PlayerManager>.i.Players[1].SetMovementSpeed(Random.Range(0.7f, 0.9f) * SingletonScript<PlayerManager>.i.Players[1].BaseSpeed);
         }
 
@@ -344,10 +344,10 @@ public class VSScreen : SingletonScript<VSScreen>
 
         bool defaultTeams = !MultiplayerGameManager.i.multiplayerGame || MultiplayerManager.i.isServer;
 
-        Transform trans = defaultTeams ? arcadePlayerTransforms[0] : arcadePlayerTransforms[2];
+        Transform player0Spot = defaultTeams ? arcadePlayerTransforms[0] : arcadePlayerTransforms[2];
 
-        SingletonScript<PlayerManager>.i.Players[0].transform.position = trans.position;
-        SingletonScript<PlayerManager>.i.Players[0].transform.rotation = trans.rotation;
+        SingletonScript<PlayerManager>.i.Players[0].transform.position = player0Spot.position;
+        SingletonScript<PlayerManager>.i.Players[0].transform.rotation = player0Spot.rotation;
 
         if (Random.Range(0, 3) == 0)
         {
@@ -355,10 +355,10 @@ public class VSScreen : SingletonScript<VSScreen>
             SingletonScript<PlayerManager>.i.Players[0].playerAnimator.SetIdle(idleAnimation);
         }
 
-        Transform trans2 = defaultTeams ? arcadePlayerTransforms[2] : arcadePlayerTransforms[0];
+        Transform player1Spot = defaultTeams ? arcadePlayerTransforms[2] : arcadePlayerTransforms[0];
 
-        SingletonScript<PlayerManager>.i.Players[1].transform.position = trans2.position;
-        SingletonScript<PlayerManager>.i.Players[1].transform.rotation = trans2.rotation;
+        SingletonScript<PlayerManager>.i.Players[1].transform.position = player1Spot.position;
+        SingletonScript<PlayerManager>.i.Players[1].transform.rotation = player1Spot.rotation;
 
         if (Random.Range(0, 3) == 0)
         {
