@@ -314,9 +314,9 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 		hotspots.Clear();
 	}
 
-	void SpawnHotspot(int i)
+	void SpawnHotspot(int spotIndex)
 	{
-		Vector3 loc = hotspotsList[i];
+		Vector3 loc = hotspotsList[spotIndex];
 		// Only the first prefab is used. x and z come from the spot, and the height comes from the
 		// prefab.
 		Hotspot hs  = Instantiate<Hotspot>(hotspotPrefabs[0], new Vector3(loc.x, hotspotPrefabs[0].transform.position.y, loc.z), Quaternion.identity);
@@ -392,7 +392,7 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 				//Send that you've finished the game
 				ByteStream bs = new ByteStream();
 				bs.Serialize((int)PacketType.GAME_END);
-				bs.Serialize(3);
+				bs.Serialize((int)EndGameType.FinishedAroundTheWorld);
 				
 				MultiplayerManager.SendPacket(bs.Bytes, true);
 			}
@@ -409,7 +409,7 @@ public class AroundTheWorldGameManager : SingletonScript<AroundTheWorldGameManag
 	
 	void SwapPlayers()
 	{
-		bool currentIsMain = CurrentActivePlayer() == SingletonScript<PlayerManager>.i.MainPlayer;;
+		bool currentIsMain = CurrentActivePlayer() == SingletonScript<PlayerManager>.i.MainPlayer;
 		
 		Vector3 p1Start = Court.current.Location("Around The World").Find("1").transform.position;
 		Vector3 p2Start = Court.current.Location("Free Throw Transform").position + Vector3.right * 13 + Vector3.forward * 33;

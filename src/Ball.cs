@@ -40,7 +40,7 @@ public class Ball : MonoBehaviour
 
 	private float passTime;
 	private float passTimeOfImpact;
-	private bool recievedPass = false;
+	private bool receivedPass = false;
 	private Vector3 passStartPos;
 	private Vector3 passTargetPos;
 
@@ -95,9 +95,9 @@ public class Ball : MonoBehaviour
 		}
 	}
 
-	public bool RecievedPass {
+	public bool ReceivedPass {
 		get {
-			return recievedPass;
+			return receivedPass;
 		}
 	}
 
@@ -326,13 +326,13 @@ public class Ball : MonoBehaviour
 				}
 
 				// The receiver starts Catching 0.15 s before arrival so the catch animation leads
-				// the ball. recievedPass stops this from repeating.
-				if (passTimeOfImpact - passTime < .15f && !recievedPass) {
+				// the ball. receivedPass stops this from repeating.
+				if (passTimeOfImpact - passTime < .15f && !receivedPass) {
 					if (owner.Teammate.State != PlayerAnimator.State.AlleyOoping) {
 						owner.Teammate.State = PlayerAnimator.State.Catching;
 					}
 
-					recievedPass = true;
+					receivedPass = true;
 				}
 
 				// Horizontal position moves linearly. Height follows passHeightCurve, which gives
@@ -340,13 +340,13 @@ public class Ball : MonoBehaviour
 				Vector3 newPos = Vector3.Lerp(passStartPos, passTargetPos, percentPass);
 				newPos.y = Mathf.Lerp(passStartPos.y, passTargetPos.y, percentHeightPass);
 
-				transform.position = new Vector3(newPos.x, newPos.y, newPos.z);
+				transform.position = newPos;
 			}
 			else 
 			{
 				// State is set to Holding before Follow hands the ball to the teammate.
 				state = State.Holding;
-				recievedPass = false;
+				receivedPass = false;
 				SingletonScript<AudioManager>.i.PlayClipAtPosition(
 					PlayerManager.i.catchClips[UnityEngine.Random.Range(0, PlayerManager.i.catchClips.Length)],
 					transform.position, 1f, UnityEngine.Random.Range (.9f, 1f));
@@ -367,7 +367,7 @@ public class Ball : MonoBehaviour
 				{
 					// The fractional part of the looping animation time is the phase within one
 					// dribble cycle. A bounce plays when it crosses 0.5, e.g. 3.4 → 3.6.
-					float animationTime = (float)owner.playerAnimator.AnimationTime(1) - (float)System.Math.Floor(owner.playerAnimator.AnimationTime(1));
+					float animationTime = owner.playerAnimator.AnimationTime(1) - (float)System.Math.Floor(owner.playerAnimator.AnimationTime(1));
 
 					bool shouldPlayClip = false;
 
@@ -477,7 +477,7 @@ public class Ball : MonoBehaviour
 		passTime = 0;
 		passTimeOfImpact = .55f;
 		passTargetPos = owner.Teammate.CenterPosition();
-		recievedPass = false;
+		receivedPass = false;
 	}
 
 	public bool TeamHasBall(int teamNum)
@@ -743,8 +743,7 @@ public class Ball : MonoBehaviour
 			owner.Score(this, points, shotType);
 
 		CourtManager.i.Score(owner, this, points, shotType);
-		Vector3 netPos = basket.scoreCollider.transform.position;
-		transform.position = netPos;
+		transform.position = basket.scoreCollider.transform.position;
 		rb.isKinematic = false;
 
 		// The ball is dropped through the net with no vertical speed. Sideways drift is x in −2..0
@@ -753,7 +752,7 @@ public class Ball : MonoBehaviour
 		rb.angularVelocity = new Vector3(UnityEngine.Random.Range(-8f, 8f), 0, UnityEngine.Random.Range(-8f, 8f));
 
 		if(GameManager.Exists() && GameManager.i.ArcadeGame) {
-			rb.velocity = new Vector3(0f, 0f, 0f);
+			rb.velocity = Vector3.zero;
 		}
 
 		UnBlaze(.5f);
@@ -883,9 +882,9 @@ public class Ball : MonoBehaviour
 		delayVisibility = false;
 	}
 
-	public void ThrowUp(float multiplayer = 20f)
+	public void ThrowUp(float speed = 20f)
 	{
-		rb.velocity = Vector3.up * multiplayer;
+		rb.velocity = Vector3.up * speed;
 	}
 
 	public void Free()

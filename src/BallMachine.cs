@@ -28,8 +28,8 @@ public class BallMachine : MonoBehaviour
 		// Needs BallManager.i to exist by this Awake, and every child of ballsTransform must have
 		// a Renderer.
 		Material ballMat = BallManager.i.CurrentBallMat;
-		foreach (Transform bT in ballsTransform) {
-			bT.GetComponent<Renderer>().material = ballMat;
+		foreach (Transform ballTransform in ballsTransform) {
+			ballTransform.GetComponent<Renderer>().material = ballMat;
 		}
 	}
 

@@ -62,13 +62,13 @@ public class BallManager : SingletonScript<BallManager> {
         DontDestroyOnLoad(ballTrails);
         trailParentTransform = ballTrails.transform;
 
-        List<int> initBall = new List<int>();
-        initBall.Add(CharacterManager.i.SelectedBallID);
-        BuildPool(initBall);
+        List<int> initialBallIds = new List<int>();
+        initialBallIds.Add(CharacterManager.i.SelectedBallID);
+        BuildPool(initialBallIds);
     }
 
     public Ball InstantiateBall(int id) {
-        return (Ball)Instantiate(ballPrefabDict[id]);
+        return Instantiate(ballPrefabDict[id]);
     }
 
     // Initialize the whole pool of balls and deactivate them
@@ -78,7 +78,7 @@ public class BallManager : SingletonScript<BallManager> {
         for (int i = 0; i < ballIDsList.Count; i++) {
             Ball ball = ballPrefabDict[ballIDsList[i]];
 			for (int j = 0; j < poolSize; j++ ) {
-				Ball newBall = (Ball)Instantiate(ball);
+				Ball newBall = Instantiate(ball);
 				newBall.transform.parent = ballPool.transform;
                 // New balls go through the same despawn notifications as a returned ball, so they
                 // start in the despawned state.
@@ -121,20 +121,20 @@ public class BallManager : SingletonScript<BallManager> {
     /// Returns the first inactive ball with this id, or null when all of them are in use.
     /// </summary>
     private Ball SpawnBall(int ballID) {
-        Ball ret = null;
+        Ball spawned = null;
         foreach (Ball ball in balls) {
             if (!ball.gameObject.activeSelf && ball.id == ballID) {
-                ret = ball;
+                spawned = ball;
                 break;
             }
         }
-        if (ret == null) {
+        if (spawned == null) {
             Debug.Log("Couldn't find ball to spawn!");
             return null;
         }
-        ret.gameObject.SetActive(true);
-        ret.BroadcastMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
-        return ret;
+        spawned.gameObject.SetActive(true);
+        spawned.BroadcastMessage("OnSpawned", SendMessageOptions.DontRequireReceiver);
+        return spawned;
     }
 
     // Spawn at given position. Find an inactive ball in the pool
@@ -146,10 +146,10 @@ public class BallManager : SingletonScript<BallManager> {
     /// Needs a free pooled ball with this id, since the spawn result is used without a null check.
     /// </summary>
     public Ball CreateBall(Vector3 position, int ballID) {
-        Ball ret = SpawnBall(ballID);
-        ret.transform.position = position;
-        ret.transform.rotation = Quaternion.identity;
-        return ret;
+        Ball ball = SpawnBall(ballID);
+        ball.transform.position = position;
+        ball.transform.rotation = Quaternion.identity;
+        return ball;
     }
 
     public void DespawnBall(Ball b) {

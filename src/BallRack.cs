@@ -46,8 +46,8 @@ public class BallRack : MonoBehaviour
 		shadowTransform.parent = null;
 
 		// Gather balls
-		foreach (Transform bT in balls) {
-			ballTransformList.Add(bT);
+		foreach (Transform slot in balls) {
+			ballTransformList.Add(slot);
 		}
 
 		// Sort balls

@@ -200,11 +200,11 @@ public class Basket : MonoBehaviour
 		float length = 0.3f;
 		basketGlow.gameObject.SetActive(true);
 		// Fades in to FFB000 over 0.3 s, holds, then fades out over 0.3 s.
-		Color startColor = Colorx.Hex("FFB000");
+		Color glowColor = Colorx.Hex("FFB000");
 
 		while (timer < length) {
 			// Reading .material gives this renderer its own material instance.
-			basketGlow.GetComponent<Renderer>().material.SetColor("_Color", Color.Lerp(Color.black, startColor, timer / length));
+			basketGlow.GetComponent<Renderer>().material.SetColor("_Color", Color.Lerp(Color.black, glowColor, timer / length));
 			timer += Time.deltaTime;
 			yield return null;
 		}
@@ -218,7 +218,7 @@ public class Basket : MonoBehaviour
 
 		timer = 0.0f;
 		while (timer < length) {
-			basketGlow.GetComponent<Renderer>().material.SetColor("_Color", Color.Lerp(startColor, Color.black, timer / length));
+			basketGlow.GetComponent<Renderer>().material.SetColor("_Color", Color.Lerp(glowColor, Color.black, timer / length));
 			timer += Time.deltaTime;
 			yield return null;
 		}

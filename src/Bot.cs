@@ -50,18 +50,18 @@ public class Bot : MonoBehaviour
 
 	void SetSpeed(float mult = 1f)
 	{
-		float mult2 = 1f;
+		float difficultyMult = 1f;
 		// Difficulty scales speedAbility before the speed range lookup. For example, 0.5 on Hard
 		// gives 0.5 * 1.6 = 0.8. An unlisted difficulty uses 1.
 		if(SingletonScript<GameManager>.i.difficulty == GameDifficulty.Easy)
-			mult2 = 1.3f;
+			difficultyMult = 1.3f;
 		else if(SingletonScript<GameManager>.i.difficulty == GameDifficulty.Medium)
-			mult2 = 1.45f;
+			difficultyMult = 1.45f;
 		else if(SingletonScript<GameManager>.i.difficulty == GameDifficulty.Hard)
-			mult2 = 1.6f;
+			difficultyMult = 1.6f;
 				
 		player.BaseSpeed = SingletonScript<CharacterManager>.i.speedRange.Lerp(
-			player.speedAbility * mult2);
+			player.speedAbility * difficultyMult);
 	}
 
 	IEnumerator TauntHelper()
@@ -125,17 +125,17 @@ public class Bot : MonoBehaviour
 
 	public void ForceDunk()
 	{
-		bool yes = false;
-		// Random.Range with ints excludes the upper bound. Difficulty 0 or below scores 1 time in
-		// 2; difficulty 1 or above scores 3 times in 4.
-		if((int)SingletonScript<GameManager>.i.difficulty <= 0)
-			yes = Random.Range(0, 2) == 0;
-		else if((int)SingletonScript<GameManager>.i.difficulty >= 1)
-			yes = Random.Range(0, 4) > 0;
+		bool willScore = false;
+		// Random.Range with ints excludes the upper bound. Easy scores 1 time in 2; Medium or
+		// harder scores 3 times in 4.
+		if(SingletonScript<GameManager>.i.difficulty <= GameDifficulty.Easy)
+			willScore = Random.Range(0, 2) == 0;
+		else if(SingletonScript<GameManager>.i.difficulty >= GameDifficulty.Medium)
+			willScore = Random.Range(0, 4) > 0;
 
 		player.Dunk();
 		// Needs the dunk to leave the ball in player.HoldingBall.
-		player.HoldingBall.SetShotWillScore(yes);
+		player.HoldingBall.SetShotWillScore(willScore);
 	}
 
 	public void ForceShot(bool willScore)
@@ -178,24 +178,24 @@ public class Bot : MonoBehaviour
 		// it matches forPoints.
 		Vector3 shotPosition = Court.RandomPosition(player.TeamNum, true);
 		int worth = Court.CalculateShotWorth(shotPosition, player.TeamNum);
-		int maxAttempts = 0;
+		int attempts = 0;
 		bool teammateFarEnough = (player.Teammate != null) && 
 			((player.Teammate.transform.position - shotPosition).sqrMagnitude > 8f*8f);
 		while(worth != (forPoints)) {
-			if(maxAttempts >= 10 || teammateFarEnough)
+			if(attempts >= 10 || teammateFarEnough)
 				break;
 			shotPosition = Court.RandomPosition(player.TeamNum, true);
 			teammateFarEnough = (player.Teammate != null) && 
 				((player.Teammate.transform.position - shotPosition).sqrMagnitude > 8f*8f);
 			worth = Court.CalculateShotWorth(shotPosition, player.TeamNum);
-			maxAttempts++;
+			attempts++;
 
-			float dist = 18f;
-			Vector3 flatten = shotPosition;
-			flatten.y = 0;
+			float maxRimDistance = 18f;
+			Vector3 flatShotPosition = shotPosition;
+			flatShotPosition.y = 0;
 			// Redrawn spots more than 18 units from the rim, measured on the floor plane, get
 			// worth 10 so they never match. The first draw is not checked this way.
-			bool farFromRim = (flatten - player.TargetBasket.RimEdgePosition()).sqrMagnitude > dist*dist;
+			bool farFromRim = (flatShotPosition - player.TargetBasket.RimEdgePosition()).sqrMagnitude > maxRimDistance*maxRimDistance;
 			if(farFromRim)
 				worth = 10;
 		}

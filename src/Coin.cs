@@ -104,11 +104,6 @@ public class Coin : MonoBehaviour
       }
     }
 
-    Ray ray = new Ray(transform.position, -Vector3.up);
-
-    RaycastHit hit;
-    LayerMask mask = 1024;
-
     // The shadow grows and fades as the coin rises from 0 to 12 units. For example, at y 6 both
     // blends are at 0.5.
     float percent = Mathf.Clamp01(Mathf.InverseLerp(0f, 12f, transform.position.y));
@@ -133,7 +128,6 @@ public class Coin : MonoBehaviour
     // Only colliders on layer 8 collect the coin.
     if (trig.gameObject.layer == 8)
     {
-      Player player = trig.gameObject.GetComponent<Player>();
       SingletonScript<GameManager>.i.GiveCoins(worth);
       collectCrumb.Play();
 

@@ -209,10 +209,10 @@ public class Controller : SingletonScript<Controller> {
 		// If main player cannot control himself, then no buttons should be available
 		if (mainPlayer.PlayerAgent.Locked) {
 			// Unity's bool conversion is also false for destroyed objects.
-			if ((bool)leftButton) {
+			if (leftButton) {
 				leftButton.Disable();
 			}
-			if ((bool)rightButton) {
+			if (rightButton) {
 				rightButton.Disable();
 			}
 		}
@@ -309,7 +309,7 @@ public class Controller : SingletonScript<Controller> {
 		StopAllCoroutines();
 		
 		if (immediately) {
-			transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
+			transform.position = startPos;
 			Utilityx.SetVisibility(joystick.transform, true);
 			if (ShouldShowLeftButton()) {
 				leftButton.Show();
@@ -329,7 +329,7 @@ public class Controller : SingletonScript<Controller> {
 		// Leaves both buttons hidden. ShowRightButton reveals the right one together with the dunk
 		// bar.
 		visible = true;
-		transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
+		transform.position = startPos;
 		joystick.Show();
 	}
 	

@@ -167,7 +167,7 @@ public class CourtManager : SingletonScript<CourtManager>
 			
 		} else if (gameType == GameType.ArcadeOneOnOne) {
 			
-			Ball ball = BallManager.i.CreateBall(Vector3.up);
+			BallManager.i.CreateBall(Vector3.up);
 		}
 	}
 	
@@ -430,7 +430,7 @@ public class CourtManager : SingletonScript<CourtManager>
 			{
 				Vector3 basePos = players[i].GetDefensiveCourtPos();
 				players[i].SetControlState(PlayerAgent.MovementType.Locked);
-				players[i].SetTarget(null, new Vector3(basePos.x,						basePos.y, basePos.z), defendingPlayersCallback);
+				players[i].SetTarget(null, basePos, defendingPlayersCallback);
 			}
 			// Everyone moves at 1.2× base speed during the handover, e.g. base 10 gives 12.
 			players[i].SetMovementSpeed(players[i].BaseSpeed*1.2F);
@@ -553,10 +553,10 @@ public class CourtManager : SingletonScript<CourtManager>
 	
 	public Coin SpawnCoin()
 	{
-		Coin coin = SingletonScript<HotspotsGameManager>.i.coinPrefab;
+		Coin coinPrefab = SingletonScript<HotspotsGameManager>.i.coinPrefab;
 		
 		Vector3 pos = SpawnSpotPos(false);
-		Coin newCoin = Instantiate(coin, SingletonScript<CourtManager>.i.RightBasket.RimCenterPosition(), Quaternion.identity) as Coin;
+		Coin newCoin = Instantiate(coinPrefab, SingletonScript<CourtManager>.i.RightBasket.RimCenterPosition(), Quaternion.identity);
 		// The integer Range excludes 2, so 5 and 1 are equally likely.
 		newCoin.SetValue(Random.Range(0,2) == 0 ? 5 : 1);
 		
@@ -566,9 +566,7 @@ public class CourtManager : SingletonScript<CourtManager>
 	public DunkSpot SpawnDunkSpot()
 	{
 		Vector3 pos = SpawnSpotPos(false);
-		DunkSpot dunkspot = Instantiate(dunkSpotPrefab, pos, Quaternion.identity) as DunkSpot;
-		
-		return dunkspot;
+		return Instantiate(dunkSpotPrefab, pos, Quaternion.identity);
 	}
 	
 	/// <summary>
@@ -579,14 +577,14 @@ public class CourtManager : SingletonScript<CourtManager>
 	public Vector3 SpawnSpotPos(bool hard)
 	{
 		int safe = 500;
-		int num  = spots.Count;
-		int num2 = spotsHard.Count;
+		int spotCount  = spots.Count;
+		int hardSpotCount = spotsHard.Count;
 		Vector3 pos;
 		
 		do
 		{
-			pos = spots[Random.Range(0,num)].position;
-			if (hard) { pos = spotsHard[Random.Range(0,num2)].position; }
+			pos = spots[Random.Range(0,spotCount)].position;
+			if (hard) { pos = spotsHard[Random.Range(0,hardSpotCount)].position; }
 			safe--;
 		} while (ContainsSpot(pos) && safe > 0);
 		
@@ -605,17 +603,16 @@ public class CourtManager : SingletonScript<CourtManager>
 	public Vector3[] SpawnSpotChainPos(bool hard)
 	{
 		int safe = 500;
-		int num = spots.Count;
-		int num2 = spotsHard.Count;
+		int spotCount = spots.Count;
 		Vector3 pos;
 		Vector3 pos2;
 		
 		do
 		{
-			// The integer Range excludes num-1, so index+1 stays in range. For example, 6 spots
+			// The integer Range excludes spotCount-1, so index+1 stays in range. For example, 6 spots
 			// gives index 0..4, pairing neighbouring children. Pairs always come from the normal
 			// list, whatever "hard" is.
-			int index = Random.Range(0,num-1);
+			int index = Random.Range(0,spotCount-1);
 			pos  = spots[index].position;
 			pos2 = spots[index+1].position;
 			safe--;
@@ -634,13 +631,13 @@ public class CourtManager : SingletonScript<CourtManager>
 	
 	public bool ContainsSpot(Vector3 pos)
 	{
-		foreach(Vector3 dna in this.spotsUsed)
+		foreach(Vector3 usedPos in this.spotsUsed)
 		{
 			// Manhattan distance under 0.01 counts as the same spot, so float noise cannot defeat
 			// the check.
-			if ( Mathf.Abs(dna.x-pos.x) + 
-				 Mathf.Abs(dna.y-pos.y) + 
-				 Mathf.Abs(dna.z-pos.z) < 0.01f) { return true; }
+			if ( Mathf.Abs(usedPos.x-pos.x) + 
+				 Mathf.Abs(usedPos.y-pos.y) + 
+				 Mathf.Abs(usedPos.z-pos.z) < 0.01f) { return true; }
 		}
 		
 		return false;
@@ -676,7 +673,7 @@ public class CourtManager : SingletonScript<CourtManager>
 		}
 		else if(GameManager.i.GameType == GameType.ShootoutMP)
 		{
-			gameClock = 60+.99f;;
+			gameClock = 60+.99f;
 		}
 	}
 	

@@ -13,9 +13,8 @@ public class FreeThrowBot : MonoBehaviour
 
 	void OnAnimatorIK()
 	{
-		Player mainPlayer = SingletonScript<PlayerManager>.i.MainPlayer;
 		// Each IK pass, the only time the animator takes a look-at target, turns it to the main
 		// player's head, so PlayerManager must have a MainPlayer.
-		animator.SetLookAtPosition(mainPlayer.HeadPosition());
+		animator.SetLookAtPosition(SingletonScript<PlayerManager>.i.MainPlayer.HeadPosition());
 	}
 }

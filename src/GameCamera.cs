@@ -188,16 +188,16 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         if (!firstPersonView) {
             // A temporary GameObject gives PanCamera a Transform at the follow pose. Arcade pins
             // it to x = 0, matching CenterCourt.
-            GameObject g = new GameObject();
-            Vector3 pos = g.transform.position;
-            Quaternion rot = g.transform.rotation;
+            GameObject poseObject = new GameObject();
+            Vector3 pos = poseObject.transform.position;
+            Quaternion rot = poseObject.transform.rotation;
             FollowingPlayerPosAndRot(SingletonScript<PlayerManager>.i.MainPlayer, ref pos, ref rot);
             if (SingletonScript<GameManager>.i.ArcadeGame) {
                 pos.x = 0f;
             }
-            g.transform.position = pos;
-            g.transform.rotation = rot;
-            panTargetTransform = g.transform;
+            poseObject.transform.position = pos;
+            poseObject.transform.rotation = rot;
+            panTargetTransform = poseObject.transform;
         }
         else {
             panTargetTransform = Utilityx.FindTransform(SingletonScript<PlayerManager>.i.MainPlayer.transform, "shoulder view");
@@ -402,8 +402,8 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         }
         else if(state == State.ReplayCamera) {
             // Looks up the ball by tag every frame and requires one to exist.
-            GameObject bg = GameObject.FindWithTag("Ball");
-            lookAt = Vector3.Lerp(lookAt, bg.transform.position + Vector3.up * -2f, smoothing * Time.deltaTime);
+            GameObject ballObject = GameObject.FindWithTag("Ball");
+            lookAt = Vector3.Lerp(lookAt, ballObject.transform.position + Vector3.up * -2f, smoothing * Time.deltaTime);
             transform.LookAt(lookAt);
         }
         else if (state == State.CenterCourt) {
@@ -433,11 +433,11 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         // = 0 gives 12.
         float zPercent = Mathf.InverseLerp(-25f, 25f, p.transform.position.z);
 
-        float endX = -50f;
-        float endY = 0;
+        float endZ = -50f;
+        float endYaw = 0;
 
         // The third component is the camera's z, fixed at -50.
-        Vector3 endPos = new Vector3(p.transform.position.x, mainViewTransform.position.y, endX);
+        Vector3 endPos = new Vector3(p.transform.position.x, mainViewTransform.position.y, endZ);
         // Offset runs from -5 to 5 across the middle 20% of the court width. With a width of 30, x
         // from -3 to 3 covers the full range.
         float xOffsetEnd = Mathf.Lerp(-5f, 5f, Mathf.InverseLerp(court.width * -0.1f, court.width * 0.1f, p.transform.position.x));
@@ -452,7 +452,7 @@ public partial class GameCamera : SingletonScript<GameCamera> {
         // Clamped to 78% of the half width. A width of 30 gives ±11.7.
         endPos.x = Mathf.Clamp(endPos.x + xOffset, -court.width * 0.5f * 0.78f, court.width * 0.5f * 0.78f);
 
-        Quaternion endAngle = Quaternion.Euler(Mathf.Lerp(16f, 8f, zPercent), endY, 0f);
+        Quaternion endAngle = Quaternion.Euler(Mathf.Lerp(16f, 8f, zPercent), endYaw, 0f);
 
         // The alt view keeps a fixed position and turns 18% from its authored rotation toward the
         // player.

@@ -1,5 +1,5 @@
 /// <summary>
-/// Bot reads the number: Easy is 0.
+/// Bot compares by order: Easy is the lowest.
 /// </summary>
 public enum GameDifficulty {
 	Easy,

@@ -102,8 +102,7 @@ public class GameManager : SingletonScript<GameManager> {
 		if (autoLaunch) {
 			// As the team-match screen does, a finished season (no next opponent) starts the next.
 			if (TeamMatchManager.i.NextOpponent() == -1) TeamMatchManager.i.Reset();
-			int nextTeam = TeamMatchManager.i.NextOpponent();
-			AsyncOperation sceneLoad = SceneManager.LoadSceneAsync("Court-" + nextTeam, LoadSceneMode.Additive);
+			AsyncOperation sceneLoad = SceneManager.LoadSceneAsync("Court-" + TeamMatchManager.i.NextOpponent(), LoadSceneMode.Additive);
 			while (!sceneLoad.isDone) { yield return null; }
 
 			if (Fader.i.BlackOverlay < 0.99f) {
@@ -343,9 +342,9 @@ public class GameManager : SingletonScript<GameManager> {
 		yield return new WaitForSeconds(0.5f);
 
 		foreach (Player p in PlayerManager.i.Players) {
-			Bot teammateBot = p.gameObject.GetComponent<Bot>();
+			Bot bot = p.gameObject.GetComponent<Bot>();
 			p.SetControlState(PlayerAgent.MovementType.Free);
-			if (teammateBot) { teammateBot.StartThinking(); }
+			if (bot) { bot.StartThinking(); }
 		}
 		CourtManager.i.SetActiveTeam(playerToGetball.TeamNum);
 	}
@@ -380,18 +379,18 @@ public class GameManager : SingletonScript<GameManager> {
 			if (ArcadeGame || PracticeGame || TutorialGame)
 				GameCamera.i.Shake(0.15f);
 			else if (HotspotsGame || AroundTheWorldGame || ShootoutGame) {
-				// sb is read only when the shot is not a dunk.
-				ShootoutBall sb = ball.shootoutBall;
-				float shakeLength = 0f;
-				if(shotType == ShotType.Dunk) shakeLength = 0.1f;
-				else if(sb.HotspotsHit() > 0) shakeLength = 0.1f;
+				// shootoutBall is read only when the shot is not a dunk.
+				ShootoutBall shootoutBall = ball.shootoutBall;
+				float shakeAmount = 0f;
+				if(shotType == ShotType.Dunk) shakeAmount = 0.1f;
+				else if(shootoutBall.HotspotsHit() > 0) shakeAmount = 0.1f;
 
-				if (shakeLength > 0f) GameCamera.i.Shake(shakeLength);
+				if (shakeAmount > 0f) GameCamera.i.Shake(shakeAmount);
 			}
 
 			/* Shake court effect on dunk */
 			if (shotType == ShotType.Dunk) {
-				// Dunks get this longer shake as well as the one above.
+				// Dunks get this stronger shake as well as the one above.
 				GameCamera.i.Shake(1.5f);
 			}
 
@@ -402,8 +401,8 @@ public class GameManager : SingletonScript<GameManager> {
 				if (player != null) {
 					// Jump-high hotspot bonus
 					if (player.transform.position.x < 0.0f && UnityEngine.Random.Range(0, 4) == 0) {
-						int loop1Times = 10;
-						for(int a = 0; a < loop1Times; ++a) {
+						int bonusCoinCount = 10;
+						for(int a = 0; a < bonusCoinCount; ++a) {
 							CourtManager.i.SpawnCoin();
 						}
 						CourtManager.i.giveCoinsCrumb.Play();
@@ -417,8 +416,8 @@ public class GameManager : SingletonScript<GameManager> {
 					CourtManager.i.SpawnCoin();
 					CourtManager.i.giveCoinsCrumb.Play();
 				} else if ((points == 3 && UnityEngine.Random.Range(0, 5) == 0) || shotType == ShotType.Dunk) {
-					int loop2Times = 5;
-					for(int a = 0; a < loop2Times; ++a) {
+					int coinCount = 5;
+					for(int a = 0; a < coinCount; ++a) {
 						CourtManager.i.SpawnCoin();
 					}
 					CourtManager.i.giveCoinsCrumb.Play();
@@ -794,8 +793,8 @@ public class GameManager : SingletonScript<GameManager> {
 		BerpOut berp = BerpOut.BerpOutTransform(imageTransform, 1f, 2f);
 		
 		float timer = 0;
-		float l = 0.65f;
-		while (timer < l && paused) {
+		float spinDuration = 0.65f;
+		while (timer < spinDuration && paused) {
 			// Time.deltaTime is scaled, so dividing by Time.timeScale turns it back into real
 			// seconds while paused at 0.001. For example, 0.000016 / 0.001 = 0.016 s per frame.
 			// The loop ends after 0.65 real seconds, or as soon as paused turns false.
@@ -870,26 +869,26 @@ public class GameManager : SingletonScript<GameManager> {
 	/// lost, double coins, 40 earned: 150 * 2 + 40 = 340.
 	/// </summary>
 	public int CoinsForScore (int score) {
-		int coinsFromBallJunk = 0;
+		int baseCoins = 0;
 
 		if (ArcadeGame) {
 			bool didWin = CourtManager.i.OurScore() > CourtManager.i.OpponentScore();
 
 			if (difficulty == GameDifficulty.Easy) {
-				coinsFromBallJunk = 100;
+				baseCoins = 100;
 			} else if (difficulty == GameDifficulty.Medium) {
-				coinsFromBallJunk = 200;
+				baseCoins = 200;
 			} else if (difficulty == GameDifficulty.Hard) {
-				coinsFromBallJunk = 300;
+				baseCoins = 300;
 			}
 
-			if (!didWin) coinsFromBallJunk /= 2;
+			if (!didWin) baseCoins /= 2;
 		} else { // Practice || Tutorial || Hotspots
-			coinsFromBallJunk = (int)(score * 0.5f);
+			baseCoins = (int)(score * 0.5f);
 		}
 
-		if (CurrencyManager.i.DoubleCoins) coinsFromBallJunk *= 2;
-		return coinsFromBallJunk + coinsEarned;
+		if (CurrencyManager.i.DoubleCoins) baseCoins *= 2;
+		return baseCoins + coinsEarned;
 	}
 	
 	/// <summary>
@@ -925,12 +924,10 @@ public class GameManager : SingletonScript<GameManager> {
 			return 0.25f;
 		} else if (gameType == GameType.Hotspots) {
 			float difficultyFactor = score <= 10 ? 0.15f : 0.30f;
-			float dunkPowerMax = difficultyFactor * CharacterManager.i.dunkPowerIncreaseCurve.Evaluate(p.dunkAbility);
-			return dunkPowerMax;
+			return difficultyFactor * CharacterManager.i.dunkPowerIncreaseCurve.Evaluate(p.dunkAbility);
 		} else {
 			float difficultyFactor = score < 3 ? 0.15f : 0.30f;
-			float dunkPowerMax = difficultyFactor * CharacterManager.i.dunkPowerIncreaseCurve.Evaluate(p.dunkAbility);
-			return dunkPowerMax;
+			return difficultyFactor * CharacterManager.i.dunkPowerIncreaseCurve.Evaluate(p.dunkAbility);
 		}
 	}
 

@@ -50,8 +50,8 @@ public class Grabbable : MonoBehaviour {
             Vector3 touchPos = Inputx.InputPosition(0);
             // Depth is 4% of the clip range. Near 0.3 and far 1000 place the object about 40 units
             // in front of the camera.
-            Vector3 touchRealPos = mainCamera.ScreenToWorldPoint(new Vector3(touchPos.x, touchPos.y, ((mainCamera.farClipPlane - mainCamera.nearClipPlane) * 0.04f)));
-            transform.position = new Vector3(touchRealPos.x, touchRealPos.y, touchRealPos.z);
+            Vector3 touchWorldPos = mainCamera.ScreenToWorldPoint(new Vector3(touchPos.x, touchPos.y, ((mainCamera.farClipPlane - mainCamera.nearClipPlane) * 0.04f)));
+            transform.position = touchWorldPos;
             // Velocity is cleared every frame so physics does not carry the object while it is
             // held.
             GetComponent<Rigidbody>().velocity = Vector3.zero;

@@ -32,9 +32,9 @@ public sealed class HasEnemiesInRangeWithBall : ContextualScorerBase {
         // gives 9. Every opponent is cast to Player, and not inverts the result.
         for (int i = 0, n = opponents.Count; i < n; i++)
         {
-            Player ball = (Player)opponents[i];
-            float sqrDist = (ball.transform.position - ctx.player.position).sqrMagnitude;
-            if(ball.HoldingBall != null && sqrDist <= (range*range))
+            Player opponent = (Player)opponents[i];
+            float sqrDist = (opponent.transform.position - ctx.player.position).sqrMagnitude;
+            if(opponent.HoldingBall != null && sqrDist <= (range*range))
             {
                 if (not) {
                     return 0f;

@@ -135,7 +135,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 		roundNumber++;
 		
 		if (!dunkRound) {
-			GenereateObstacles();
+			GenerateObstacles();
 			GenerateHotspots();
 		}
 		
@@ -169,7 +169,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 	}
 	
 	
-	void GenereateObstacles() {
+	void GenerateObstacles() {
 		int obstacleCount = ObstaclesPerRound();
 		obstaclesList.Clear();
 		
@@ -186,9 +186,9 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 		
 		// Spawn a 3 chained hotspot game possibly
 		if (hotspotCount == 3 && UnityEngine.Random.Range(0, 3) == 0) {
-			var pos = SingletonScript<CourtManager>.i.SpawnSpotChainPos((roundNumber > 10 && UnityEngine.Random.Range(0, 4) == 0) || (roundNumber > 5 && UnityEngine.Random.Range(0, 5) == 0));
-			hotspotsList.Add(pos[0]);
-			hotspotsList.Add(pos[1]);
+			var chainPositions = SingletonScript<CourtManager>.i.SpawnSpotChainPos((roundNumber > 10 && UnityEngine.Random.Range(0, 4) == 0) || (roundNumber > 5 && UnityEngine.Random.Range(0, 5) == 0));
+			hotspotsList.Add(chainPositions[0]);
+			hotspotsList.Add(chainPositions[1]);
 			hotspotsList.Add(SingletonScript<CourtManager>.i.SpawnSpotPos((roundNumber > 10 && UnityEngine.Random.Range(0, 4) == 0) || (roundNumber > 5 && UnityEngine.Random.Range(0, 5) == 0)));
 		}
 		else {
@@ -220,10 +220,10 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 			Hotspot hotspotPrefab = hotspotPrefabs[0];
 			Vector3 newSpotPos = positions[i];
 			
-			Hotspot currentScoreRing = (Hotspot)Instantiate(hotspotPrefab, new Vector3(newSpotPos.x, hotspotPrefab.transform.position.y, newSpotPos.z), Quaternion.identity);
-			currentScoreRing.hotspotNum = i;
-			currentScoreRing.Show(false);
-			hotspots.Add(currentScoreRing);
+			Hotspot hotspot = Instantiate(hotspotPrefab, new Vector3(newSpotPos.x, hotspotPrefab.transform.position.y, newSpotPos.z), Quaternion.identity);
+			hotspot.hotspotNum = i;
+			hotspot.Show(false);
+			hotspots.Add(hotspot);
 			yield return new WaitForSeconds(0.3f);
 		}
 	}
@@ -241,8 +241,8 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 			Vector3 newSpotPos = positions[i];
 			
 			// Dropped in from a height of 15 with a random yaw between 0 and 180 degrees.
-			GameObject currentScoreRing = (GameObject)Instantiate(prefab, new Vector3(newSpotPos.x, 15.0f, newSpotPos.z), Quaternion.Euler(0.0f, UnityEngine.Random.Range(0.0f, 180.0f), 0.0f));
-			hotspotObstacles.Add(currentScoreRing);
+			GameObject obstacle = Instantiate(prefab, new Vector3(newSpotPos.x, 15.0f, newSpotPos.z), Quaternion.Euler(0.0f, UnityEngine.Random.Range(0.0f, 180.0f), 0.0f));
+			hotspotObstacles.Add(obstacle);
 			yield return new WaitForSeconds(0.3f);
 		}
 		
@@ -254,9 +254,9 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 		int spawnCount = UnityEngine.Random.Range(0, 100) < 25 ? 1 : 0;
 		for (int i = 0; i < spawnCount; i++) {
 			var newSpotPos = SingletonScript<CourtManager>.i.SpawnSpotPos((roundNumber > 10 && UnityEngine.Random.Range(0, 4) == 0) || (roundNumber > 5 && UnityEngine.Random.Range(0, 5) == 0));
-			GameObject currentScoreRing = (GameObject)Instantiate(powerupHotspot.gameObject, new Vector3(newSpotPos.x, powerupHotspot.transform.position.y, newSpotPos.z), Quaternion.identity);
-			currentScoreRing.GetComponent<Hotspot>().Show(true);
-			hotspotObstacles.Add(currentScoreRing);
+			GameObject powerup = Instantiate(powerupHotspot.gameObject, new Vector3(newSpotPos.x, powerupHotspot.transform.position.y, newSpotPos.z), Quaternion.identity);
+			powerup.GetComponent<Hotspot>().Show(true);
+			hotspotObstacles.Add(powerup);
 		}
 		
 		yield return null;
@@ -372,17 +372,17 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 	void SwapPlayers() {
 		bool isPlayerTurn = CurrentActivePlayer() == SingletonScript<PlayerManager>.i.MainPlayer;
 		
-		Vector3 doOnTitle = Court.current.Location("Title Character Transform").position;
+		Vector3 titleSpot = Court.current.Location("Title Character Transform").position;
 		// The free-throw spot offset by 13 to the right and 33 forward.
-		Vector3 doOnFreeThrow = Court.current.Location("Free Throw Transform").position + (Vector3.right * 13.0f) + (Vector3.forward * 33.0f);
+		Vector3 freeThrowSpot = Court.current.Location("Free Throw Transform").position + (Vector3.right * 13.0f) + (Vector3.forward * 33.0f);
 		
-		Vector3 player0Pos = isPlayerTurn ? doOnFreeThrow : doOnTitle;
+		Vector3 player0Pos = isPlayerTurn ? freeThrowSpot : titleSpot;
 		SingletonScript<PlayerManager>.i.Players[0].playerAnimator.SetIdle(0);
 		SingletonScript<PlayerManager>.i.Players[0].SetControlState(PlayerAgent.MovementType.Locked);
 		SingletonScript<PlayerManager>.i.Players[0].SetTarget(null, player0Pos, playerAtPointCallback2);
 		SingletonScript<PlayerManager>.i.Players[0].SetMovementSpeed(SingletonScript<PlayerManager>.i.Players[0].BaseSpeed * 1.2f);
 		
-		Vector3 player1Pos = isPlayerTurn ? doOnTitle : doOnFreeThrow;
+		Vector3 player1Pos = isPlayerTurn ? titleSpot : freeThrowSpot;
 		SingletonScript<PlayerManager>.i.Players[1].playerAnimator.SetIdle(0);
 		SingletonScript<PlayerManager>.i.Players[1].SetControlState(PlayerAgent.MovementType.Locked);
 		SingletonScript<PlayerManager>.i.Players[1].SetTarget(null, player1Pos, playerAtPointCallback2);
@@ -565,7 +565,7 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 		}
 	}
 
-	// HotspotConstants
+	// Per-round counts
 	int BallsPerRound() {
 		if (SingletonScript<GameManager>.i.GameType == GameType.HotspotsMP) {
 			return 4;
@@ -593,14 +593,14 @@ public class HotspotsGameManager : SingletonScript<HotspotsGameManager> {
 			return 3;
 		}
 		
-		int hotspots = 1;
+		int hotspotCount = 1;
 		if (roundNumber > 5) {
-			hotspots = 3;
+			hotspotCount = 3;
 		}
 		else if (roundNumber > 3) {
-			hotspots = 2;
+			hotspotCount = 2;
 		}
-		return hotspots;
+		return hotspotCount;
 	}
 	
 	/// <summary>

@@ -13,15 +13,15 @@ public sealed class MoveToBlockOpponent : ActionWithOptions<Vector3>
 	/// </summary>
 	/// <param name="context"></param>
 	public override void Execute(IAIContext context) {
-		PlayerAIContext player = (PlayerAIContext)context;
-		var pos = GetBest(context, player.sampledPositions);
+		PlayerAIContext ctx = (PlayerAIContext)context;
+		var pos = GetBest(context, ctx.sampledPositions);
 		
 		// A zero vector counts as no pick, so the world origin itself can never become the block
 		// target.
 		if (pos.sqrMagnitude == 0f)
 			return;
 			
-		Debug.DrawLine(player.player.transform.position, pos, Color.red, 0.8f);
-		player.player.SetTarget (null, pos);
+		Debug.DrawLine(ctx.player.transform.position, pos, Color.red, 0.8f);
+		ctx.player.SetTarget (null, pos);
 	}
 }

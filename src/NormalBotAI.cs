@@ -27,7 +27,7 @@ public class NormalBotAI : BotAI
 	private Bot bot;
 	private Player player;
 	private PlayerAgent playerAgent;
-	private Transform transform;
+	private Transform botTransform;
 	
 	private Player targetPlayer;
 	
@@ -64,7 +64,7 @@ public class NormalBotAI : BotAI
 		bot = b;
 		player = bot.Player;
 		playerAgent = bot.PlayerAgent;
-		transform = b.transform;
+		botTransform = b.transform;
 		
 		// A block starts only once the current animation has run longer than this. The random
 		// value makes reactions differ per bot, and it is rolled again after each block.
@@ -77,7 +77,7 @@ public class NormalBotAI : BotAI
 		if(playerAgent.Locked || !bot.IsThinking || !player.CanMove())
 			return;
 			
-		BotAI();
+		UpdateDecisions();
 		
 		// While blocking, the agent target is ignored and the bot heads for a point 2 units in
 		// front of the guarded player, kept flat on the ground.
@@ -88,7 +88,7 @@ public class NormalBotAI : BotAI
 		else if(player.State == PlayerAnimator.State.Blocking)
 		{
 			Vector3 targetVector = targetPlayer.transform.position + targetPlayer.transform.forward * 2f;
-			Vector3 dir = targetVector - transform.position;
+			Vector3 dir = targetVector - botTransform.position;
 			dir.y = 0f;
 			player.Move(dir.normalized);
 		}
@@ -106,7 +106,7 @@ public class NormalBotAI : BotAI
 		player.animator.SetLookAtWeight(0.5f);
 	}
 	
-	private void BotAI () 
+	private void UpdateDecisions () 
 	{
 		// BeIdle pauses all decisions. The decision countdown does not advance while paused.
 		if(delayTime > 0f)
@@ -124,7 +124,7 @@ public class NormalBotAI : BotAI
 		}
 		
 		if(targetPlayer)
-			Debug.DrawLine(targetPlayer.transform.position, PlayerTargetPos(targetPlayer), Color.blue);
+			Debug.DrawLine(targetPlayer.transform.position, PredictedPlayerPos(targetPlayer), Color.blue);
 			
 		timeUntilNextDecision -= Time.deltaTime;
 	}
@@ -200,7 +200,7 @@ public class NormalBotAI : BotAI
 				} else if(bot.IsOpenWithBall()) {
 					// Elsewhere, a bot shoots only when beyond |x| 20, and then on 1 in 30
 					// decisions.
-					if(Mathf.Abs(transform.position.x) > 20 && Random.Range(0,30) == 0) {
+					if(Mathf.Abs(botTransform.position.x) > 20 && Random.Range(0,30) == 0) {
 						ForceShot(Random.Range(0,100) >= 40);
 					}
 				}
@@ -215,7 +215,7 @@ public class NormalBotAI : BotAI
 			// difficulty is the scoring chance, e.g. 0.8 gives 40%.
 			if(SingletonScript<CourtManager>.i.GameClockActive && SingletonScript<CourtManager>.i.GameClock < 3f && ourScore < opponentScore)
 			{
-				float chance = Player.ShotDifficulty(transform.position, player.TargetBasket)*.5f;
+				float chance = Player.ShotDifficulty(botTransform.position, player.TargetBasket)*.5f;
 				ForceShot(Random.Range(0,100)/100f <= chance);
 			}
 			
@@ -226,8 +226,8 @@ public class NormalBotAI : BotAI
 
 			if(pressureLevel == Pressure.High && player.Teammate != null)
 			{
-				float dSqrRatio = (player.transform.position - player.Teammate.transform.position).sqrMagnitude;
-				float dBlockSqr = (targetPlayer.transform.position - transform.position).sqrMagnitude;
+				float teammateSqrDistance = (player.transform.position - player.Teammate.transform.position).sqrMagnitude;
+				float dBlockSqr = (targetPlayer.transform.position - botTransform.position).sqrMagnitude;
 				List<Player> path = bot.PlayersInPath(player.Teammate.transform.position - player.transform.position, true);
 				bool playerInPath = path.Contains(targetPlayer);
 				
@@ -238,7 +238,7 @@ public class NormalBotAI : BotAI
 				if(SingletonScript<GameManager>.i.difficulty == GameDifficulty.Easy)
 					chance = 15;
 				
-				if(Random.Range(0,chance) == 0 && dSqrRatio > 16f)
+				if(Random.Range(0,chance) == 0 && teammateSqrDistance > 16f)
 				{
 					bool passIt = !playerInPath || Random.Range(0,20) == 0;
 					
@@ -283,9 +283,9 @@ public class NormalBotAI : BotAI
 		{
 			// A block needs the bot within 6 units and between the shooter and his basket on x,
 			// then a coin flip.
-			if((transform.position - targetPlayer.transform.position).sqrMagnitude < 6f*6f)
+			if((botTransform.position - targetPlayer.transform.position).sqrMagnitude < 6f*6f)
 			{
-				if(Mathfx.Between(transform.position.x, targetPlayer.transform.position.x, targetPlayer.TargetBasket.transform.position.x))
+				if(Mathfx.Between(botTransform.position.x, targetPlayer.transform.position.x, targetPlayer.TargetBasket.transform.position.x))
 					if(Random.Range(0,2) == 0)
 					{
 						bot.Block(targetPlayer);
@@ -314,9 +314,9 @@ public class NormalBotAI : BotAI
 		// --------------------
 		
 		//calculate the difference, or our current distance from targetPlayer.
-		Vector3 targetPos = playerAgent.HasTarget ? playerAgent.TargetPos : transform.position;
+		Vector3 targetPos = playerAgent.HasTarget ? playerAgent.TargetPos : botTransform.position;
 		// A moving target is led by its smoothed one-second prediction.
-		Vector3 predictPos = targetPlayer.IsMoving() ? PlayerTargetPos(targetPlayer) : targetPlayer.transform.position;
+		Vector3 predictPos = targetPlayer.IsMoving() ? PredictedPlayerPos(targetPlayer) : targetPlayer.transform.position;
 		
 		bool belowZGuardRadius = true;
 		bool belowXGuardRadius = true;
@@ -332,9 +332,7 @@ public class NormalBotAI : BotAI
 			return;
 		}
 							
-		Vector3 position = GuardTarget(targetPlayer);
-		
-		playerAgent.SetTargetPos(position, arrivedAtTarget);
+		playerAgent.SetTargetPos(GuardTarget(targetPlayer), arrivedAtTarget);
 		// Moves 20% above base speed while closing in.
 		playerAgent.NavMeshAgent.speed = player.BaseSpeed*1.2f;
 	}
@@ -391,13 +389,13 @@ public class NormalBotAI : BotAI
 			
 			Vector3 newPos;
 			
-			float diffRatio = 13f;
+			float minTeammateDistance = 13f;
 				
 			// Find a pos that's a nice distance away from our teammate, and isn't too extreme..
 			do {
 				newPos = bot.SensibleShotLocation((Random.Range(1,3)));
 				attempts--;
-			} while(Vector3.Distance(player.Teammate.transform.position, newPos) < diffRatio && attempts > 0);
+			} while(Vector3.Distance(player.Teammate.transform.position, newPos) < minTeammateDistance && attempts > 0);
 			
 			
 			playerAgent.SetTargetPos (newPos, arrivedAtTarget);
@@ -419,15 +417,13 @@ public class NormalBotAI : BotAI
 			guardDistance *= Random.Range(0.4f, 0.8f);
 		
 		// Set our position dead equal to theirs sorta...
-		Vector3 position = targetPlayer.IsMoving() ? PlayerTargetPos(p) : p.transform.position;
+		Vector3 position = targetPlayer.IsMoving() ? PredictedPlayerPos(p) : p.transform.position;
 		
 		// Have us align ourselves near their opponents hoop, so the 
 		// 'Guarding' feeling is much better than just circling them around...
 		Vector3 dir = (p.TargetBasket.transform.position - p.transform.position).normalized;
 		
-		Vector3 pos = position + dir*guardDistance;
-		
-		return Court.ConstrainToCourt(pos, 5);
+		return Court.ConstrainToCourt(position + dir*guardDistance, 5);
 	}
 	
 	private void GetCurrentSideAndPressure (ref SidesState side, ref Pressure pressure) 
@@ -459,11 +455,11 @@ public class NormalBotAI : BotAI
 		}
 		
 		// Work out who has possession, and who we are from here on out.
-		bool badBall = ball.state == Ball.State.Free || ball.state == Ball.State.Shooting;
+		bool looseBall = ball.state == Ball.State.Free || ball.state == Ball.State.Shooting;
 		bool ourBall = ball.Owner != null && ball.Owner.gameObject == bot.gameObject;
 		bool fromTeammate = ball.Owner != null && ball.Owner.TeamNum == player.TeamNum;
 		
-		if(badBall)
+		if(looseBall)
 			side = SidesState.NoPossession;
 		else if(ourBall || fromTeammate)
 			side = SidesState.Offense;
@@ -502,7 +498,7 @@ public class NormalBotAI : BotAI
 		if(player.Teammate != null) 
 		{
 			// The ball is left to a teammate who is closer to it.
-			if((ball.transform.position - player.Teammate.transform.position).sqrMagnitude < (ball.transform.position - transform.position).sqrMagnitude)
+			if((ball.transform.position - player.Teammate.transform.position).sqrMagnitude < (ball.transform.position - botTransform.position).sqrMagnitude)
 				return;
 		}
 		
@@ -564,21 +560,21 @@ public class NormalBotAI : BotAI
 		// From the backcourt the target is x = CourtSide, z at ±32% of court depth, chosen by coin
 		// flip.
 		if(Random.Range(0,2) == 0)
-			return new Vector3(player.CourtSide*1f, 0f, Court.current.depth*.32f);
-		return new Vector3(player.CourtSide*1f, 0f, Court.current.depth*-.32f);
+			return new Vector3(player.CourtSide, 0f, Court.current.depth*.32f);
+		return new Vector3(player.CourtSide, 0f, Court.current.depth*-.32f);
 	}
 	
 	/// <summary>
 	/// Smoothing state kept between calls. Each call moves 2·deltaTime of the way, e.g. about 3.3%
 	/// per call at 60 fps.
 	/// </summary>
-	Vector3 playerTarPos;
-	Vector3 PlayerTargetPos (Player p) 
+	Vector3 predictedPlayerPos;
+	Vector3 PredictedPlayerPos (Player p) 
 	{
 		// Work out the players position 1 second from now..
 		Vector3 target = p.transform.position + p.MovementDir()*p.CurrentSpeed*1f;
-		playerTarPos = Vector3.Lerp(playerTarPos, target, 2f*Time.deltaTime);
-		return playerTarPos;
+		predictedPlayerPos = Vector3.Lerp(predictedPlayerPos, target, 2f*Time.deltaTime);
+		return predictedPlayerPos;
 	}
 	
 	Vector3 BallTargetPos (Ball b) 
@@ -586,9 +582,7 @@ public class NormalBotAI : BotAI
 		// Work out the ball's position 1/10 of a second from now...
 		
 		Vector3 velocity = new Vector3(b.Rigidbody.velocity.x, 0f, b.Rigidbody.velocity.z);
-		Vector3 target = b.transform.position + velocity*0.1f;
-			
-		return target;
+		return b.transform.position + velocity*0.1f;
 	}
 	
 	private void ChangeTeamEvent (int teamNum)

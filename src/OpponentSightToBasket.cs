@@ -24,16 +24,14 @@ public sealed class OpponentSightToBasket : CustomScorer<Vector3>
 			return 0f;
 		
 		Player opponent = (Player)opponents[0];
-		Basket bas = opponent.TargetBasket;
+		Basket basket = opponent.TargetBasket;
 		
 		if(opponent.HoldingBall == null)
 			return 0f;
 		
-		Vector3 opponentPositionAsMoved = (position - opponent.transform.position).normalized;
-		Vector3 opponentBasketPosition = (bas.transform.position - opponent.transform.position).normalized;
+		Vector3 toPosition = (position - opponent.transform.position).normalized;
+		Vector3 toBasket = (basket.transform.position - opponent.transform.position).normalized;
 		
-		float opponentDot = Vector3.Dot(opponentPositionAsMoved, opponentBasketPosition);
-		
-		return Mathf.Max(0, opponentDot)*factor;
+		return Mathf.Max(0, Vector3.Dot(toPosition, toBasket))*factor;
 	}
 }

@@ -57,7 +57,7 @@ public class PlayerAnimator : MonoBehaviour
   int hangHash1, hangHash2;
   int blinkHash;
   int[] dunkHashes;
-  int dunkBlendTree;
+  int dunkBlendTreeHash;
 
   float speed = 1f;
 
@@ -97,7 +97,7 @@ public class PlayerAnimator : MonoBehaviour
 
     hangHash1 = Animator.StringToHash("Dunks.Dunk Hang");
     hangHash2 = Animator.StringToHash("Dunks.Dunk Hang 0");
-    dunkBlendTree = Animator.StringToHash("Dunks.Dunk Blend Tree");
+    dunkBlendTreeHash = Animator.StringToHash("Dunks.Dunk Blend Tree");
 
     animator.SetFloat("Speed", 0f);
   }
@@ -275,23 +275,23 @@ public class PlayerAnimator : MonoBehaviour
       { return true; }
     }
 
-    if (stateInfo.nameHash == dunkBlendTree)
+    if (stateInfo.nameHash == dunkBlendTreeHash)
     { return true; }
 
     return false;
   }
 
-  public void SetState (State st)
+  public void SetState (State newState)
   {
     // While Blocking, every request except BlockLanding is ignored, so a block can only end
     // through its landing.
-    if (state == State.Blocking && st != State.BlockLanding)
+    if (state == State.Blocking && newState != State.BlockLanding)
     {
-      Debug.Log("can't set state to " + st + ", blocking");
+      Debug.Log("can't set state to " + newState + ", blocking");
       return;
     }
 
-    state = st;
+    state = newState;
     // Restarting the timer holds off Step's revert-to-Idle check for the new state.
     timeInCurrentState = 0f;
 
@@ -389,8 +389,7 @@ public class PlayerAnimator : MonoBehaviour
     float timer = 0f;
     while (timer < length)
     {
-      float weight = Mathf.Lerp(start, end, timer / length);
-      animator.SetLayerWeight(layerNum, weight);
+      animator.SetLayerWeight(layerNum, Mathf.Lerp(start, end, timer / length));
       timer += Time.deltaTime;
       yield return null;
     }

@@ -186,14 +186,14 @@ public class PlayerControlState : MonoBehaviour
   public bool AtTarget ()
   {
     Vector3 pos = Court.ConstrainToCourt(new Vector3(transform.position.x, 0f, transform.position.z));
-    Vector3 targetPos = new Vector3();
+    Vector3 flatTarget = new Vector3();
 
     if (targetBall != null)
-    { targetPos = new Vector3(targetBall.transform.position.x, 0f, targetBall.transform.position.z); }
+    { flatTarget = new Vector3(targetBall.transform.position.x, 0f, targetBall.transform.position.z); }
     else if (this.targetPos.x != Mathf.Infinity)
-    { targetPos = new Vector3(this.targetPos.x, 0f, this.targetPos.z); }
+    { flatTarget = new Vector3(this.targetPos.x, 0f, this.targetPos.z); }
     else if (targetObj != null)
-    { targetPos = new Vector3(targetObj.transform.position.x, 0f, targetObj.transform.position.z); }
+    { flatTarget = new Vector3(targetObj.transform.position.x, 0f, targetObj.transform.position.z); }
 
     if (targetBall != null && player.HoldingBall == targetBall)
     { return true; }
@@ -201,7 +201,7 @@ public class PlayerControlState : MonoBehaviour
     // Arrival radius is 0.4 units, compared squared (0.16). With no target at all, AtTarget
     // reports true.
     if (targetBall != null || this.targetPos.x != Mathf.Infinity || targetObj != null)
-    { return (pos - targetPos).sqrMagnitude < 0.4f * 0.4f; }
+    { return (pos - flatTarget).sqrMagnitude < 0.4f * 0.4f; }
 
     return true;
   }

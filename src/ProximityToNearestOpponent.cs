@@ -34,9 +34,7 @@ public sealed class ProximityToNearestOpponent : CustomScorer<Vector3>
 		for(int i = 0; i < count; i++)
 		{
 			LivingEntity other = opponents[i];
-			Vector3 otherPos = other.position;
-			
-			float currSqrDistance = (position - otherPos).sqrMagnitude;
+			float currSqrDistance = (position - other.position).sqrMagnitude;
 
 			if(currSqrDistance < minSqrDistance)
 			{

@@ -17,9 +17,7 @@ public sealed class ScanForBasketballs : ActionBase {
         // context's own list.
         ctx.balls.Clear();
 		
-		List<Ball> list = SingletonScript<BallManager>.i.Balls;
-
-        foreach (Ball b in list)
+        foreach (Ball b in SingletonScript<BallManager>.i.Balls)
             ctx.balls.Add(b);
     }
 }

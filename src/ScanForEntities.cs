@@ -15,11 +15,9 @@ public sealed class ScanForEntities : ActionBase {
 
         ctx.opponents.Clear();
 		
-		List<Player> list = SingletonScript<PlayerManager>.i.Players;
-
         // Everyone except this player and the teammate counts as an opponent. List order follows
         // PlayerManager, and scorers that read opponents[0] depend on that order.
-        foreach (var entity in list) {
+        foreach (var entity in SingletonScript<PlayerManager>.i.Players) {
 			if(entity == ctx.player)
 				continue;
 			else if(entity == ctx.player.Teammate) 

@@ -25,7 +25,7 @@ public sealed class ScanForPositions : ActionBase {
 
         ctx.sampledPositions.Clear();
 
-        float hs = samplingRange * .5f;
+        float halfRange = samplingRange * .5f;
         Vector3 pos = owner.position;
 		
 		// Work out Court Stuff!
@@ -35,9 +35,9 @@ public sealed class ScanForPositions : ActionBase {
         // Grid centred on the player at ground height. 12 / 1.5 gives up to 8 × 8 = 64 points.
         // Points beyond half the court width or depth are dropped, so near a sideline the list
         // shrinks and can be empty.
-        for (float x = -hs; x < hs; x += samplingDensity)
+        for (float x = -halfRange; x < halfRange; x += samplingDensity)
 		{
-            for (float z = -hs; z < hs; z += samplingDensity) 
+            for (float z = -halfRange; z < halfRange; z += samplingDensity) 
 			{
 				Vector3 objectPos = new Vector3(pos.x + x, 0, pos.z + z);
 				

@@ -104,10 +104,10 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
             BallRacks.i.aroundTheWorldRacks[spotNum].Fill(ballsPerRack);
             BallRacks.i.aroundTheWorldRacks[spotNum].SetOwner(PlayerManager.i.MainPlayer);
             if (MultiplayerGameManager.i.multiplayerGame) {
-                ByteStream logoSelectedPacket = new ByteStream();
-                logoSelectedPacket.Serialize ((int)PacketType.SHOOTING_SPOT);
-                logoSelectedPacket.Serialize (spotNum);
-                MultiplayerManager.SendPacket (logoSelectedPacket.Bytes, true);
+                ByteStream spotPacket = new ByteStream();
+                spotPacket.Serialize ((int)PacketType.SHOOTING_SPOT);
+                spotPacket.Serialize (spotNum);
+                MultiplayerManager.SendPacket (spotPacket.Bytes, true);
             }
 
             BallRack currentRack = BallRacks.i.aroundTheWorldRacks[spotNum];
@@ -154,8 +154,8 @@ public class ShootoutGameManager : SingletonScript<ShootoutGameManager> {
         hotspots.Clear();
     }
 
-    void SpawnHotspot(int i) {
-        Hotspot hotspot = Instantiate(hotspotPrefabs[0], new Vector3 (hotspotsList[i].x, hotspotPrefabs[0].transform.position.y, hotspotsList[i].z), Quaternion.identity);
+    void SpawnHotspot(int spotNum) {
+        Hotspot hotspot = Instantiate(hotspotPrefabs[0], new Vector3 (hotspotsList[spotNum].x, hotspotPrefabs[0].transform.position.y, hotspotsList[spotNum].z), Quaternion.identity);
         hotspot.hotspotNum = 0;
 
         hotspot.Show(false);

@@ -82,11 +82,11 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 		
 		Controller.i.ShowJoystick();
 
-		Dictionary<string, string> analyticsDict = new Dictionary<string, string>();
+		Dictionary<string, string> startParameters = new Dictionary<string, string>();
 		// bool.ToString gives "True"/"False", so the value is "HasFinishedTrue" or
 		// "HasFinishedFalse".
-		analyticsDict["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		AnalyticsManager.TrackEvent("Start Tutorial", analyticsDict);
+		startParameters["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
+		AnalyticsManager.TrackEvent("Start Tutorial", startParameters);
 		
 		// Only replays get a pause button.
 		if(finishedTutorial)
@@ -137,10 +137,10 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 		yield return new WaitForSeconds(1.0f);
 
 		// shotsTaken is reported and reset at each step, so every event covers only that step.
-		Dictionary<string, string> analyticsDict5 = new Dictionary<string, string>();
-		analyticsDict5["ShotsTaken"] = shotsTaken.ToString();
-		analyticsDict5["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		AnalyticsManager.TrackEvent("Tutorial Shooting", analyticsDict5);
+		Dictionary<string, string> shootingParameters = new Dictionary<string, string>();
+		shootingParameters["ShotsTaken"] = shotsTaken.ToString();
+		shootingParameters["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
+		AnalyticsManager.TrackEvent("Tutorial Shooting", shootingParameters);
 		shotsTaken = 0;
 		
 		Tutorial.i.SetText("Great! Now that the dunk bar is full, run towards the basket and press shoot!");
@@ -175,10 +175,10 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 			yield return null;
 		}
 
-		Dictionary<string, string> analyticsDict4 = new Dictionary<string, string>();
-		analyticsDict4["ShotsTaken"] = shotsTaken.ToString();
-		analyticsDict4["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		AnalyticsManager.TrackEvent("Tutorial Dunking", analyticsDict4);
+		Dictionary<string, string> dunkingParameters = new Dictionary<string, string>();
+		dunkingParameters["ShotsTaken"] = shotsTaken.ToString();
+		dunkingParameters["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
+		AnalyticsManager.TrackEvent("Tutorial Dunking", dunkingParameters);
 		shotsTaken = 0;
 		
 		yield return new WaitForSeconds(5.0f);
@@ -204,9 +204,9 @@ public class TutorialManager : SingletonScript<TutorialManager> {
 			
 		}
 
-		Dictionary<string, string> analyticsDict2 = new Dictionary<string, string>();
-		analyticsDict2["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
-		AnalyticsManager.TrackEvent("Finish Tutorial", analyticsDict2);
+		Dictionary<string, string> finishParameters = new Dictionary<string, string>();
+		finishParameters["HasFinished"] = "HasFinished" + finishedTutorial.ToString();
+		AnalyticsManager.TrackEvent("Finish Tutorial", finishParameters);
 		// The flag is stored after the events are sent, so HasFinished reflects the state before
 		// this run.
 		PlayerPrefs.SetInt("FinishedTutorial", 1);
