@@ -65,8 +65,7 @@ namespace Prime31
 			client = new TcpClient();
 			client.Connect(IPAddress.Loopback, port);
 			stream = client.GetStream();
-			string id = Guid.NewGuid().ToString("N");
-			GPGRoom created = new GPGRoom { roomId = id };
+			GPGRoom created = new GPGRoom { roomId = Guid.NewGuid().ToString("N") };
 			Send(Join, Encoding.UTF8.GetBytes(PlayGamesSettings.PlayerName));
 			Engine.Post(() => { if (invited) GPGMultiplayerManager.Joined(created); else GPGMultiplayerManager.Created(created); });
 			TcpClient mine = client;

@@ -118,7 +118,7 @@ namespace UnityEngine
 		}
 	}
 
-	internal static class Animation
+	internal static class AnimatorTicker
 	{
 		internal static void Tick() {
 			float dt = Time.deltaTime;

@@ -1,5 +1,5 @@
-// Stand-in for the engine's (UnityEngine) visual, audio and animation components: they keep their state so the
-// code can read it back; nothing is drawn or heard.
+// Stand-in for the engine's (UnityEngine) visual and audio components, with Resources, RenderSettings, the
+// on-screen keyboard and Analytics: they keep their state so the code can read it back; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 

@@ -88,9 +88,9 @@ namespace UnityEngine
 		internal static void BeginDefer() { deferDepth++; }
 		internal static void EndDefer() {
 			if (--deferDepth > 0) return;
-			Component[] list = pendingAwake.ToArray();
+			Component[] toAwaken = pendingAwake.ToArray();
 			pendingAwake.Clear();
-			foreach (Component c in list) Awaken(c);
+			foreach (Component c in toAwaken) Awaken(c);
 		}
 
 		internal static void Activate(GameObject g) {
@@ -135,8 +135,7 @@ namespace UnityEngine
 				args = new object[] { arg != null && pt.IsInstanceOfType(arg) ? arg : arg == null && pt.IsValueType ? Activator.CreateInstance(pt) : ConvertArg(arg, pt) };
 			}
 			try {
-				object r = m.Invoke(b, args);
-				IEnumerator e = r as IEnumerator;
+				IEnumerator e = m.Invoke(b, args) as IEnumerator;
 				if (e != null) StartCoroutine(b, e, null);
 			}
 			catch (TargetInvocationException ex) { Report(ex.InnerException); }
@@ -359,7 +358,7 @@ namespace UnityEngine
 			RunStarts();
 			RunPosted();
 			Each("Update");
-			Animation.Tick();
+			AnimatorTicker.Tick();
 			foreach (Coroutine c in coroutines.ToArray()) {
 				if (c.done || c.lastFrame == Time.frameCount) continue;
 				if (c.owner.destroyed || !c.owner.go.activeInHierarchy) continue;

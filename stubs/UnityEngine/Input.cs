@@ -28,15 +28,15 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 
 		internal static void BeginFrame() {
-			List<Touch> list = new List<Touch>();
+			List<Touch> frameTouches = new List<Touch>();
 			foreach (KeyValuePair<int, Vector2> f in fingers) {
 				Vector2 before;
 				TouchPhase phase = !lastFingers.TryGetValue(f.Key, out before) ? TouchPhase.Began : before == f.Value ? TouchPhase.Stationary : TouchPhase.Moved;
-				list.Add(new Touch { fingerId = f.Key, position = f.Value, phase = phase });
+				frameTouches.Add(new Touch { fingerId = f.Key, position = f.Value, phase = phase });
 			}
 			foreach (KeyValuePair<int, Vector2> f in lastFingers)
-				if (!fingers.ContainsKey(f.Key)) list.Add(new Touch { fingerId = f.Key, position = f.Value, phase = TouchPhase.Ended });
-			current = list.ToArray();
+				if (!fingers.ContainsKey(f.Key)) frameTouches.Add(new Touch { fingerId = f.Key, position = f.Value, phase = TouchPhase.Ended });
+			current = frameTouches.ToArray();
 			lastFingers = new Dictionary<int, Vector2>(fingers);
 			lastKeys = keys;
 			keys = new HashSet<string>(heldKeys);
@@ -44,7 +44,7 @@ namespace UnityEngine
 
 		public static Touch[] touches { get { return (Touch[])current.Clone(); } }
 		public static int touchCount { get { return current.Length; } }
-		public static Vector3 mousePosition { get { return current.Length > 0 ? (Vector3)current[0].position : Vector3.zero; } }
+		public static Vector3 mousePosition { get { return current.Length > 0 ? current[0].position : Vector3.zero; } }
 		public static bool GetMouseButton(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase != TouchPhase.Ended); }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && current.Any(t => t.fingerId == 0 && t.phase == TouchPhase.Began); }
 		public static Vector3 acceleration { get { return accel; } }

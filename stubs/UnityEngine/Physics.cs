@@ -37,8 +37,8 @@ namespace UnityEngine
 			get {
 				if (IsBox) return new Bounds(transform.TransformPoint(center), HalfSize * 2);
 				Vector3 a, b; float r; Capsule(out a, out b, out r);
-				Bounds bo = new Bounds(a, Vector3.one * r * 2); bo.Encapsulate(b + Vector3.one * r); bo.Encapsulate(b - Vector3.one * r);
-				return bo;
+				Bounds bounds = new Bounds(a, Vector3.one * r * 2); bounds.Encapsulate(b + Vector3.one * r); bounds.Encapsulate(b - Vector3.one * r);
+				return bounds;
 			}
 		}
 	}
@@ -173,10 +173,10 @@ namespace UnityEngine
 				pb = ClosestOnSegment(b0, b1, pa);
 				pa = ClosestOnSegment(a0, a1, pb);
 			}
-			Vector3 dd = pa - pb;
-			float dist = dd.magnitude;
+			Vector3 offset = pa - pb;
+			float dist = offset.magnitude;
 			if (dist >= ra + rb) return false;
-			normal = dist > 1e-6f ? dd / dist : Vector3.up;
+			normal = dist > 1e-6f ? offset / dist : Vector3.up;
 			depth = ra + rb - dist;
 			return true;
 		}
@@ -295,14 +295,13 @@ namespace UnityEngine
 			Vector3 a, b; float r;
 			c.Capsule(out a, out b, out r);
 			// March along the ray to the first point within r of the capsule's segment.
-			float best = float.PositiveInfinity;
 			Vector3 mid = (a + b) * 0.5f;
 			float along = Vector3.Dot(mid - ray.origin, ray.direction);
 			Vector3 closest = ClosestOnSegment(a, b, ray.GetPoint(Mathf.Max(0, along)));
 			Vector3 oc = ray.origin - closest;
 			float bq = Vector3.Dot(oc, ray.direction), cq = oc.sqrMagnitude - r * r, disc = bq * bq - cq;
 			if (disc < 0) return false;
-			best = -bq - Mathf.Sqrt(disc);
+			float best = -bq - Mathf.Sqrt(disc);
 			if (best < 0) best = cq <= 0 ? 0 : -bq + Mathf.Sqrt(disc);
 			if (best < 0) return false;
 			t = best;
