@@ -72,12 +72,12 @@ public class VSScreen : SingletonScript<VSScreen>
 
             for (int i = 0; i < 4; i++)
             {
-                Transform player0Spot = arcadePlayerTransforms[i];
+                Transform spot = arcadePlayerTransforms[i];
 
                 Player standingPlayer = SingletonScript<PlayerManager>.i.Players[i];
 
-                standingPlayer.transform.position = player0Spot.position;
-                standingPlayer.transform.rotation = player0Spot.rotation;
+                standingPlayer.transform.position = spot.position;
+                standingPlayer.transform.rotation = spot.rotation;
 
 				// One chance in three of a varied idle, split evenly between 102 and 103.
 				if (Random.Range (0, 3) == 0)
@@ -198,11 +198,11 @@ public class VSScreen : SingletonScript<VSScreen>
             {
                 Player standingPlayer = SingletonScript<PlayerManager>.i.Players[i];
 
-                Vector3 player0Target = standingPlayer.GetCenterCourtPos();
+                Vector3 target = standingPlayer.GetCenterCourtPos();
 
                 standingPlayer.playerAnimator.SetIdle(0);
                 standingPlayer.SetControlState(PlayerAgent.MovementType.Locked);
-                standingPlayer.SetTarget(null, player0Target, playerAtPointCallback);
+                standingPlayer.SetTarget(null, target, playerAtPointCallback);
                 // Arcade walk-on runs at 40–70% of base speed, so the four players arrive at
                 // staggered times.
                 standingPlayer.SetMovementSpeed(Random.Range(0.4f, 0.7f) * standingPlayer.BaseSpeed);
